@@ -1,0 +1,4 @@
+namespace ZALREVIA.Compensation {
+    public class Resource : _Microsoft.Android.Resource.Designer.Resource {
+    }
+}

@@ -1,0 +1,26 @@
+using BarcodeScanner.Mobile;
+using ZALREVIA.Core.Platforms.Android;
+using ZALREVIA.Shared.BottomSheet2;
+
+namespace ZALREVIA.Core.Extensions
+{
+    public static class BuilderHandlers
+    {
+        #region Methods
+
+        public static MauiAppBuilder AddMauiHandlers(this MauiAppBuilder builder)
+        {
+            builder.ConfigureMauiHandlers(handlers =>
+            {
+                handlers.AddBarcodeScannerHandler();
+                // The custom Shell renderer is what supplies the Android bottom bar appearance.
+                handlers.AddHandler(typeof(Shell), typeof(CustomShellRenderer));
+                handlers.AddHandler<BottomSheet, BottomSheetHandler>();
+            });
+
+            return builder;
+        }
+
+        #endregion
+    }
+}

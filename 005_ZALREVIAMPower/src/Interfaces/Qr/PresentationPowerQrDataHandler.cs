@@ -1,0 +1,44 @@
+using ZALREVIA.MPower.Models;
+using ZALREVIA.Shared.Interfaces;
+using ZALREVIA.Shared.Resources.Translations;
+
+namespace ZALREVIA.MPower.Interfaces.Qr;
+
+public class PresentationPowerQrDataHandler: IPowerQrDataHandler
+{
+    private readonly ILoaderService _loaderService;
+    private readonly INavigationService _navigationService;
+
+    public PresentationPowerQrDataHandler(ILoaderService loaderService, INavigationService navigationService)
+    {
+        _loaderService = loaderService;
+        _navigationService = navigationService;
+    }
+
+    /// <summary>
+    /// Data without "mpower" is ignored silently; otherwise the last 16 characters are taken as the
+    /// power code, so shorter data throws ArgumentOutOfRangeException.
+    /// </summary>
+    public async Task HandleAsync(string qrData)
+    {
+        if(qrData.Contains("mpower"))
+        {
+            var powerCode = qrData.Substring(qrData.Length - 16);
+            await GetPower(powerCode);
+        }
+    }
+
+    /// <summary>
+    /// Shows the loader across navigation; if navigation throws the loader is never closed.
+    /// </summary>
+    private async Task GetPower(string powerCode)
+    {
+        await _loaderService.OpenLoader(Translations.ProcessingData);
+
+        // The page receives the fixed value 4115 as PowerCode, not the powerCode argument.
+        var parameters = new Dictionary<string, object>{{"PowerCode", 4115}};
+        await _navigationService.GoToAsync($"EPowerDetailsPage", parameters);
+
+        await _loaderService.CloseLoader();
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALREVIA.MyData.Platforms.Android
+{
+    /// <summary>
+    /// Empty type with no members.
+    /// </summary>
+    public class PlatformClass1 {}
+}

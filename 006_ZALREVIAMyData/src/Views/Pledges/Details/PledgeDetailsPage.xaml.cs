@@ -1,0 +1,10 @@
+namespace ZALREVIA.MyData.Src.Views.Pledges.Details;
+
+public partial class PledgeDetailsPage : ContentPage
+{
+    public PledgeDetailsPage()
+    {
+        // Builds the XAML tree; DetailsScrollView is null until this runs.
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using ZALREVIA.Profile.ViewModels;
+using Microsoft.Maui.Controls;
+
+namespace ZALREVIA.Profile.Views;
+
+public partial class AppSettingsPage : ContentPage
+{
+    private readonly AppSettingsViewModel _viewModel;
+    public AppSettingsPage(AppSettingsViewModel viewModel)
+    {
+	    InitializeComponent();
+        BindingContext = viewModel;
+        _viewModel = viewModel;
+        // The view model closes the panels only through these delegates, so they must be set
+        // before any command can run; without them a request to close a panel would have nothing
+        // to call.
+        _viewModel.CloseLanguageDialog = CloseLanguageBottomSheet;
+        _viewModel.CloseNotificationDialog = CloseNotificationBottomSheet;
+    }
+
+    protected override void OnAppearing()
+    {
+        base.OnAppearing();
+        // Runs on every showing of the page, so the view model's state refreshes each time the
+        // user returns.
+        _viewModel.OnAppearing();
+    }
+
+    private async void OpenBottomSheetLanguage(object sender, EventArgs e)
+    {
+        await LanguageBottomSheet.OpenBottomSheet();
+    }
+
+    private async void OpenBottomSheetNotification(object sender, EventArgs e)
+    {
+        await NotificationBottomSheet.OpenBottomSheet();
+    }
+
+    /// <summary>
+    /// async void: the close is started and not awaited by the caller.
+    /// </summary>
+    private async void CloseLanguageBottomSheet()
+    {
+        await LanguageBottomSheet.CloseBottomSheet();
+    }
+
+    private async void CloseNotificationBottomSheet()
+    {
+        await NotificationBottomSheet.CloseBottomSheet();
+    }
+}

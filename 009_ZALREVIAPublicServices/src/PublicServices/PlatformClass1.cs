@@ -1,0 +1,8 @@
+namespace PublicServices;
+
+/// <summary>
+/// This class declares no members.
+/// </summary>
+public class PlatformClass1
+{
+}

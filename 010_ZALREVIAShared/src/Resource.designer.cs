@@ -1,0 +1,5 @@
+namespace ZALREVIA.Shared;
+
+public class Resource: _Microsoft.Android.Resource.Designer.Resource
+{
+}

@@ -1,0 +1,15 @@
+using System.Text.Json.Serialization;
+
+namespace MWallet.Contract.Enums
+{
+    /// <summary>
+    /// Serialized by name, so renaming a member breaks stored JSON.
+    /// </summary>
+    [JsonConverter(typeof(JsonStringEnumConverter))]
+    public enum CredentialDefinitionApplicationStatusEnum
+    {
+        Unimported = 0,
+        Requested,
+        Approved
+    }
+}

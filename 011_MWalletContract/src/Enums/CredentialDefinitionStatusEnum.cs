@@ -1,0 +1,14 @@
+using System.Text.Json.Serialization;
+
+namespace MWallet.Contract.Enums
+{
+    /// <summary>
+    /// Serialized by name, so renaming a member breaks stored JSON.
+    /// </summary>
+    [JsonConverter(typeof(JsonStringEnumConverter))]
+    public enum CredentialDefinitionStatusEnum
+    {
+        Unregistered = 0,
+        Registered
+    }
+}

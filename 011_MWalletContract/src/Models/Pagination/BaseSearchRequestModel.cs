@@ -1,0 +1,13 @@
+namespace MWallet.Contract.Models.Pagination
+{
+    public abstract class BaseSearchRequestModel
+    {
+        public int? Start { get; set; }
+        public int? Limit { get; set; }
+        public string SortBy { get; set; }
+        /// <summary>
+        /// Any SortType other than "ASC" in any case falls back to the caller's default order.
+        /// </summary>
+        public string SortType { get; set; } = "DESC";
+    }
+}
