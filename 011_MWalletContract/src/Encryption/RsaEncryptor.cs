@@ -23,12 +23,11 @@ namespace MWallet.Contract.Encryption
             => Convert.FromBase64String(key);
 
         /// <summary>
-        /// Text is encoded as ASCII, so non-ASCII characters become '?' and strings differing only
-        /// there sign identically. privateKey must be a Base64 private CSP blob from GetRsaKeys.
+        /// Text is encoded as UTF-8. privateKey must be a Base64 private CSP blob from GetRsaKeys.
         /// </summary>
         public static string SignData(string text, string privateKey)
         {
-            var encoding = new ASCIIEncoding();
+            var encoding = new UTF8Encoding();
             var data = encoding.GetBytes(text);
 
             var rsa = new RSACryptoServiceProvider();
@@ -45,7 +44,7 @@ namespace MWallet.Contract.Encryption
         public static bool VerifyData(string publicKey, string text, string signature)
         {
             var rsa = new RSACryptoServiceProvider();
-            var encoding = new ASCIIEncoding();
+            var encoding = new UTF8Encoding();
 
             rsa.ImportCspBlob(publicKey.ToBlob());
             return rsa.VerifyData(encoding.GetBytes(text), new SHA256CryptoServiceProvider(), signature.ToBlob());

@@ -128,7 +128,7 @@ namespace MWallet.Contract.Extensions.Pagination
            string value, StringComparison comparison = StringComparison.InvariantCultureIgnoreCase)
         {
             return Expression.GreaterThanOrEqual(Expression.Call(prop, "IndexOf", null,
-                new[] { Expression.Constant(value, typeof(string)) }), Expression.Constant(0));
+                new[] { Expression.Constant(value, typeof(string)), Expression.Constant(comparison) }), Expression.Constant(0));
         }
         /// <summary>
         /// Sorts by SortBy when the entity has a property with that name in any case, otherwise by
@@ -138,9 +138,9 @@ namespace MWallet.Contract.Extensions.Pagination
           BaseSearchRequestModel request, string defaultSortColumn, OrderTypeEnum defaultSortingType = OrderTypeEnum.OrderByDescending)
         {
 
-            // "ASC" in any case gives ascending; any other value uses defaultSortingType.
+            // "ASC" in any case gives ascending, "DESC" descending; any other value uses defaultSortingType.
             string orderType = request.SortType.ToUpper() == SortingTypeEnum.ASC.ToString() ? OrderTypeEnum.OrderBy.ToString() :
-               request.SortType.ToUpper() == SortingTypeEnum.ASC.ToString() ? OrderTypeEnum.OrderBy.ToString() :
+               request.SortType.ToUpper() == SortingTypeEnum.DESC.ToString() ? OrderTypeEnum.OrderByDescending.ToString() :
                defaultSortingType.ToString();
 
             var type = typeof(TEntity);

@@ -30,7 +30,7 @@ namespace MWallet.Contract.Extensions.Pagination
             }
             catch (Exception)
             {
-                throw new BadArgumentException("incorectPagination", "Was An exception in FilterContains");
+                throw new BadArgumentException("incorectPagination", "Was An exception in Paginate");
             }
         }
     }

@@ -6,7 +6,7 @@ namespace MWallet.Contract.Models.Pagination
         public int? Limit { get; set; }
         public string SortBy { get; set; }
         /// <summary>
-        /// Any SortType other than "ASC" in any case falls back to the caller's default order.
+        /// "ASC" or "DESC" in any case sorts that way; any other SortType falls back to the caller's default order.
         /// </summary>
         public string SortType { get; set; } = "DESC";
     }
