@@ -477,7 +477,7 @@ namespace ZALREVIA.MPower.ViewModels
 
                 // Drafts are opened by id alone rather than with the model.
                 case PowerStatus.Draft:
-                    IDictionary<string, object> routeParams = new Dictionary<string, object>
+                    Dictionary<string, object> routeParams = new Dictionary<string, object>
                     {
                         { "DraftId", model.Id }
                     };

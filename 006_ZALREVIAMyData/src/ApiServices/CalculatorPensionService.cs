@@ -36,10 +36,10 @@ namespace ZALREVIA.MyData.Src.ApiServices
                             { "PotentialContributionPeriod", PotentialContributionPeriod.ToString() },
                             { "PotentialMonthlyIncome", PotentialMonthlyIncome.ToString() },
                        }
-                       , authorizationBearer: true,
-                       tryAuth: true,
+                       , requiredAuth: true,
+                       repeatRequest: true,
                        tryAfterAuth: true,
-                       showAuth: true
+                       showAuthPopup: true
                    );
                     string responseBody = await response.Content.ReadAsStringAsync();
                     Logg.Log("Response from API: " + responseBody);

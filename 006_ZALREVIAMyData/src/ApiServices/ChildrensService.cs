@@ -31,10 +31,10 @@ namespace ZALREVIA.MyData.Src.ApiServices
                        {
                             { "forceUpdate", forceUpdate.ToString() }
                        }
-                       , authorizationBearer: true,
-                       tryAuth: true,
+                       , requiredAuth: true,
+                       repeatRequest: true,
                        tryAfterAuth: tryAfterAuth,
-                       showAuth: showAuth
+                       showAuthPopup: showAuth
                    );
                     string responseBody = await response.Content.ReadAsStringAsync();
                     Logg.Log("Response from API: " + responseBody);

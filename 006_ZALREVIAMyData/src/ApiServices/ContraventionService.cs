@@ -40,10 +40,10 @@ namespace ZALREVIA.MyData.Src.ApiServices
                     (
                        url,
                        querys
-                       , authorizationBearer: true,
-                       tryAuth: true,
+                       , requiredAuth: true,
+                       repeatRequest: true,
                        tryAfterAuth: tryAfterAuth,
-                       showAuth: showAuth
+                       showAuthPopup: showAuth
                    );
 
                     // Unlike most services here the body is not read into a string first;

@@ -28,10 +28,10 @@ namespace ZALREVIA.MyData.Src.ApiServices
 
                     // No query dictionary is passed because the parameters are already in the URL.
                     var response = await manager.GetRequest(url: url,
-                        authorizationBearer: true,
-                        tryAuth: true,
+                        requiredAuth: true,
+                        repeatRequest: true,
                         tryAfterAuth: tryAfterAuth,
-                        showAuth: showAuth);
+                        showAuthPopup: showAuth);
 
 
                     string responseBody = await response.Content.ReadAsStringAsync();
@@ -73,10 +73,10 @@ namespace ZALREVIA.MyData.Src.ApiServices
                     var url = NetworkConstants.BasePath + $"/v2/planned-controls?Year={year}&IDNO={idno}&ForceUpdate={forceUpdate}";
 
                     var response = await manager.GetRequest(url: url,
-                        authorizationBearer: true,
-                        tryAuth: true,
+                        requiredAuth: true,
+                        repeatRequest: true,
                         tryAfterAuth: tryAfterAuth,
-                        showAuth: showAuth);
+                        showAuthPopup: showAuth);
 
 
                     string responseBody = await response.Content.ReadAsStringAsync();

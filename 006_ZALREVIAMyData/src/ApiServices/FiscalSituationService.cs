@@ -55,10 +55,10 @@ namespace ZALREVIA.MyData.Src.ApiServices
 
                     var response = await manager.GetRequest(
                         url: url,
-                        authorizationBearer: true,
-                        tryAuth: true,
+                        requiredAuth: true,
+                        repeatRequest: true,
                         tryAfterAuth: tryAfterAuth,
-                        showAuth: showAuth
+                        showAuthPopup: showAuth
 
                         );
                     var responseBody = await response.Content.ReadAsStringAsync();
@@ -122,10 +122,10 @@ namespace ZALREVIA.MyData.Src.ApiServices
                     var response = await manager.GetRequest(
                         url,
                         null,
-                        authorizationBearer: true,
-                        tryAuth: true,
+                        requiredAuth: true,
+                        repeatRequest: true,
                         tryAfterAuth: true,
-                        showAuth: true);
+                        showAuthPopup: true);
 
 
                     var responseBody = await response.Content.ReadAsStringAsync();
@@ -164,8 +164,7 @@ namespace ZALREVIA.MyData.Src.ApiServices
                     var response = await manager.PostRequest(
                        url,
                        res,
-                       authorizationBearer: true,
-                       tryAuth: true,
+                       repeatRequest: true,
                        tryAfterAuth: true);
 
                     var responseBody = await response.Content.ReadAsStringAsync();
@@ -202,8 +201,7 @@ namespace ZALREVIA.MyData.Src.ApiServices
                     var response = await manager.PostRequest(
                        url,
                        res,
-                       authorizationBearer: true,
-                       tryAuth: true,
+                       repeatRequest: true,
                        tryAfterAuth: true);
 
 

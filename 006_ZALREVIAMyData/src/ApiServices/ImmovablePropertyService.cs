@@ -28,10 +28,10 @@ namespace ZALREVIA.MyData.Src.ApiServices
                        {
                             { "forceUpdate", forceUpdate.ToString() }
                        }
-                       , authorizationBearer: true,
-                       tryAuth: true,
+                       , requiredAuth: true,
+                       repeatRequest: true,
                        tryAfterAuth: tryAfterAuth,
-                       showAuth: showAuth
+                       showAuthPopup: showAuth
                    );
                     string responseBody = await response.Content.ReadAsStringAsync();
                     // The body is read into a string but not logged here; PrintDebug receives the

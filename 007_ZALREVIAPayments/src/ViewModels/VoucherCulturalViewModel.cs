@@ -26,7 +26,7 @@ namespace ZALREVIA.Payments.ViewModels
         [RelayCommand]
         async Task Back()
         {
-            await _navigationService.GoBackAsync(numberOfPages: 1, animated: true);
+            await _navigationService.GoBackAsync(levels: 1, animate: true);
         }
         async Task GetVoucher()
         {

@@ -31,7 +31,7 @@ namespace ZALREVIA.PublicServices.ServicesAPI
                     {
                         {"beneficiaries", category},
                     };
-                    var response = await manager.GetRequest(NetworkConstants.BaseMainServicesPath + "/rsspa-api/catalog/categories-by-beneficiary/" + categoryId, attributes, isCUIRequest: false,isAuthenticated:true,showLoader: true, manageResponseError: true);
+                    var response = await manager.GetRequest(NetworkConstants.BaseMainServicesPath + "/rsspa-api/catalog/categories-by-beneficiary/" + categoryId, attributes, requiredAuth: false,repeatRequest:true,tryAfterAuth: true, showAuthPopup: true);
                     NetworkManager.PrintDebug(response);
                     if(response.IsSuccessStatusCode)
                     {

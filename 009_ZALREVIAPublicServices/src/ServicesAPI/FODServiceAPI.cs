@@ -32,7 +32,7 @@ namespace ZALREVIA.PublicServices.ServicesAPI
                     };
                     // No parameters are sent; the empty dictionary is passed where
                     // DownloadDocument passes null.
-                    var response = await manager.GetRequest(NetworkConstants.BasePath + "/v1/fod/GetRequestFullLists", attributes, isCUIRequest: true, isAuthenticated: true, showLoader: true, manageResponseError: true);
+                    var response = await manager.GetRequest(NetworkConstants.BasePath + "/v1/fod/GetRequestFullLists", attributes, requiredAuth: true, repeatRequest: true, tryAfterAuth: true, showAuthPopup: true);
                     NetworkManager.PrintDebug(response);
                     if(response.IsSuccessStatusCode)
                     {
@@ -62,7 +62,7 @@ namespace ZALREVIA.PublicServices.ServicesAPI
                 {
                     var manager = new NetworkManager();
                     // Both ids are inserted into the query string exactly as given.
-                    var response = await manager.GetRequest(NetworkConstants.BasePath + "/v1/fod/DownloadPDF?ServiceId=" + serviceId + "&RequestId=" + requestId, null, isCUIRequest: true, isAuthenticated: true, showLoader: true, manageResponseError: true);
+                    var response = await manager.GetRequest(NetworkConstants.BasePath + "/v1/fod/DownloadPDF?ServiceId=" + serviceId + "&RequestId=" + requestId, null, requiredAuth: true, repeatRequest: true, tryAfterAuth: true, showAuthPopup: true);
                     NetworkManager.PrintDebug(response);
                     // A non-success status returns null here without going through
                     // DeserializeError.

@@ -31,7 +31,7 @@ public class ServiceDetailsAPI
                 var queryParams = new Dictionary<string, string>()
                 {
                 };
-                HttpResponseMessage response = await networkManager.GetRequest(url, queryParams, includeTrailingSlash: false, true, true, true);
+                HttpResponseMessage response = await networkManager.GetRequest(url, queryParams, requiredAuth: false, true, true, true);
                 NetworkManager.PrintDebug(response);
 
                 if (response.IsSuccessStatusCode)

@@ -2,7 +2,6 @@ using CommunityToolkit.Maui.Converters;
 using CommunityToolkit.Maui.Views;
 using ZALREVIA.Shared.Components.Enums;
 using ZALREVIA.Shared.Utility;
-using ZALREVIA.Translations;
 using System.Windows.Input;
 
 namespace ZALREVIA.Shared.Components;

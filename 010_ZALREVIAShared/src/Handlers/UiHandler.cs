@@ -15,8 +15,10 @@ public static class UiHandler
             // then keeps the field see-through.
             if (view is Components.Base.SimpleEntry || view is Microsoft.Maui.Controls.Entry)
             {
+#if ANDROID
                 handler.PlatformView.Background = null;
                 handler.PlatformView.SetBackgroundColor(Android.Graphics.Color.Transparent);
+#endif
             }
         });
 
@@ -26,8 +28,10 @@ public static class UiHandler
             // runs.
             if (view is Components.Base.SimpleEntry || view is Microsoft.Maui.Controls.Entry)
             {
+#if ANDROID
                 handler.PlatformView.Background = null;
                 handler.PlatformView.SetBackgroundColor(Android.Graphics.Color.Transparent);
+#endif
             }
         });
     }

@@ -53,9 +53,9 @@ public interface INavigationService
     /// <summary>
     /// With dismissOutside true, a tap outside the popup can close it.
     /// </summary>
-    Task<bool> OpenSimpleConfirmationPopupAsync(string title, string positiveText, string negativeText, bool isRed, string message, bool dismissOutside = true);
+    Task<bool> OpenSimpleConfirmationPopupAsync(string title, string positiveText, string negativeText, bool isRed = false, string message = "", bool dismissOutside = true);
 
-    Task<bool> OpenInformationPopupAsync(string title, string message, string buttontext, bool dismissOutside = true);
+    Task<bool> OpenInformationPopupAsync(string title, string message, string buttontext = "OK", bool dismissOutside = true);
 
     Task PushPageInstance(ContentPage page, bool animate = true);
 

@@ -49,7 +49,7 @@ namespace ZALREVIA.Shared.Networking
         /// the chain stops after one extra attempt.
         /// </summary>
         public async Task<HttpResponseMessage> GetRequest(string url,
-            Dictionary<string, string> queryParameters, bool requiredAuth = true, bool repeatRequest = true,
+            Dictionary<string, string> queryParameters = null, bool requiredAuth = true, bool repeatRequest = true,
             bool tryAfterAuth = true, bool showAuthPopup = true)
         {
             var builder = new UriBuilder(new Uri(url));
@@ -94,7 +94,7 @@ namespace ZALREVIA.Shared.Networking
                 }
 
                 // The static flag lets only one popup show across all requests; later 401s return
-                // unchanged while it is set. This code sets it and never clears it.
+                // unchanged while it is set. AuthenticationManager clears it when the popup closes.
                 if (!AuthenticationManager.isShowedPopup)
                 {
                     AuthenticationManager.isShowedPopup = true;

@@ -1,6 +1,8 @@
 using ZALREVIA.Shared.Behaviors;
 using ZALREVIA.Shared.Components;
 using ZALREVIA.Shared.Components.Enums;
+using ZALREVIA.Shared.ViewModels;
+using CommunityToolkit.Maui.Behaviors;
 using LocalizationResourceManager.Maui;
 using Microsoft.Maui.Controls.Shapes;
 namespace ZALREVIA.Shared.Pages;
@@ -8,6 +10,85 @@ namespace ZALREVIA.Shared.Pages;
 public partial class DashboardPage  : ContentPage
 {
     private CollectionView collectionView;
+
+    /// <summary>
+    /// Set when the tiles must be built again (after a language change); the next appearance does
+    /// it and clears the flag.
+    /// </summary>
+    public static bool RequestUpdateDashboardPage { get; set; }
+
+    public DashboardPage(DashboardViewModel viewModel)
+    {
+        InitializeComponent();
+        BindingContext = viewModel;
+    }
+
+    protected override void OnAppearing()
+    {
+        base.OnAppearing();
+        var viewModel = (DashboardViewModel)BindingContext;
+        if (RequestUpdateDashboardPage)
+        {
+            RequestUpdateDashboardPage = false;
+            viewModel.InitItems();
+        }
+        viewModel.CheckApplicationVersion();
+    }
+
+    /// <summary>
+    /// One tile: the part's icon and name over a rounded card, with its notification count;
+    /// a tap runs the item's GoToCommand.
+    /// </summary>
+    private View LoadDashboardItemTemplate()
+    {
+        var image = new Image { HeightRequest = 40, HorizontalOptions = LayoutOptions.Center };
+        image.SetBinding(Image.SourceProperty, "Image");
+
+        var name = new Label
+        {
+            FontSize = 12,
+            FontFamily = "Onest",
+            HorizontalTextAlignment = TextAlignment.Center,
+            LineBreakMode = LineBreakMode.WordWrap
+        };
+        name.SetBinding(Label.TextProperty, "NameTranslation");
+        name.SetAppThemeColor(Label.TextColorProperty, ResourceColor("HumanBlack"), ResourceColor("HumanWhite"));
+
+        var count = new Label { FontSize = 10, TextColor = Colors.White, HorizontalTextAlignment = TextAlignment.Center };
+        count.SetBinding(Label.TextProperty, "NotificationCount");
+        var badge = new Border
+        {
+            BackgroundColor = ResourceColor("Red"),
+            StrokeThickness = 0,
+            StrokeShape = new RoundRectangle { CornerRadius = new CornerRadius(8) },
+            Padding = new Thickness(5, 1),
+            HorizontalOptions = LayoutOptions.End,
+            VerticalOptions = LayoutOptions.Start,
+            Content = count
+        };
+        badge.SetBinding(IsVisibleProperty, "ShowNotifications");
+
+        var tile = new Border
+        {
+            Margin = new Thickness(6),
+            Padding = new Thickness(8, 16),
+            HeightRequest = 110,
+            StrokeThickness = 0,
+            StrokeShape = new RoundRectangle { CornerRadius = new CornerRadius(15) },
+            Content = new Grid
+            {
+                Children =
+                {
+                    new VerticalStackLayout { Spacing = 8, VerticalOptions = LayoutOptions.Center, Children = { image, name } },
+                    badge
+                }
+            }
+        };
+        tile.SetAppThemeColor(BackgroundColorProperty, ResourceColor("HumanWhite"), ResourceColor("BottomSheedDark"));
+        tile.SetBinding(OpacityProperty, "ItemOpacity");
+        tile.GestureRecognizers.Add(CreateTap("GoToCommand"));
+        return tile;
+    }
 
     /// <summary>
     /// Builds the page in code, with every binding given as a string path resolved against the

@@ -6,7 +6,6 @@ using ZALREVIA.Shared.Resources.Localization;
 
 namespace ZALREVIA.Shared.Pages;
 
-[XamlFilePath("Pages\\DashboardServiceDetailsPage.xaml")]
 public partial class DashboardServiceDetailsPage : ContentPage
 {
     private sealed partial class DetailsState

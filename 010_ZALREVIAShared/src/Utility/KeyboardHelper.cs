@@ -1,4 +1,6 @@
+#if ANDROID
 using ZALREVIA.Shared.Platforms.Android;
+#endif
 
 namespace ZALREVIA.Shared.Utility;
 public static class KeyboardHelper
@@ -6,6 +8,8 @@ public static class KeyboardHelper
     public static void HideKeyboard()
     {
         // Forwards to the Android implementation, the only platform referenced here.
+#if ANDROID
         ZALREVIA.Shared.Platforms.Android.KeyboardHelper.HideKeyboard();
+#endif
     }
 }

@@ -3,7 +3,7 @@ using System.Globalization;
 
 namespace ZALREVIA.Shared.Utility
 {
-    public static class ParsersUtils
+    internal static class ParsersUtils
     {
         public static decimal ParseStringDecimal(string stringToParse)
         {

@@ -3,7 +3,6 @@ using CommunityToolkit.Maui.Core.Extensions;
 using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using ZALREVIA.Resources.Localization;
 using ZALREVIA.Shared.Configs.Constants;
 using ZALREVIA.Shared.Interfaces;
 using ZALREVIA.Shared.Networking;

@@ -101,7 +101,7 @@ namespace ZALREVIA.EAppointments.ViewModels.Asp
                 SelectedDayBackgroundColor = Color.Parse("#C5DFF1"),
                 DaysTitleWeekendColor = Color.Parse("#34709B"),
                 DaysTitleColor = Color.Parse("#34709B"),
-                DaysTitleMaximumLength = DaysTitleMaxLength.Three,
+                DaysTitleMaximumLength = DaysTitleMaxLength.ThreeChars,
                 DayTappedCommand = DateTappedCommand,
                 TodayOutlineColor = Color.Parse("#6BA5CF"),
                 TodayTextColor = Color.Parse("#6BA5CF"),

@@ -69,7 +69,7 @@ namespace ZALREVIA.EAppointments.ViewModels.MakeAppointmentsFlow
         [RelayCommand]
         public async Task Close()
         {
-            await this.sm.GoBackAsync(n: 1, animated: true);
+            await this.sm.GoBackAsync(levels: 1, animate: true);
         }
 
         public void CheckButtonContinue()
@@ -104,7 +104,7 @@ namespace ZALREVIA.EAppointments.ViewModels.MakeAppointmentsFlow
                 ["citizen"] = CitizenshipSelected,
                 ["services"] = listChecked,
                 ["model"] = Model
-            }, animated: true);
+            }, animate: true);
 
         }
     }

@@ -135,7 +135,7 @@ namespace ZALREVIA.EAppointments.ViewModels.MakeAppointmentsFlow
         [RelayCommand]
         public async Task Close()
         {
-            await this._navigationService.GoBackAsync(n: 1, animated: true);
+            await this._navigationService.GoBackAsync(levels: 1, animate: true);
         }
 
         [RelayCommand]
@@ -166,7 +166,7 @@ namespace ZALREVIA.EAppointments.ViewModels.MakeAppointmentsFlow
                     ["user"] = UserInfo,
                     ["code"] = result.data.UserAccessToken,
                     ["listResult"] = result.data.AppointmentRequestResultModels
-                }, animated: true);
+                }, animate: true);
             }
             else
             {

@@ -142,7 +142,7 @@ public partial class SelectDateForServiceViewModel : BaseViewModel, IQueryAttrib
                 DisableSwipeDetection = true,
                 DaysTitleWeekendColor = Color.Parse("#34709B"),
                 DaysTitleColor = Color.Parse("#34709B"),
-                DaysTitleMaximumLength = DaysTitleMaxLength.ThreeLetters,
+                DaysTitleMaximumLength = DaysTitleMaxLength.ThreeChars,
                 DayTappedCommand = DateTappedCommand,
                 TodayOutlineColor = Color.Parse("#6BA5CF"),
                 TodayTextColor = Color.Parse("#6BA5CF"),

@@ -109,7 +109,7 @@ public partial class BeneficiariesViewModel : BaseViewModel, IQueryAttributable
     [RelayCommand]
     public async Task Back()
     {
-      await _navigationService.GoBackAsync(steps: 1, animated: true);
+      await _navigationService.GoBackAsync(levels: 1, animate: true);
     }
 
 
@@ -120,7 +120,7 @@ public partial class BeneficiariesViewModel : BaseViewModel, IQueryAttributable
         // The selection is handed back through shared storage under "Beneficiary"; the previous
         // page must read that same key.
         DataStorageSingleton.Instance.Put("Beneficiary", model);
-        await _navigationService.GoBackAsync(steps: 1, animated: true);
+        await _navigationService.GoBackAsync(levels: 1, animate: true);
     }
     #endregion
 }

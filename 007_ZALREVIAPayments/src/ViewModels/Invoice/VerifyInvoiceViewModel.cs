@@ -32,7 +32,7 @@ public partial class VerifyInvoiceViewModel : BaseViewModel
     [RelayCommand]
     private async Task Back()
     {
-        await _navigationService.GoBackAsync(steps: 1, animated: true);
+        await _navigationService.GoBackAsync(levels: 1, animate: true);
     }
 
     [RelayCommand]
@@ -53,7 +53,7 @@ public partial class VerifyInvoiceViewModel : BaseViewModel
                 {"verifyInvoiceModel", result.data}
             };
 
-            await _navigationService.GoToAsync("InvoiceDetailsPage", parameters, animated: true);
+            await _navigationService.GoToAsync("InvoiceDetailsPage", parameters, animate: true);
         }
     }
 

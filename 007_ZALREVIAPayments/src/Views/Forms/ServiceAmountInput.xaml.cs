@@ -157,7 +157,7 @@ public partial class ServiceAmountInput
         
         // Only a confirmed popup marks the payee for deletion under "BeneficiaryToDelete" and
         // closes the dialog; cancelling leaves it open.
-        if (await _navigationService.OpenSimpleConfirmationPopupAsync(popupTitle, popupConfirmButton, popupCancelButton, showIcon: true, "", true))
+        if (await _navigationService.OpenSimpleConfirmationPopupAsync(popupTitle, popupConfirmButton, popupCancelButton, isRed: true, "", true))
         { 
             DataStorageSingleton.Instance.Put("BeneficiaryToDelete", beneficiary);
             await Navigation.PopModalAsync();    

@@ -56,7 +56,7 @@ public partial class ControlDetailsViewModel : BaseViewModel, IQueryAttributable
 
     [RelayCommand]
     public async Task Close(){
-        await _navigationService.GoBackAsync(count: 1, animate: true);
+        await _navigationService.GoBackAsync(levels: 1, animate: true);
     }
 
 }

@@ -45,6 +45,6 @@ public partial class VehicleDetailsViewMoel : BaseViewModel, IQueryAttributable 
 
 	[RelayCommand]
 	private async Task Close() {
-		await _navigationService.GoBackAsync(skipIntermediate: 1);
+		await _navigationService.GoBackAsync(levels: 1);
 	}
 }

@@ -1,0 +1,31 @@
+// Namespaces that files of the app import and that hold no type of their own: each gets an empty
+// marker so that the imports resolve.
+namespace ZALREVIA.Shared.Resources.Localization { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Configs.Constants { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Networking.Requests { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Models.API.Payments { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Common { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Components.BottomSheets { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Controls { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Events { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Exceptions { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Helpers { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.I18n { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Localization { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Logging { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Messaging { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Models.API.BackendInfo { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.MyData.Models { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Networking.Models.Compensations { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Networking.RequestProvider { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Networking.ServiceModels.Requests { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Resources.Styles { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Serialization { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Services.Interfaces { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Services.Localization { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Utilities { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Utils { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Views.AuthenticationModal { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Views.Modals.YesNoModal { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Views.Widgets { internal static class NamespaceMarker { } }
+namespace ZALREVIA.Shared.Singletons { internal static class NamespaceMarker { } }
