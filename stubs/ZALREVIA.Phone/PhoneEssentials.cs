@@ -52,6 +52,7 @@ public static class PhoneEssentials
         Set(typeof(DeviceInfo), "SetCurrent", new PhoneDeviceInfo());
         Set(typeof(DeviceDisplay), "SetCurrent", new PhoneDisplay());
         Set(typeof(SemanticScreenReader), "SetDefault", new SilentScreenReader());
+        PhonePermissions.Install();
         Set(typeof(MediaPicker), "SetDefault", new AskingPicker());
         Set(typeof(FilePicker), "SetDefault", new AskingPicker());
     }
