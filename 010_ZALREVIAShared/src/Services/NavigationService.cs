@@ -1,3 +1,4 @@
+using CommunityToolkit.Maui.Extensions;
 using CommunityToolkit.Maui.Views;
 using ZALREVIA.Shared.Components;
 using ZALREVIA.Shared.Components.Enums;
