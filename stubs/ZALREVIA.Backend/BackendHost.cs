@@ -19,9 +19,13 @@ public static class BackendHost
         builder.Logging.SetMinimumLevel(LogLevel.Warning);
         builder.Services.ConfigureHttpJsonOptions(o => o.SerializerOptions.PropertyNamingPolicy = null);
 
-        var app = builder.Build();
         var store = DataStore.Load(Path.Combine(AppContext.BaseDirectory, "Data"));
         var auth = new Auth(store);
+        // Tests reach the state and the tokens through app.Services.
+        builder.Services.AddSingleton(store);
+        builder.Services.AddSingleton(auth);
+
+        var app = builder.Build();
 
         app.MapAuth(auth);
         app.MapShared(store, auth);
