@@ -1,9 +1,413 @@
-// Stand-in for the remote endpoints that the Shared part calls.
+// Stand-in for the remote endpoints that the Shared part calls (its Networking/Services, the dashboard
+// and the public service details), on the state seeded from Data/shared.json and Data/citizen.json.
+using System.Globalization;
+using System.Text.Encodings.Web;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+
 namespace ZALREVIA.Backend.Endpoints;
 
 public static class SharedEndpoints
 {
+    /// <summary>
+    /// Routes that another part's code calls too (saved cards, payment status, legal-person fees,
+    /// public service details, the compensation requests): mapped with this order so that the
+    /// owning part's file, if it maps the same route, answers instead, with no ambiguity.
+    /// </summary>
+    const int Fallback = 1;
+
     public static void MapShared(this WebApplication app, DataStore store, Auth auth)
     {
+        var shared = store["shared"];
+        var citizen = store["citizen"];
+        JsonArray List(string name) => shared[name].AsArray();
+
+        // The access history is seeded as days before the start, so "the last month" always holds some.
+        foreach (var entry in List("historyAccess"))
+        {
+            entry["time"] = DateTime.Now.Date.AddDays(-(int)entry["daysAgo"]).AddHours(10).ToString("s");
+            entry.AsObject().Remove("daysAgo");
+        }
+
+        JsonObject CompanyOf(Auth.Session session, string idno) =>
+            (string)citizen["idnp"] == session.Idnp
+                ? citizen["companies"].AsArray().FirstOrDefault(c => (string)c["idno"] == idno)?.AsObject()
+                : null;
+
+        // Contacts: the citizen's e-mail and telephone.
+        app.MapGet("/v1/profile/contacts", (HttpContext ctx) =>
+        {
+            var contacts = new JsonArray();
+            if ((string)citizen["idnp"] == auth.SessionOf(ctx).Idnp)
+            {
+                contacts.Add(new JsonObject { ["contact"] = (string)citizen["email"], ["contactType"] = "Email", ["verification"] = (bool)citizen["emailVerified"] });
+                contacts.Add(new JsonObject { ["contact"] = (string)citizen["phone"], ["contactType"] = "Telephone", ["verification"] = (bool)citizen["phoneVerified"] });
+            }
+            return Json(contacts);
+        }).RequireToken(auth);
+
+        // Inbox: newest first, searched by SearchBy, paged by PageNumber (from 1) and PageSize.
+        app.MapGet("/v1/profile/messages", (HttpContext ctx, int? PageNumber, int? PageSize, string SearchBy) =>
+        {
+            var idnp = auth.SessionOf(ctx).Idnp;
+            lock (store.Sync)
+            {
+                IEnumerable<JsonNode> found = List("messages")
+                    .Where(m => (string)m["userId"] == idnp)
+                    .Where(m => string.IsNullOrWhiteSpace(SearchBy)
+                        || new[] { "subject", "serviceName", "body" }.Any(k => Has((string)m[k], SearchBy)))
+                    .OrderByDescending(m => Date(m["createdAt"]));
+                if (PageNumber != null)
+                {
+                    var size = PageSize is > 0 ? PageSize.Value : 10;
+                    found = found.Skip((Math.Max(PageNumber.Value, 1) - 1) * size).Take(size);
+                }
+                return Json(new JsonArray(found.Select(m =>
+                {
+                    var item = m.DeepClone().AsObject();
+                    item.Remove("body");
+                    item.Remove("attachements");
+                    return (JsonNode)item;
+                }).ToArray()));
+            }
+        }).RequireToken(auth);
+
+        JsonNode MessageOf(HttpContext ctx, string id) =>
+            List("messages").FirstOrDefault(m => (string)m["messageId"] == id && (string)m["userId"] == auth.SessionOf(ctx).Idnp);
+
+        app.MapGet("/v1/profile/messages/{id}", (HttpContext ctx, string id) =>
+        {
+            lock (store.Sync)
+                return MessageOf(ctx, id) is { } message ? Json(message) : Results.NotFound();
+        }).RequireToken(auth);
+
+        app.MapPost("/v1/profile/messages/read/{id}", (HttpContext ctx, string id) =>
+        {
+            lock (store.Sync)
+            {
+                if (MessageOf(ctx, id) is not { } message)
+                    return Results.NotFound();
+                message["read"] = true;
+                message["lastUpdatedAt"] = DateTime.Now.ToString("s");
+                message["lastUpdatedBy"] = auth.SessionOf(ctx).Idnp;
+                return Results.Ok(true);
+            }
+        }).RequireToken(auth);
+
+        // The client deletes a message with a POST to the message's own path.
+        app.MapPost("/v1/profile/messages/{id}", (HttpContext ctx, string id) =>
+        {
+            lock (store.Sync)
+                return MessageOf(ctx, id) is { } message && List("messages").Remove(message) ? Results.Ok(true) : Results.NotFound();
+        }).RequireToken(auth);
+
+        // Qualified electronic signatures issued in [From, To]; validity and status worked out now.
+        JsonNode Signature(JsonNode s)
+        {
+            var item = s.DeepClone().AsObject();
+            var revoked = (bool)item["revoked"];
+            item.Remove("revoked");
+            var valid = !revoked && Date(item["expirationDate"]) > DateTime.Now;
+            item["valability"] = valid;
+            item["status"] = revoked ? "Revocată" : valid ? "Valabilă" : "Expirată";
+            return item;
+        }
+
+        app.MapGet("/v1/profile/electronic-signatures", (string From, string To) =>
+        {
+            lock (store.Sync)
+                return Json(new JsonArray(List("signatures")
+                    .Where(s => InPeriod(Date(s["issueDate"]), From, To))
+                    .OrderByDescending(s => Date(s["issueDate"]))
+                    .Select(Signature).ToArray()));
+        }).RequireToken(auth);
+
+        app.MapGet("/v1/profile/electronic-signatures/{serial}", (string serial) =>
+        {
+            lock (store.Sync)
+                return List("signatures").FirstOrDefault(s => (string)s["serialNumber"] == serial) is { } s
+                    ? Json(Signature(s)) : Results.NotFound();
+        }).RequireToken(auth);
+
+        // Frequently asked questions: public.
+        app.MapGet("/v1/profile/faq", () =>
+        {
+            lock (store.Sync)
+                return Json(List("faq"));
+        });
+
+        // Who accessed the citizen's data, newest first, within [From, To].
+        app.MapGet("/v1/profile/history-access", (string From, string To) =>
+        {
+            lock (store.Sync)
+                return Json(new JsonArray(List("historyAccess")
+                    .Where(h => InPeriod(Date(h["time"]), From, To))
+                    .OrderByDescending(h => Date(h["time"]))
+                    .Select(h => h.DeepClone()).ToArray()));
+        }).RequireToken(auth);
+
+        app.MapGet("/v1/profile/history-access/{id}", (string id) =>
+        {
+            lock (store.Sync)
+                return List("historyAccess").FirstOrDefault(h => (string)h["id"] == id) is { } h ? Json(h) : Results.NotFound();
+        }).RequireToken(auth);
+
+        // A problem report is kept in shared["reports"]; it may come from a visitor not signed in
+        // (the client then sends the e-mail "Unknown").
+        app.MapPost("/v1/profile/report", (HttpContext ctx, JsonObject body) =>
+        {
+            var type = (int?)body?["typeOfProblem"];
+            if (type is not (>= 0 and <= 5) || string.IsNullOrWhiteSpace((string)body["subject"]))
+                return Results.BadRequest();
+            lock (store.Sync)
+            {
+                var report = body.DeepClone().AsObject();
+                report["id"] = Guid.NewGuid().ToString();
+                report["idnp"] = auth.SessionOf(ctx)?.Idnp;
+                report["receivedAt"] = DateTime.Now.ToString("s");
+                List("reports").Add(report);
+                return Json(new JsonObject { ["id"] = report["id"].DeepClone() });
+            }
+        });
+
+        // Dashboard banners: those running now, the latest started first. Public.
+        app.MapGet("/v1/banners", () =>
+        {
+            lock (store.Sync)
+                return Json(new JsonArray(List("banners")
+                    .Where(b => Date(b["startDate"]) <= DateTime.Now && DateTime.Now <= Date(b["endDate"]))
+                    .OrderByDescending(b => Date(b["startDate"]))
+                    .Select(b => b.DeepClone()).ToArray()));
+        });
+
+        // Saved cards of the signed-in citizen.
+        app.MapGet("/v1/payments/saved-cards", (HttpContext ctx) =>
+        {
+            var idnp = auth.SessionOf(ctx).Idnp;
+            lock (store.Sync)
+                return Json(new JsonArray(List("cards").Where(c => (string)c["idnp"] == idnp).Select(c => c.DeepClone()).ToArray()));
+        }).RequireToken(auth).WithOrder(Fallback);
+
+        app.MapPost("/v1/saved-card/delete", (HttpContext ctx, JsonObject body) =>
+        {
+            var idnp = auth.SessionOf(ctx).Idnp;
+            lock (store.Sync)
+            {
+                var card = List("cards").FirstOrDefault(c => (string)c["idnp"] == idnp
+                    && (string)c["cardId"] == (string)body?["billerClientID"] && (string)c["cardNumber"] == (string)body?["cardNumber"]);
+                return card != null && List("cards").Remove(card) ? Results.Ok(true) : Results.NotFound();
+            }
+        }).RequireToken(auth);
+
+        // Saving a card without a debit: a transaction whose PaymentUrl is the bank's card page.
+        app.MapPost("/v1/payments/savecard-no-debit", (HttpContext ctx, JsonObject body) =>
+        {
+            var id = Guid.NewGuid().ToString();
+            lock (store.Sync)
+                List("cardTransactions").Add(new JsonObject
+                {
+                    ["transactionId"] = id,
+                    ["idnp"] = auth.SessionOf(ctx).Idnp,
+                    ["isMdCard"] = (bool?)body?["IsMdCard"] ?? true,
+                    ["status"] = "Pending",
+                });
+            return Json(new JsonObject
+            {
+                ["TransactionID"] = id,
+                ["PaymentUrl"] = $"{ctx.Request.Scheme}://{ctx.Request.Host}/gateway/card/{id}",
+                ["Status"] = "Pending",
+            });
+        }).RequireToken(auth);
+
+        // Stand-in for the bank's card page: opening it enters the card (cardNumber, a test
+        // Visa by default) and saves it for the transaction's citizen.
+        app.MapGet("/gateway/card/{transactionId}", (string transactionId, string cardNumber) =>
+        {
+            cardNumber = string.IsNullOrWhiteSpace(cardNumber) ? "4111111111111111" : cardNumber.Replace(" ", "");
+            lock (store.Sync)
+            {
+                var transaction = List("cardTransactions").FirstOrDefault(t => (string)t["transactionId"] == transactionId);
+                if (transaction == null || (string)transaction["status"] != "Pending")
+                    return Results.NotFound();
+                if (cardNumber.Length < 12 || !cardNumber.All(char.IsDigit))
+                    return Results.BadRequest();
+                transaction["status"] = "Completed";
+                List("cards").Add(new JsonObject
+                {
+                    ["id"] = Guid.NewGuid().ToString(),
+                    ["idnp"] = (string)transaction["idnp"],
+                    ["cardId"] = "biller-" + transactionId[..6],
+                    ["cardNumber"] = cardNumber[..6] + new string('*', cardNumber.Length - 10) + cardNumber[^4..],
+                    ["cardType"] = cardNumber[0] switch { '4' => 1, '5' or '2' => 2, '3' => 3, '6' => 4, _ => 0 },
+                    ["createdAt"] = DateTime.Now.ToString("s"),
+                });
+                return Results.Text("Cardul a fost salvat. Reveniți în aplicație.", "text/plain; charset=utf-8");
+            }
+        });
+
+        // Status of a card-saving transaction: 200 once the card was entered, 409 while pending.
+        app.MapPost("/v1/payments/status", (HttpContext ctx, JsonObject body) =>
+        {
+            var idnp = auth.SessionOf(ctx).Idnp;
+            lock (store.Sync)
+            {
+                var transaction = List("cardTransactions").FirstOrDefault(t =>
+                    (string)t["transactionId"] == (string)body?["transactionId"] && (string)t["idnp"] == idnp);
+                if (transaction == null)
+                    return Results.NotFound();
+                var status = new JsonObject { ["transactionId"] = transaction["transactionId"].DeepClone(), ["status"] = transaction["status"].DeepClone() };
+                return (string)transaction["status"] == "Completed" ? Json(status) : Json(status, StatusCodes.Status409Conflict);
+            }
+        }).RequireToken(auth).WithOrder(Fallback);
+
+        app.MapGet("/v1/legal-person-fees", () =>
+        {
+            lock (store.Sync)
+                return Json(shared["legalPersonFees"]);
+        }).RequireToken(auth).WithOrder(Fallback);
+
+        // Compensation: which of the posted companies (the citizen's own) may ask for it, with the
+        // invoices not yet claimed in a request.
+        JsonArray OpenInvoices(JsonObject company) => new(company["compensation"]["invoices"].AsArray()
+            .Where(i => !List("compensationRequests").Any(r => (string)r["requestorIdno"] == (string)company["idno"]
+                && r["invoices"].AsArray().Any(x => (string)x["invoiceNumber"] == (string)i["invoiceNumber"])))
+            .Select(i => i.DeepClone()).ToArray());
+
+        app.MapPost("/v1/fod/verify-companies-eligibility", (HttpContext ctx, List<string> idnos) =>
+        {
+            var session = auth.SessionOf(ctx);
+            lock (store.Sync)
+                return Json(new JsonArray((idnos ?? new()).Distinct()
+                    .Select(idno => CompanyOf(session, idno))
+                    .Where(c => c != null && (bool)c["compensation"]["eligible"])
+                    .Select(c => (JsonNode)new JsonObject
+                    {
+                        ["idno"] = (string)c["idno"],
+                        ["askForAdditionalAid"] = (bool)c["compensation"]["askForAdditionalAid"],
+                        ["invoices"] = OpenInvoices(c),
+                    }).ToArray()));
+        }).RequireToken(auth);
+
+        // The citizen's compensation requests for Filter.IdnoList, searched by Keyword, sorted by
+        // date (SortDirection 0 oldest first, else newest first), Page counted from 0.
+        app.MapPost("/v1/fod/verify-request-status", (HttpContext ctx, JsonObject body) =>
+        {
+            var idnp = auth.SessionOf(ctx).Idnp;
+            var idnos = body?["Filter"]?["IdnoList"]?.AsArray().Select(i => (string)i).ToList();
+            var keyword = (string)body?["Keyword"];
+            var page = Math.Max((int?)body?["Page"] ?? 0, 0);
+            var size = (int?)body?["PageSize"] ?? 0;
+            if (size <= 0)
+                size = 10;
+            lock (store.Sync)
+            {
+                var found = List("compensationRequests")
+                    .Where(r => (string)r["requestorIdnp"] == idnp)
+                    .Where(r => idnos == null || idnos.Contains((string)r["requestorIdno"]))
+                    .Where(r => string.IsNullOrWhiteSpace(keyword)
+                        || new[] { "requestNumber", "requestorCompanyName", "iban" }.Any(k => Has((string)r[k], keyword)))
+                    .ToList();
+                var sorted = (int?)body?["SortDirection"] == 0
+                    ? found.OrderBy(r => Date(r["requestedDate"]))
+                    : found.OrderByDescending(r => Date(r["requestedDate"]));
+                return Json(new JsonObject
+                {
+                    ["items"] = new JsonArray(sorted.Skip(page * size).Take(size).Select(r => r.DeepClone()).ToArray()),
+                    ["total"] = found.Count,
+                });
+            }
+        }).RequireToken(auth).WithOrder(Fallback);
+
+        // A request for an eligible company of the citizen, with the consent and at least one of
+        // its open invoices or an invoice entered by hand; the answer is read whatever the status.
+        app.MapPost("/v1/fod/create-request", (HttpContext ctx, JsonObject body) =>
+        {
+            var session = auth.SessionOf(ctx);
+            IResult Refused(string error, IEnumerable<string> invoices = null) => Json(new JsonObject
+            {
+                ["success"] = false, ["message"] = null, ["error"] = error,
+                ["invoices"] = new JsonArray((invoices ?? []).Select(i => (JsonNode)i).ToArray()),
+            }, StatusCodes.Status400BadRequest);
+
+            lock (store.Sync)
+            {
+                var company = CompanyOf(session, (string)body?["RequestorIdno"]);
+                if (company == null || !(bool)company["compensation"]["eligible"])
+                    return Refused("Compania nu este eligibilă pentru compensație.");
+                if ((bool?)body["RequestorConsent"] != true)
+                    return Refused("Lipsește acordul solicitantului.");
+                if (string.IsNullOrWhiteSpace((string)body["Iban"]))
+                    return Refused("Lipsește contul bancar.");
+                var open = OpenInvoices(company);
+                var chosen = body["DefaultInvoices"]?.AsArray().Select(i => (string)i["InvoiceNumber"]).ToList() ?? [];
+                var unknown = chosen.Where(n => !open.Any(i => (string)i["invoiceNumber"] == n)).ToList();
+                if (unknown.Count > 0)
+                    return Refused("Facturile nu pot fi compensate.", unknown);
+                var invoices = open.Where(i => chosen.Contains((string)i["invoiceNumber"])).Select(i => i.DeepClone())
+                    .Concat((body["CustomInvoices"]?.AsArray() ?? []).Select(i => (JsonNode)new JsonObject
+                    {
+                        ["customerNumber"] = (string)i["CustomerNumber"],
+                        ["invoiceNumber"] = (string)i["InvoiceNumber"],
+                    })).ToArray();
+                if (invoices.Length == 0)
+                    return Refused("Nu a fost aleasă nicio factură.");
+
+                var last = List("compensationRequests").Select(r => int.Parse(((string)r["requestNumber"])[^6..])).DefaultIfEmpty(0).Max();
+                var number = $"FOD-{DateTime.Now.Year}-{last + 1:D6}";
+                List("compensationRequests").Add(new JsonObject
+                {
+                    ["requestNumber"] = number,
+                    ["requestorIdnp"] = session.Idnp,
+                    ["requestorIdno"] = (string)company["idno"],
+                    ["requestorCompanyName"] = (string)company["name"],
+                    ["iban"] = (string)body["Iban"],
+                    ["status"] = 0,
+                    ["statusReason"] = null,
+                    ["requestedDate"] = DateTime.Now.ToString("s"),
+                    ["calculatedCompensation"] = 0,
+                    ["invoices"] = new JsonArray(invoices),
+                });
+                return Json(new JsonObject
+                {
+                    ["success"] = true, ["message"] = $"Cererea {number} a fost înregistrată.", ["error"] = null,
+                    ["invoices"] = new JsonArray(invoices.Select(i => (JsonNode)(string)i["invoiceNumber"]).ToArray()),
+                });
+            }
+        }).RequireToken(auth).WithOrder(Fallback);
+
+        app.MapGet("/v1/fod/get-bank-accounts", (HttpContext ctx, string idno) =>
+        {
+            lock (store.Sync)
+                return CompanyOf(auth.SessionOf(ctx), idno) is { } company ? Json(company["bankAccounts"]) : Results.NotFound();
+        }).RequireToken(auth).WithOrder(Fallback);
+
+        // Public service details by code, on the public services host (the same stand-in). Public.
+        app.MapGet("/rsspa-api/public-service/code/{code}", (string code) =>
+        {
+            lock (store.Sync)
+                return List("publicServices").FirstOrDefault(s => (string)s["code"] == code) is { } service ? Json(service) : Results.NotFound();
+        }).WithOrder(Fallback);
     }
+
+    /// <summary>
+    /// The node as JSON text, written at once (inside the caller's lock).
+    /// </summary>
+    static IResult Json(JsonNode node, int status = StatusCodes.Status200OK) =>
+        Results.Content(node?.ToJsonString(Written) ?? "null", "application/json", null, status);
+
+    static readonly JsonSerializerOptions Written = new() { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
+    static DateTime Date(JsonNode node) =>
+        DateTime.Parse((string)node, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+
+    static bool Has(string text, string part) =>
+        text != null && CultureInfo.InvariantCulture.CompareInfo.IndexOf(text, part.Trim(),
+            CompareOptions.IgnoreCase | CompareOptions.IgnoreNonSpace) >= 0;
+
+    /// <summary>
+    /// From and To as the client sends them ("yyyy-MM-dd HH:mm:ss"); a missing bound is open.
+    /// </summary>
+    static bool InPeriod(DateTime time, string from, string to) =>
+        (string.IsNullOrEmpty(from) || time >= DateTime.Parse(from, CultureInfo.InvariantCulture))
+        && (string.IsNullOrEmpty(to) || time <= DateTime.Parse(to, CultureInfo.InvariantCulture));
 }
