@@ -1,15 +1,19 @@
 namespace ZALREVIA.Shared.Services;
 
 /// <summary>
-/// The platform secure storage, through an injectable service.
+/// The app's secure storage. MAUI makes the ISecureStorage registered in DI the static
+/// SecureStorage.Default once the app is built, so this hands on to the platform's storage taken
+/// before that.
 /// </summary>
 public class SecureStorageService : ISecureStorage
 {
-    public Task<string> GetAsync(string key) => SecureStorage.Default.GetAsync(key);
+    private readonly ISecureStorage _platform = SecureStorage.Default;
 
-    public Task SetAsync(string key, string value) => SecureStorage.Default.SetAsync(key, value);
+    public Task<string> GetAsync(string key) => _platform.GetAsync(key);
 
-    public bool Remove(string key) => SecureStorage.Default.Remove(key);
+    public Task SetAsync(string key, string value) => _platform.SetAsync(key, value);
 
-    public void RemoveAll() => SecureStorage.Default.RemoveAll();
+    public bool Remove(string key) => _platform.Remove(key);
+
+    public void RemoveAll() => _platform.RemoveAll();
 }

@@ -1,0 +1,94 @@
+using LocalizationResourceManager.Maui;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui.Accessibility;
+using ZALREVIA.Phone;
+using ZALREVIA.Shared;
+using ZALREVIA.Shared.Interfaces;
+using ZALREVIA.Shared.Networking;
+using ZALREVIA.Shared.Resources.Translations;
+using ZALREVIA.Tests.Infrastructure;
+using Xunit;
+
+namespace ZALREVIA.Tests.Shared;
+
+/// <summary>
+/// The Shared part as the app joins it (AddSharedModule on a MAUI builder, with what Core adds
+/// beside it), on the phone stand-in with fresh storage, against the backend stand-in, in a Shell
+/// holding the routes that Shared's pages go to.
+/// </summary>
+public sealed class SharedApp
+{
+    public MauiApp App { get; }
+    public Shell Shell { get; } = new();
+
+    public SharedApp(BackendFixture backend)
+    {
+        PhoneEssentials.Install(Path.Combine(Path.GetTempPath(), "zalrevia-tests", Guid.NewGuid().ToString("N")));
+        NetworkConstants.BasePath = NetworkConstants.BaseMainServicesPath = backend.BaseUrl;
+
+        var builder = MauiApp.CreateBuilder();
+        builder.AddSharedModule();
+        builder.UseLocalizationResourceManager(settings => settings.AddResource(Translations.ResourceManager));
+        builder.Services.AddSingleton(SemanticScreenReader.Default);
+        builder.Services.AddSingleton<IAppLinkCentre, NoLinks>();
+        App = builder.Build();
+        AuthenticationManager.ZalreviaApp = App;
+        AuthenticationManager.isShowedPopup = false;
+
+        foreach (var route in new[] { "PinPage", "DashboardPage", "RegisterPinPage", "ActivateBiometricsPage" })
+            Shell.Items.Add(new ShellContent { Route = route, ContentTemplate = new DataTemplate(typeof(ContentPage)) });
+        foreach (var route in new[] { "UpdatePinPage", "DashboardServiceDetailsPage", "ReportProblemPage", "CompensationMainPage" })
+            Route(route, null);
+        IApplication app = new PhoneApp(Shell);
+        foreach (var key in new[] { "HumanWhite", "HumanBlack", "Gray600", "LGray3", "Red_F03A3A" })
+            ((Application)app).Resources[key] = Colors.Gray;
+        app.CreateWindow(null);
+    }
+
+    public T Get<T>() => App.Services.GetRequiredService<T>();
+
+    /// <summary>
+    /// Points a route at a plain page bound to the given view model (Shell hands it the query).
+    /// </summary>
+    public void Route(string route, object viewModel)
+    {
+        Routing.UnRegisterRoute(route);
+        Routing.RegisterRoute(route, new PageFactory(viewModel));
+    }
+
+    public string Location => Shell.CurrentState.Location.ToString();
+
+    /// <summary>
+    /// Runs on the phone's UI thread, as the app's own code does.
+    /// </summary>
+    public static Task Ui(Func<Task> action) => PhoneEssentials.Dispatcher.DispatchAsync(action);
+
+    /// <summary>
+    /// The popup shown on top (the toolkit shows it as a modal page bound to the popup).
+    /// </summary>
+    public T Popup<T>() where T : class => (Shell.Navigation.ModalStack.LastOrDefault() as ContentPage)?.BindingContext as T;
+
+    public static async Task Until(Func<bool> condition)
+    {
+        for (var i = 0; i < 200 && !condition(); i++)
+            await Task.Delay(25);
+        Assert.True(condition());
+    }
+
+    class PhoneApp(Shell shell) : Application
+    {
+        protected override Window CreateWindow(IActivationState activationState) => new(shell);
+    }
+
+    class PageFactory(object viewModel) : RouteFactory
+    {
+        public override Element GetOrCreate() => new ContentPage { BindingContext = viewModel };
+
+        public override Element GetOrCreate(IServiceProvider services) => GetOrCreate();
+    }
+
+    class NoLinks : IAppLinkCentre
+    {
+        public Task ProcessLinkAsync(string link) => Task.CompletedTask;
+    }
+}
