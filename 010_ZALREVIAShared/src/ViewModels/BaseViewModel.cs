@@ -14,6 +14,22 @@ public partial class BaseViewModel : ObservableObject
     private string title;
 
     /// <summary>
+    /// Runs the action with IsBusy set, and clears it whether or not the action throws.
+    /// </summary>
+    protected void RunIsBusyTask(Action action)
+    {
+        IsBusy = true;
+        try
+        {
+            action();
+        }
+        finally
+        {
+            IsBusy = false;
+        }
+    }
+
+    /// <summary>
     /// Runs the task with IsBusy set, and clears it whether or not the task throws.
     /// </summary>
     protected async Task RunIsBusyTaskAsync(Func<Task> task)
