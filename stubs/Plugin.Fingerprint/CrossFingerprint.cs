@@ -36,7 +36,8 @@ namespace Plugin.Fingerprint.Abstractions
     public enum AuthenticationType
     {
         None,
-        Fingerprint
+        Fingerprint,
+        Face
     }
 
     public class AuthenticationRequestConfiguration(string title, string reason)
