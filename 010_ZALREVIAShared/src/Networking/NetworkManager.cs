@@ -403,9 +403,9 @@ namespace ZALREVIA.Shared.Networking
             }
 
             // Spaces are turned back into '+', as happens when a base64 token passes through form
-            // or URL decoding, for example "ab cd" becomes "ab+cd". A missing refresh token makes
-            // Contains throw.
-            if (refreshToken.Contains(" "))
+            // or URL decoding, for example "ab cd" becomes "ab+cd". A missing refresh token is sent
+            // as null, which the server refuses.
+            if (refreshToken != null && refreshToken.Contains(" "))
             {
                 refreshToken = refreshToken.Replace(" ", "+");
             }

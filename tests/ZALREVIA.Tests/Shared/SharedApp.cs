@@ -6,6 +6,7 @@ using ZALREVIA.Shared;
 using ZALREVIA.Shared.Interfaces;
 using ZALREVIA.Shared.Networking;
 using ZALREVIA.Shared.Resources.Translations;
+using ZALREVIA.Shared.ViewModels;
 using ZALREVIA.Tests.Infrastructure;
 using Xunit;
 
@@ -35,8 +36,13 @@ public sealed class SharedApp
         AuthenticationManager.ZalreviaApp = App;
         AuthenticationManager.isShowedPopup = false;
 
-        foreach (var route in new[] { "PinPage", "DashboardPage", "RegisterPinPage", "ActivateBiometricsPage" })
+        foreach (var route in new[] { "PinPage", "DashboardPage", "RegisterPinPage" })
             Shell.Items.Add(new ShellContent { Route = route, ContentTemplate = new DataTemplate(typeof(ContentPage)) });
+        Shell.Items.Add(new ShellContent
+        {
+            Route = "ActivateBiometricsPage",
+            Content = new ContentPage { BindingContext = Get<ActivateBiometricsViewModel>() }
+        });
         foreach (var route in new[] { "UpdatePinPage", "DashboardServiceDetailsPage", "ReportProblemPage", "CompensationMainPage" })
             Route(route, null);
         IApplication app = new PhoneApp(Shell);

@@ -42,6 +42,18 @@ public class SharedJobsTests(BackendFixture backend)
         });
 
         Assert.Equal("//DashboardPage", app.Location);
+
+        Preferences.Set("general.biometricAuthAvailable", true);
+        var again = app.Get<PinViewModel>();
+        await Ui(async () =>
+        {
+            await app.Shell.GoToAsync("//PinPage");
+            await again.CheckBiometrics();
+            await again.CheckExistingPin();
+        });
+
+        Assert.True(again.BiometricsAvailable);
+        Assert.Equal("//DashboardPage", app.Location);
     }
 
     [Fact]
@@ -68,6 +80,28 @@ public class SharedJobsTests(BackendFixture backend)
 
         Assert.Equal(app.Get<IPinService>().HashPin(Pin), await SecureStorage.GetAsync("pinHash"));
         Assert.Equal(await app.Get<IPinService>().CanUseBiometricsAsync() ? "//ActivateBiometricsPage" : "//DashboardPage", app.Location);
+    }
+
+    [Fact]
+    public async Task Job3_BiometricUnlockIsTurnedOnAfterANewPin()
+    {
+        var app = new SharedApp(backend);
+        var register = app.Get<RegisterPinViewModel>();
+
+        await Ui(async () =>
+        {
+            register.ApplyQueryAttributes(new Dictionary<string, object> { ["OnSuccessRedirectTo"] = "//PinPage" });
+            foreach (var _ in "12")
+                await register.PinEnteredCommand.ExecuteAsync(Pin);
+            Assert.Equal("//ActivateBiometricsPage", app.Location);
+            var vm = app.Get<ActivateBiometricsViewModel>();
+            await vm.OnAppearing();
+            Assert.False(vm.IsFaceIdAvailable);
+            await vm.ActivateCommand.ExecuteAsync(null);
+        });
+
+        Assert.True(Preferences.Get("general.biometricAuthAvailable", false));
+        Assert.Equal("//PinPage", app.Location);
     }
 
     [Fact]
