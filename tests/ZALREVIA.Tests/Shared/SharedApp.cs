@@ -44,7 +44,7 @@ public sealed class SharedApp
             Content = new ContentPage { BindingContext = Get<ActivateBiometricsViewModel>() }
         });
         foreach (var route in new[] { "UpdatePinPage", "DashboardServiceDetailsPage", "ReportProblemPage", "CompensationMainPage" })
-            Route(route, null);
+            Route(route, () => new ContentPage());
         IApplication app = new PhoneApp(Shell);
         foreach (var key in new[] { "HumanWhite", "HumanBlack", "Gray600", "LGray3", "Red_F03A3A" })
             ((Application)app).Resources[key] = Colors.Gray;
@@ -54,12 +54,12 @@ public sealed class SharedApp
     public T Get<T>() => App.Services.GetRequiredService<T>();
 
     /// <summary>
-    /// Points a route at a plain page bound to the given view model (Shell hands it the query).
+    /// Points a route at the pages that create makes (Shell hands each the query).
     /// </summary>
-    public void Route(string route, object viewModel)
+    public static void Route(string route, Func<Page> create)
     {
         Routing.UnRegisterRoute(route);
-        Routing.RegisterRoute(route, new PageFactory(viewModel));
+        Routing.RegisterRoute(route, new PageFactory(create));
     }
 
     public string Location => Shell.CurrentState.Location.ToString();
@@ -86,9 +86,9 @@ public sealed class SharedApp
         protected override Window CreateWindow(IActivationState activationState) => new(shell);
     }
 
-    class PageFactory(object viewModel) : RouteFactory
+    class PageFactory(Func<Page> create) : RouteFactory
     {
-        public override Element GetOrCreate() => new ContentPage { BindingContext = viewModel };
+        public override Element GetOrCreate() => create();
 
         public override Element GetOrCreate(IServiceProvider services) => GetOrCreate();
     }

@@ -6,6 +6,7 @@ using ZALREVIA.Shared.Interfaces.Services;
 using ZALREVIA.Shared.Models.API.Profile;
 using ZALREVIA.Shared.Networking;
 using ZALREVIA.Shared.Networking.Services;
+using ZALREVIA.Shared.Pages;
 using ZALREVIA.Shared.Resources.Translations;
 using ZALREVIA.Shared.ViewModels;
 using ZALREVIA.Shared.Views.Popups;
@@ -111,7 +112,7 @@ public class SharedJobsTests(BackendFixture backend)
         var pins = app.Get<IPinService>();
         await SecureStorage.SetAsync("pinHash", pins.HashPin(Pin));
         var vm = app.Get<UpdatePinViewModel>();
-        app.Route("UpdatePinPage", vm);
+        Route("UpdatePinPage", () => new ContentPage { BindingContext = vm });
 
         await Ui(async () =>
         {
@@ -173,21 +174,21 @@ public class SharedJobsTests(BackendFixture backend)
     public async Task Job7_TheVoteButtonsOpenTheirServices()
     {
         var app = new SharedApp(backend);
-        var details = app.Get<DashboardServiceDetailsViewModel>();
-        app.Route("DashboardServiceDetailsPage", details);
+        Route("DashboardServiceDetailsPage", () => app.Get<DashboardServiceDetailsPage>());
         var vm = app.Get<DashboardViewModel>();
+        DashboardServiceDetailsViewModel Details() => app.Shell.CurrentPage.BindingContext as DashboardServiceDetailsViewModel;
 
         await Ui(async () =>
         {
             await app.Shell.GoToAsync("//DashboardPage");
             await vm.RegisterVoteClickedCommand.ExecuteAsync(null);
-            await Until(() => details.Model.Code == "005000144");
+            await Until(() => Details()?.Model.Code == "005000144");
             await app.Shell.GoToAsync("..");
             await vm.CorrespondenceVoteClickedCommand.ExecuteAsync(null);
-            await Until(() => details.Model.Code == "005000157");
+            await Until(() => Details()?.Model.Code == "005000157");
         });
 
-        Assert.True(details.EService);
+        Assert.True(Details().EService);
     }
 
     [Fact]
