@@ -88,7 +88,7 @@ public static class SharedEndpoints
                 if (MessageOf(ctx, id) is not { } message)
                     return Results.NotFound();
                 message["read"] = true;
-                message["lastUpdatedAt"] = DateTime.Now.ToString("s");
+                message["lastUpdatedAt"] = DateTime.UtcNow.ToString("s");
                 message["lastUpdatedBy"] = auth.SessionOf(ctx).Idnp;
                 return Results.Ok(true);
             }
