@@ -19,9 +19,8 @@ public static class AuthEndpoints
         {
             var citizen = auth.Citizen;
             var idnp = (string)citizen["idnp"];
-            var companies = new JsonArray(citizen["companies"].AsArray()
-                .Select(c => (JsonNode)new JsonObject { ["idno"] = (string)c["idno"], ["name"] = (string)c["name"] })
-                .ToArray());
+            // The companies as the app keeps them in company_data: "name+idno" entries joined by commas.
+            var companies = string.Join(",", citizen["companies"].AsArray().Select(c => (string)c["name"] + "+" + (string)c["idno"]));
             var values = new Dictionary<string, string>
             {
                 ["access_token"] = auth.IssueAccess(idnp),
@@ -30,7 +29,7 @@ public static class AuthEndpoints
                 ["last_name"] = (string)citizen["lastName"],
                 ["idnp"] = idnp,
                 ["email"] = (string)citizen["email"],
-                ["company_data"] = companies.ToJsonString(),
+                ["company_data"] = companies,
             };
             var callback = string.IsNullOrEmpty(redirect_uri) ? "mpass-auth://callback" : redirect_uri;
             var query = string.Join("&", values.Select(v => v.Key + "=" + Uri.EscapeDataString(v.Value ?? "")));
