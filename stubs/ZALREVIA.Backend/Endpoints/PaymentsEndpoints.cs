@@ -2,6 +2,8 @@
 // invoices (details, receipt, PDF, e-mail), regions, card, wallet and MIA payments with the bank's pages
 // under /bank/, saved cards, history, templates, banks, enrollments, salary providers and vouchers.
 // State: Data/payments.json. A seeded string "today-N" (or "today-N:format") is the date N days from the start.
+// Saved cards are the Shared part's list (Data/shared.json "cards", served by SharedEndpoints with the
+// legal-person fees), so that Profile and Payments see the same cards; a new card paid with is added there.
 using System.Globalization;
 using System.Net;
 using System.Text;
@@ -26,6 +28,7 @@ public static class PaymentsEndpoints
         ResolveDates(data);
 
         JsonArray A(string name) => data[name].AsArray();
+        JsonArray Cards() => store["shared"]["cards"].AsArray();
         string Idnp(HttpContext c) => auth.SessionOf(c).Idnp;
         IResult Locked(Func<IResult> work) { lock (store.Sync) return work(); }
         int Next() { var n = (int)data["nextNumber"]; data["nextNumber"] = n + 1; return n; }
@@ -129,15 +132,14 @@ public static class PaymentsEndpoints
             }
             if (Str(tx["Kind"]) == "newcard")
             {
-                var n = Next();
                 var card = new JsonObject
                 {
-                    ["Id"] = n.ToString(Inv), ["Idnp"] = Str(tx["Idnp"]), ["CardId"] = "c-" + Guid.NewGuid().ToString("N")[..6],
-                    ["CardNumber"] = (Bool(tx["IsMdCard"]) ? "411111" : "535110") + "******" + (1000 + n % 9000).ToString(Inv),
-                    ["CardType"] = Bool(tx["IsMdCard"]) ? 1 : 2, ["CreatedAt"] = Now(), ["IsMDCard"] = Bool(tx["IsMdCard"]),
+                    ["id"] = Guid.NewGuid().ToString(), ["idnp"] = Str(tx["Idnp"]), ["cardId"] = "biller-" + Str(tx["TransactionID"])[..6],
+                    ["cardNumber"] = (Bool(tx["IsMdCard"]) ? "411111" : "535110") + "******" + Random.Shared.Next(1000, 9999).ToString(Inv),
+                    ["cardType"] = Bool(tx["IsMdCard"]) ? 1 : 2, ["createdAt"] = Now(), ["isMDCard"] = Bool(tx["IsMdCard"]),
                 };
-                A("cards").Add(card);
-                tx["CardNumber"] = Str(card["CardNumber"]);
+                Cards().Add(card);
+                tx["CardNumber"] = Str(card["cardNumber"]);
             }
             MarkPaid(inv, Str(tx["Idnp"]), Str(tx["Kind"]) == "wallet" ? "MAIB (Google Pay / Apple Pay)" : "MAIB", Str(tx["TransactionID"]));
             tx["Status"] = "OK";
@@ -158,14 +160,14 @@ public static class PaymentsEndpoints
             if (Dec(F(body, "amount")) <= 0)
                 return Error(400, "Suma de plată lipsește");
             JsonNode card = null;
-            if (kind == "oneclick" && (card = Mine("cards", c, k => Str(k["CardId"]) == Str(F(body, "clientId")))) == null)
+            if (kind == "oneclick" && (card = Cards().FirstOrDefault(k => Str(k["idnp"]) == Idnp(c) && Str(k["cardId"]) == Str(F(body, "clientId")))) == null)
                 return Error(400, "Cardul nu este salvat");
             var id = Guid.NewGuid().ToString("N");
             A("transactions").Add(new JsonObject
             {
                 ["TransactionID"] = id, ["Idnp"] = Idnp(c), ["Kind"] = kind, ["Status"] = "CREATED",
                 ["InvoiceID"] = Str(inv["InvoiceID"]), ["OrderKey"] = Str(inv["OrderKey"]), ["Amount"] = Dec(F(body, "amount")),
-                ["CardNumber"] = Str(card?["CardNumber"]), ["IsMdCard"] = Bool(F(body, "IsMdCard")),
+                ["CardNumber"] = Str(card?["cardNumber"]), ["IsMdCard"] = Bool(F(body, "IsMdCard")),
                 ["SaveAsTemplate"] = Bool(F(body, "saveAsTemplate")), ["CreatedAt"] = Now(), ["Request"] = body.DeepClone(),
             });
             var page = kind == "newcard" ? "/bank/3ds" : "/bank/pay";
@@ -206,8 +208,6 @@ public static class PaymentsEndpoints
                 }).ToArray()))
                 : Error(404, "Serviciul nu există"))).RequireToken(auth);
 
-        app.MapGet("/v1/legal-person-fees", () => Locked(() => Results.Json(data["fees"].DeepClone()))).RequireToken(auth);
-
         // ---- Invoices
         app.MapPost("/v1/invoices", (JsonNode body, HttpContext c) => Locked(() =>
         {
@@ -234,7 +234,7 @@ public static class PaymentsEndpoints
                 ["IssuedAt"] = Now(), ["DueDate"] = DateTime.Today.AddDays(30).ToString("yyyy-MM-ddT23:59:59", Inv),
                 ["TotalAmount"] = amount, ["TotalAmountDue"] = amount, ["Currency"] = "MDL",
                 ["CustomerType"] = ValueOf("CustomerType") ?? "1", ["CustomerID"] = ValueOf("upid", "idn", "fiscalCode") ?? Idnp(c),
-                ["CustomerName"] = ValueOf("CustomerName", "Name"), ["IsServiceProviderInformed"] = false, ["IssuedBy"] = Idnp(c),
+                ["CustomerName"] = ValueOf("CustomerName", "Name"), ["IsServiceProviderInformed"] = false,
                 ["Properties"] = new JsonArray(props.Select(p => (JsonNode)new JsonObject
                 {
                     ["Name"] = Str(F(p, "name")), ["DisplayName"] = Str(F(p, "displayName")), ["Value"] = Str(F(p, "value")),
@@ -305,14 +305,18 @@ public static class PaymentsEndpoints
         app.MapPost("/v1/payments/savecard-debit", (JsonNode body, HttpContext c) => Locked(() => StartPayment(body, c, "newcard"))).RequireToken(auth);
         app.MapPost("/v1/wallet-payments", (JsonNode body, HttpContext c) => Locked(() => StartPayment(body, c, "wallet"))).RequireToken(auth);
 
-        app.MapGet("/v1/payments/saved-cards", (HttpContext c) => Locked(() =>
-            Results.Json(new JsonArray(AllMine("cards", c).Select(k => k.DeepClone()).ToArray())))).RequireToken(auth);
-
-        // A card payment's transaction, or (MIA) the invoice whose number stands for the transaction.
+        // A card payment's transaction, or (MIA) the invoice whose number stands for the transaction, or
+        // a card that Profile saves (Shared's "cardTransactions": 200 once entered, 409 while pending).
+        // This route answers before SharedEndpoints' fallback of the same route.
         app.MapPost("/v1/payments/status", (JsonNode body, HttpContext c) => Locked(() =>
         {
             var id = Str(F(body, "transactionId"));
             var tx = Mine("transactions", c, t => Str(t["TransactionID"]) == id);
+            if (tx == null && store["shared"]["cardTransactions"].AsArray()
+                    .FirstOrDefault(t => Str(t["transactionId"]) == id && Str(t["idnp"]) == Idnp(c)) is { } saving)
+                return Str(saving["status"]) == "Completed"
+                    ? Results.Json(new JsonObject { ["Result"] = ResultOk, ["ResultPs"] = "FINISHED", ["ResultCode"] = "000", ["MrchTrabsactionId"] = id })
+                    : Results.Json(new JsonObject { ["Result"] = ResultCreated, ["ResultPs"] = "ACTIVE", ["MrchTrabsactionId"] = id }, statusCode: 409);
             if (tx == null)
             {
                 var inv = Invoice(id);
@@ -331,7 +335,7 @@ public static class PaymentsEndpoints
                 ["Result"] = status switch { "OK" => ResultOk, "DECLINED" => ResultDeclined, _ => ResultCreated },
                 ["ResultPs"] = status == "CREATED" ? "ACTIVE" : "FINISHED",
                 ["ResultCode"] = status == "OK" ? "000" : null,
-                ["ThreeDSecure"] = Str(tx["Kind"]) == "newcard" ? "AUTHENTICATED" : "NOTPARTICIPATED",
+                ["ThreeDSecure"] = status != "OK" ? null : Str(tx["Kind"]) == "newcard" ? "AUTHENTICATED" : "NOTPARTICIPATED",
                 ["Rrn"] = Str(tx["Rrn"]), ["ApprovalCode"] = Str(tx["ApprovalCode"]), ["CardNumber"] = Str(tx["CardNumber"]),
                 ["MrchTrabsactionId"] = id,
             });
