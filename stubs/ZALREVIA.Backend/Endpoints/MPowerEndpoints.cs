@@ -2,7 +2,6 @@
 // attorney granted and received, their types, drafts, actions, lookup by code, the PDF) and for the
 // MSign page that signs an action and returns to the app's callback address.
 using System.Globalization;
-using System.Net;
 using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
@@ -128,19 +127,19 @@ public static class MPowerEndpoints
                 var state = (int)view["state"];
                 return Json(Envelope(new JsonObject
                 {
-                    ["stateData"] = view["stateData"].DeepClone(),
+                    ["stateData"] = view["stateData"]?.DeepClone(),
                     ["authorization"] = new JsonObject
                     {
-                        ["code"] = view["code"].DeepClone(),
-                        ["authorizingContextIdn"] = view["authorizingContextIdn"].DeepClone(),
-                        ["authorizingContextName"] = view["authorizingContextName"].DeepClone(),
-                        ["authorizedIdn"] = view["authorizedIdn"].DeepClone(),
-                        ["authorizedName"] = view["authorizedName"].DeepClone(),
-                        ["authorizationTypeName"] = view["authorizationTypeName"].DeepClone(),
-                        ["freeFormText"] = view["freeFormText"].DeepClone(),
+                        ["code"] = view["code"]?.DeepClone(),
+                        ["authorizingContextIdn"] = view["authorizingContextIdn"]?.DeepClone(),
+                        ["authorizingContextName"] = view["authorizingContextName"]?.DeepClone(),
+                        ["authorizedIdn"] = view["authorizedIdn"]?.DeepClone(),
+                        ["authorizedName"] = view["authorizedName"]?.DeepClone(),
+                        ["authorizationTypeName"] = view["authorizationTypeName"]?.DeepClone(),
+                        ["freeFormText"] = view["freeFormText"]?.DeepClone(),
                         ["requiresAuthorizingConfirmation"] = (bool)TypeOf(p)["requiresAcceptance"],
-                        ["actualValidFrom"] = view["actualValidFrom"].DeepClone(),
-                        ["actualValidTo"] = view["actualValidTo"].DeepClone(),
+                        ["actualValidFrom"] = view["actualValidFrom"]?.DeepClone(),
+                        ["actualValidTo"] = view["actualValidTo"]?.DeepClone(),
                         ["customFieldValues"] = new JsonArray(view["customFieldValues"].AsArray()
                             .Where(f => (bool)f["isPublic"]).Select(f => f.DeepClone()).ToArray()),
                         ["status"] = state switch { Draft => 4, AwaitingAcceptance or AwaitingSignature => 3, Emitted or StartsLater => 1, _ => 2 },
@@ -388,14 +387,14 @@ public static class MPowerEndpoints
                 {
                     var p = powers.FirstOrDefault(p => (int)p["id"] == (int)i["id"]);
                     var what = (int)i["action"] switch { 1 => "Emiterea", 2 => "Revocarea", _ => "Suspendarea" };
-                    return $"<li>{what} împuternicirii {WebUtility.HtmlEncode((string)p?["code"])}: "
-                        + $"{WebUtility.HtmlEncode(p == null ? "" : (string)TypeOf(p)["label"])}</li>";
+                    return $"<li>{what} împuternicirii {Html((string)p?["code"])}: "
+                        + $"{Html(p == null ? "" : (string)TypeOf(p)["label"])}</li>";
                 }));
                 var link = $"{ctx.Request.Scheme}://{ctx.Request.Host}/msign/sign/{Uri.EscapeDataString(id)}/";
                 var back = string.IsNullOrEmpty(returnUrl) ? "" : "?returnUrl=" + Uri.EscapeDataString(returnUrl);
                 return Page("MSign", $"<h1>Semnarea documentului</h1><ul>{list}</ul>"
-                    + $"<p><a href=\"{WebUtility.HtmlEncode(link + "confirm" + back)}\">Semnează</a></p>"
-                    + $"<p><a href=\"{WebUtility.HtmlEncode(link + "cancel" + back)}\">Anulează</a></p>");
+                    + $"<p><a href=\"{Html(link + "confirm" + back)}\">Semnează</a></p>"
+                    + $"<p><a href=\"{Html(link + "cancel" + back)}\">Anulează</a></p>");
             }
         });
 
@@ -612,7 +611,12 @@ public static class MPowerEndpoints
         };
         lines.AddRange(Wrap(template));
         foreach (var field in view["customFieldValues"].AsArray().Where(f => (string)f["value"] != "null"))
-            lines.AddRange(Wrap((int)field["type"] == 5 ? (string)field["name"] : $"{field["name"]}: {field["value"]}"));
+            lines.AddRange(Wrap((int)field["type"] switch
+            {
+                4 => $"{field["name"]}: {(bool.TryParse((string)field["value"], out var yes) && yes ? "Da" : "Nu")}",
+                5 => (string)field["name"],
+                _ => $"{field["name"]}: {field["value"]}",
+            }));
         foreach (var text in new[] { (string)view["mentions"], (string)view["freeFormText"] }.Where(t => !string.IsNullOrWhiteSpace(t)))
             lines.AddRange(Wrap("Mentiuni: " + text));
         foreach (var s in view["suspendations"].AsArray())
@@ -716,6 +720,8 @@ public static class MPowerEndpoints
     /// The error body that PowerDetailsService.LaunchAction reads: "title".
     /// </summary>
     static IResult Problem(string title, int status = 400) => Json(new JsonObject { ["title"] = title, ["status"] = status }, status);
+
+    static string Html(string text) => (text ?? "").Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;");
 
     static IResult Page(string title, string body, int status = 200) => Results.Text(
         $"<!DOCTYPE html><html lang=\"ro\"><head><meta charset=\"utf-8\"><title>{title}</title></head><body>{body}</body></html>",
