@@ -45,7 +45,7 @@ public sealed class PhoneDispatcher : SynchronizationContext, IDispatcher, IDisp
     public bool WaitIdle(TimeSpan limit)
     {
         var clock = Stopwatch.StartNew();
-        for (int quiet = 0; quiet < 4; quiet = IsIdle ? quiet + 1 : 0)
+        for (int quiet = 0; quiet < 20; quiet = IsIdle ? quiet + 1 : 0)
         {
             if (clock.Elapsed > limit) return false;
             Thread.Sleep(15);
@@ -87,6 +87,7 @@ public sealed class PhoneDispatcher : SynchronizationContext, IDispatcher, IDisp
 
     sealed class Timer(PhoneDispatcher dispatcher) : IDispatcherTimer
     {
+        static readonly HashSet<Timer> running = new();
         System.Threading.Timer timer;
         public TimeSpan Interval { get; set; }
         public bool IsRepeating { get; set; } = true;
@@ -98,6 +99,7 @@ public sealed class PhoneDispatcher : SynchronizationContext, IDispatcher, IDisp
             Stop();
             var period = Interval <= TimeSpan.Zero ? TimeSpan.FromMilliseconds(1) : Interval;
             timer = new System.Threading.Timer(_ => dispatcher.Dispatch(Fire), null, period, IsRepeating ? period : Timeout.InfiniteTimeSpan);
+            lock (running) running.Add(this);
         }
 
         void Fire()
@@ -111,6 +113,7 @@ public sealed class PhoneDispatcher : SynchronizationContext, IDispatcher, IDisp
         {
             timer?.Dispose();
             timer = null;
+            lock (running) running.Remove(this);
         }
     }
 }
