@@ -3,5 +3,10 @@ namespace ZALREVIA.Phone;
 
 static class PhoneCamera
 {
-    public static void Scan(string text) => throw new NotSupportedException("no camera view reports scans yet");
+    /// <summary>The camera reads a QR code holding <paramref name="text"/> (call on the UI thread).</summary>
+    public static void Scan(string text)
+    {
+        ZXing.Net.Maui.Controls.CameraBarcodeReaderView.ReportScan(text);
+        BarcodeScanner.Mobile.CameraView.ReportScan(text);
+    }
 }

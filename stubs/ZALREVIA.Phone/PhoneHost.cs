@@ -1,5 +1,6 @@
 // Stand-in for the Android phone that runs the app (MainApplication, MainActivity and the user): starts it and drives it by text commands.
 using Microsoft.Extensions.DependencyInjection;
+using Plugin.Maui.ScreenSecurity;
 
 namespace ZALREVIA.Phone;
 
@@ -36,6 +37,7 @@ public sealed class PhoneHost(Func<MauiApp> createMauiApp, string dataFolder)
             if (link != null) PhoneLinks.Launched(link);
             ((IWindow)Window).Created();
             ((IWindow)Window).Activated();
+            ScreenSecurity.Default.DeactivateScreenSecurityProtection();
         });
     }
 
@@ -79,8 +81,23 @@ public sealed class PhoneHost(Func<MauiApp> createMauiApp, string dataFolder)
     public string Type(string field, string text) => Do(() => screen.Type(field, text));
     public string Pick(string field, string item) => Do(() => screen.Pick(field, item));
     public string Go(string route) => Do(() => Shell.Current.GoToAsync(route));
-    public string Sleep() => Do(() => { ((IWindow)Window).Deactivated(); ((IWindow)Window).Stopped(); });
-    public string Resume() => Do(() => { ((IWindow)Window).Resumed(); ((IWindow)Window).Activated(); });
+
+    /// <summary>The user leaves the app (MainActivity's OnUserLeaveHint, OnPause, OnStop).</summary>
+    public string Sleep() => Do(() =>
+    {
+        ScreenSecurity.Default.ActivateScreenSecurityProtection();
+        ((IWindow)Window).Deactivated();
+        ((IWindow)Window).Stopped();
+    });
+
+    /// <summary>The user comes back (OnRestart, OnResume).</summary>
+    public string Resume() => Do(() =>
+    {
+        ((IWindow)Window).Resumed();
+        ((IWindow)Window).Activated();
+        ScreenSecurity.Default.DeactivateScreenSecurityProtection();
+    });
+
     public string Link(string url) => Do(() => PhoneLinks.NewIntent(url));
     public string Scan(string text) => Do(() => PhoneCamera.Scan(text));
 

@@ -115,6 +115,9 @@ class PhoneScreen
             case WebView wv:
                 Line(depth, "web: " + (wv.Source as UrlWebViewSource)?.Url);
                 return;
+            case ZXing.Net.Maui.Controls.CameraBarcodeReaderView or BarcodeScanner.Mobile.CameraView:
+                Line(depth, "(camera: scan TEXT)");
+                return;
             case ActivityIndicator ai:
                 if (ai.IsRunning) Line(depth, "(loading)");
                 return;
