@@ -120,10 +120,18 @@ public sealed class PhoneHost(Func<MauiApp> createMauiApp, string dataFolder)
         return 0;
     });
 
-    /// <summary>Reads commands, one a line, and prints the screen after each (see README).</summary>
-    public void Run(TextReader input, TextWriter output)
+    /// <summary>The phone's start for a Program.cs: args [--data FOLDER] [--link URL]; commands come from standard input.</summary>
+    public static void Main(Func<MauiApp> createMauiApp, string[] args)
     {
-        output.Write(Start());
+        string Arg(string name) => Array.IndexOf(args, name) is var i and >= 0 && i + 1 < args.Length ? args[i + 1] : null;
+        var data = Arg("--data") ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ZALREVIA.Phone");
+        new PhoneHost(createMauiApp, data).Run(Console.In, Console.Out, Arg("--link"));
+    }
+
+    /// <summary>Reads commands, one a line, and prints the screen after each (see README).</summary>
+    public void Run(TextReader input, TextWriter output, string link = null)
+    {
+        output.Write(Start(link));
         for (string line; (line = input.ReadLine()?.Trim()) != null;)
         {
             if (line.Length == 0 || line.StartsWith('#')) continue;

@@ -248,16 +248,17 @@ class PhoneScreen
         }
     }
 
+    /// <summary>Types into a field; a value ending in the two characters \n then presses the keyboard's return key.</summary>
     public void Type(string what, string value)
     {
+        var enter = value.EndsWith("\\n");
+        if (enter) value = value[..^2];
         switch (Find(what))
         {
-            case SearchBar sb:
-                sb.Text = value;
-                ((ISearchBarController)sb).OnSearchButtonPressed();
-                break;
             case InputView input when input.IsEnabled && !input.IsReadOnly:
                 input.Text = value;
+                if (enter && input is SearchBar sb) ((ISearchBarController)sb).OnSearchButtonPressed();
+                if (enter && input is Entry en) en.SendCompleted();
                 break;
             case var other:
                 throw new InvalidOperationException($"{what} ({other.GetType().Name}) takes no typing");
