@@ -48,7 +48,8 @@ class PhoneScreen
                 if (item.IsEnabled) Target(0, item, "toolbar: " + item.Text);
             Walk(page, 0, false);
         }
-        if (window.Page is Shell tabsShell && page != null && Shell.GetTabBarIsVisible(page) && tabsShell.CurrentItem?.Items.Count > 1)
+        if (window.Page is Shell tabsShell && page != null && Shell.GetTabBarIsVisible(page) && tabsShell.CurrentItem?.Items.Count > 1
+            && window.Navigation.ModalStack.Count == 0 && tabsShell.Navigation.ModalStack.Count == 0)
         {
             Line(0, "-- tabs --");
             foreach (var section in tabsShell.CurrentItem.Items.Where(s => s.IsVisible))
@@ -122,6 +123,7 @@ class PhoneScreen
                 if (ai.IsRunning) Line(depth, "(loading)");
                 return;
         }
+        if (e is RefreshView { Command: not null } rv) Target(depth, rv, "(pull to refresh)");
         if (Tappable(e))
         {
             Target(depth, e, TextOf(e) is { Length: > 0 } t ? t : e is Image img ? $"image {Name(img.Source)}" : e.GetType().Name);
@@ -229,6 +231,7 @@ class PhoneScreen
             case Switch sw: sw.IsToggled = !sw.IsToggled; break;
             case CheckBox cb: cb.IsChecked = !cb.IsChecked; break;
             case RadioButton rb: rb.IsChecked = true; break;
+            case RefreshView rv: rv.IsRefreshing = true; break;
             case ToolbarItem ti: ((IMenuItemController)ti).Activate(); break;
             case ShellTab tab: ((IShellItemController)tab.Section.Parent).ProposeSection(tab.Section); break;
             case ListItem li when li.List is SelectableItemsView sv:
