@@ -137,14 +137,14 @@ class PhoneScreen
         else foreach (var child in Children(e)) Walk(child, depth, quiet);
     }
 
-    static IEnumerable<Element> Children(Element e) => e switch
+    static IEnumerable<Element> Children(Element e) => (e switch
     {
-        ContentView { ControlTemplate: null } cv => new[] { cv.Content },
-        Border b => new[] { b.Content },
-        ScrollView s => new[] { s.Content },
-        ContentPage p => new[] { p.Content },
+        ContentView { ControlTemplate: null } cv => new Element[] { cv.Content },
+        Border b => new Element[] { b.Content },
+        ScrollView s => new Element[] { s.Content },
+        ContentPage p => new Element[] { p.Content },
         _ => ((IVisualTreeElement)e).GetVisualChildren().OfType<Element>(),
-    } is var c ? c.Where(x => x != null) : null;
+    }).Where(x => x != null);
 
     static string LabelText(Label l) => l.FormattedText is { } f ? string.Concat(f.Spans.Select(s => s.Text)) : l.Text;
 
