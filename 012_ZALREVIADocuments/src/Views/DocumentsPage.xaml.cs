@@ -1,0 +1,9 @@
+namespace ZALREVIA.Documents.Views;
+
+public partial class DocumentsPage : ContentPage
+{
+    public DocumentsPage()
+    {
+        InitializeComponent();
+    }
+}
