@@ -7,6 +7,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Maui.Controls.PlatformConfiguration.AndroidSpecific;
 using Microsoft.Maui.Handlers;
 using System.Reactive.Linq;
+using Application = Microsoft.Maui.Controls.Application;
 
 namespace ZALREVIA.Core;
 
@@ -31,12 +32,16 @@ public partial class App : Application
 
         EditorHandler.Mapper.AppendToMapping("SetUpEntry", (handler, view) =>
         {
+#if ANDROID
             handler.PlatformView.BackgroundTintList = Android.Content.Res.ColorStateList.ValueOf(Android.Graphics.Color.Transparent);
+#endif
         });
 
         PickerHandler.Mapper.AppendToMapping("MyCustomization", (handler, view) =>
         {
+#if ANDROID
             handler.PlatformView.BackgroundTintList = Android.Content.Res.ColorStateList.ValueOf(Android.Graphics.Color.Transparent);
+#endif
         });
 
         MainPage = new AppShell();

@@ -1,7 +1,11 @@
 using CommunityToolkit.Maui.Core.Platform;
+#if ANDROID
 using ZALREVIA.Core.Platforms.Android;
+#endif
 using ZALREVIA.Shared.Models;
+#if ANDROID
 using Microsoft.Maui.Controls.Compatibility.Platform.Android;
+#endif
 using Microsoft.Maui.Storage;
 
 namespace ZALREVIA.Core;
@@ -52,8 +56,10 @@ public partial class AppShellViewModel
         if (appearance == "System") 
             Appearance = Application.Current.UserAppTheme.ToString();
 
+#if ANDROID
         CustomShellRenderer customShellRenderer = new CustomShellRenderer(Android.App.Application.Context);
         customShellRenderer.ResetTabBar();
+#endif
 
         var requestedTheme = Application.Current.RequestedTheme;
         // With no saved preference, the light status bar is #EFEFEF and the dark one is #121212.
@@ -82,7 +88,9 @@ public partial class AppShellViewModel
 
         // The navigation bar is left as it is when the theme is neither Light nor Dark or the
         // resource is missing.
+#if ANDROID
         if (color != null)
             Microsoft.Maui.ApplicationModel.Platform.CurrentActivity.Window.SetNavigationBarColor(color.ToAndroid());
+#endif
     }
 }

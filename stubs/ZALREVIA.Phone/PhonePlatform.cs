@@ -108,3 +108,20 @@ static class PhoneDialogs
 
     static string Join(string title, string message) => string.Join(": ", new[] { title, message }.Where(s => !string.IsNullOrEmpty(s)));
 }
+
+/// <summary>Named font sizes (FontSize="Medium") in Android's sizes, as the platform's font service gives them.</summary>
+class PhoneFontSizes : IFontNamedSizeService
+{
+    public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+    {
+        NamedSize.Micro => 10,
+        NamedSize.Small or NamedSize.Default => 14,
+        NamedSize.Medium => 17,
+        NamedSize.Large => 22,
+        NamedSize.Body or NamedSize.Subtitle => 16,
+        NamedSize.Header => 96,
+        NamedSize.Title => 24,
+        NamedSize.Caption => 12,
+        _ => 14,
+    };
+}

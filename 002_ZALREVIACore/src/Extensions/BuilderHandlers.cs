@@ -1,5 +1,7 @@
 using BarcodeScanner.Mobile;
+#if ANDROID
 using ZALREVIA.Core.Platforms.Android;
+#endif
 using ZALREVIA.Shared.BottomSheet2;
 
 namespace ZALREVIA.Core.Extensions
@@ -14,7 +16,9 @@ namespace ZALREVIA.Core.Extensions
             {
                 handlers.AddBarcodeScannerHandler();
                 // The custom Shell renderer is what supplies the Android bottom bar appearance.
+#if ANDROID
                 handlers.AddHandler(typeof(Shell), typeof(CustomShellRenderer));
+#endif
                 handlers.AddHandler<BottomSheet, BottomSheetHandler>();
             });
 

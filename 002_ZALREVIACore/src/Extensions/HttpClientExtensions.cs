@@ -3,7 +3,9 @@ using ZALREVIA.Shared.Utility;
 using ZALREVIA.Shared.Utility.HttpHandlers;
 using System.Net.Http.Headers;
 using System.Runtime.CompilerServices;
+#if ANDROID
 using Xamarin.Android.Net;
+#endif
 
 namespace ZALREVIA.Core.Extensions
 {
@@ -37,7 +39,11 @@ namespace ZALREVIA.Core.Extensions
         /// </summary>
         public static HttpClientHandler GetInsecureHandler()
         {
+#if ANDROID
             return new AndroidClientHandler();
+#else
+            return new HttpClientHandler();
+#endif
         }
     }
 }
