@@ -1,4 +1,3 @@
-using System.Text.Json.Nodes;
 using ZALREVIA.Shared.Constants;
 using ZALREVIA.Shared.Interfaces;
 using ZALREVIA.Shared.Networking;
@@ -29,14 +28,14 @@ public class AuthenticationService : IAuthenticationService
             await SecureStorage.SetAsync(SecureStorageKeys.NameIdentifier, values.GetValueOrDefault("idnp", ""));
             await SecureStorage.SetAsync(SecureStorageKeys.Email, values.GetValueOrDefault("email", ""));
 
-            // The code that reads the companies expects "name+idno" entries joined by commas.
-            var companies = values.TryGetValue("company_data", out var json) ? JsonNode.Parse(json).AsArray() : new JsonArray();
-            var entries = companies.Select(c => c is JsonObject o ? $"{o["name"]}+{o["idno"]}" : c.ToString());
-            if (companies.Count > 0)
-                await SecureStorage.SetAsync(SecureStorageKeys.CompanyData, string.Join(",", entries));
-            else
+            // The companies come as the rest of the app reads them: "name+idno" entries joined by
+            // commas, absent when the citizen has none.
+            var companies = values.GetValueOrDefault("company_data");
+            if (string.IsNullOrEmpty(companies))
                 SecureStorage.Remove(SecureStorageKeys.CompanyData);
-            Preferences.Set(SharedPreferenceNames.HasCompany, companies.Count > 0);
+            else
+                await SecureStorage.SetAsync(SecureStorageKeys.CompanyData, companies);
+            Preferences.Set(SharedPreferenceNames.HasCompany, !string.IsNullOrEmpty(companies));
 
             return Tuple.Create(true, string.Empty);
         }
