@@ -14,44 +14,38 @@ namespace ZALREVIA.Tests.Shared;
 
 /// <summary>
 /// The Shared part as the app joins it (AddSharedModule on a MAUI builder, with what Core adds
-/// beside it), on the phone stand-in with fresh storage, against the backend stand-in, in a Shell
-/// holding the routes that Shared's pages go to.
+/// beside it), started on the phone stand-in with fresh storage, against the backend stand-in, in
+/// a Shell holding the routes that Shared's pages go to.
 /// </summary>
 public sealed class SharedApp
 {
-    public MauiApp App { get; }
-    public Shell Shell { get; } = new();
+    public PhoneHost Phone { get; }
+    public Shell Shell => (Shell)Phone.Window.Page;
 
     public SharedApp(BackendFixture backend)
     {
-        PhoneEssentials.Install(Path.Combine(Path.GetTempPath(), "zalrevia-tests", Guid.NewGuid().ToString("N")));
         NetworkConstants.BasePath = NetworkConstants.BaseMainServicesPath = backend.BaseUrl;
-
-        var builder = MauiApp.CreateBuilder();
-        builder.AddSharedModule();
-        builder.UseLocalizationResourceManager(settings => settings.AddResource(Translations.ResourceManager));
-        builder.Services.AddSingleton(SemanticScreenReader.Default);
-        builder.Services.AddSingleton<IAppLinkCentre, NoLinks>();
-        App = builder.Build();
-        AuthenticationManager.ZalreviaApp = App;
-        AuthenticationManager.isShowedPopup = false;
-
-        foreach (var route in new[] { "PinPage", "DashboardPage", "RegisterPinPage" })
-            Shell.Items.Add(new ShellContent { Route = route, ContentTemplate = new DataTemplate(typeof(ContentPage)) });
-        Shell.Items.Add(new ShellContent
-        {
-            Route = "ActivateBiometricsPage",
-            Content = new ContentPage { BindingContext = Get<ActivateBiometricsViewModel>() }
-        });
         foreach (var route in new[] { "UpdatePinPage", "DashboardServiceDetailsPage", "ReportProblemPage", "CompensationMainPage" })
             Route(route, () => new ContentPage());
-        IApplication app = new PhoneApp(Shell);
-        foreach (var key in new[] { "HumanWhite", "HumanBlack", "Gray600", "LGray3", "Red_F03A3A" })
-            ((Application)app).Resources[key] = Colors.Gray;
-        app.CreateWindow(null);
+        Phone = new PhoneHost(() =>
+        {
+            var builder = MauiApp.CreateBuilder();
+            builder.UseMauiApp<TestApp>();
+            builder.AddSharedModule();
+            builder.UseLocalizationResourceManager(settings => settings.AddResource(Translations.ResourceManager));
+            builder.Services.AddSingleton(SemanticScreenReader.Default);
+            builder.Services.AddSingleton<IAppLinkCentre, NoLinks>();
+            var app = builder.Build();
+            AuthenticationManager.ZalreviaApp = app;
+            AuthenticationManager.isShowedPopup = false;
+            return app;
+        }, Path.Combine(Path.GetTempPath(), "zalrevia-tests", Guid.NewGuid().ToString("N")));
+        Phone.Start();
     }
 
-    public T Get<T>() => App.Services.GetRequiredService<T>();
+    public T Get<T>() => Phone.MauiApp.Services.GetRequiredService<T>();
+
+    public string Location => Shell.CurrentState.Location.ToString();
 
     /// <summary>
     /// Points a route at the pages that create makes (Shell hands each the query).
@@ -61,8 +55,6 @@ public sealed class SharedApp
         Routing.UnRegisterRoute(route);
         Routing.RegisterRoute(route, new PageFactory(create));
     }
-
-    public string Location => Shell.CurrentState.Location.ToString();
 
     /// <summary>
     /// Runs on the phone's UI thread, as the app's own code does.
@@ -81,8 +73,19 @@ public sealed class SharedApp
         Assert.True(condition());
     }
 
-    class PhoneApp(Shell shell) : Application
+    class TestApp : Application
     {
+        readonly Shell shell = new();
+
+        public TestApp(ActivateBiometricsViewModel activateBiometrics)
+        {
+            foreach (var key in new[] { "HumanWhite", "HumanBlack", "Gray600", "LGray3", "Red_F03A3A" })
+                Resources[key] = Colors.Gray;
+            foreach (var route in new[] { "PinPage", "DashboardPage", "RegisterPinPage" })
+                shell.Items.Add(new ShellContent { Route = route, ContentTemplate = new DataTemplate(typeof(ContentPage)) });
+            shell.Items.Add(new ShellContent { Route = "ActivateBiometricsPage", Content = new ContentPage { BindingContext = activateBiometrics } });
+        }
+
         protected override Window CreateWindow(IActivationState activationState) => new(shell);
     }
 
