@@ -41,7 +41,8 @@ class PhoneScreen
         text.Clear();
         var page = TopPage(window);
         var where = window.Page is Shell shell ? " " + shell.CurrentState?.Location : "";
-        Line(0, $"== {page?.Title}{where} ==");
+        var dark = Application.Current?.RequestedTheme == AppTheme.Dark ? " (dark theme)" : "";
+        Line(0, $"== {page?.Title}{where}{dark} ==");
         if (page != null)
         {
             foreach (var item in page.ToolbarItems)
