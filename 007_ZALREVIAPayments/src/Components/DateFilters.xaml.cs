@@ -38,7 +38,7 @@ namespace ZALREVIA.Payments.Components
             typeof(DateFilters),
             string.Empty,
             BindingMode.OneWay,
-            propertyValidator: (_, value) => value != null
+            validateValue: (_, value) => value != null
             );
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace ZALREVIA.Payments.Components
             typeof(DateFilters),
             string.Empty,
             BindingMode.OneWay,
-            propertyValidator: (_, value) => value != null
+            validateValue: (_, value) => value != null
             );
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace ZALREVIA.Payments.Components
             typeof(DateFilters),
             string.Empty,
             BindingMode.OneWay,
-            propertyValidator: (_, value) => value != null
+            validateValue: (_, value) => value != null
             );
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace ZALREVIA.Payments.Components
             typeof(DateFilters),
             false,
             BindingMode.OneWay,
-            propertyValidator: (_, value) => value != null
+            validateValue: (_, value) => value != null
             );
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace ZALREVIA.Payments.Components
             typeof(DateFilters),
             SidePlacedEnum.Right,
             BindingMode.OneWay,
-            propertyValidator: (_, value) => value != null
+            validateValue: (_, value) => value != null
             );
 
         /// <summary>
@@ -98,7 +98,7 @@ namespace ZALREVIA.Payments.Components
             typeof(DateFilters),
             Colors.White,
             BindingMode.OneWay,
-            propertyValidator: (_, value) => value != null);
+            validateValue: (_, value) => value != null);
 
         /// <summary>
         /// Defines the text color of the checked component.
@@ -109,7 +109,7 @@ namespace ZALREVIA.Payments.Components
             typeof(DateFilters),
             Colors.White,
             BindingMode.OneWay,
-            propertyValidator: (_, value) => value != null
+            validateValue: (_, value) => value != null
             );
 
         /// <summary>
@@ -121,7 +121,7 @@ namespace ZALREVIA.Payments.Components
             typeof(DateFilters),
             string.Empty,
             BindingMode.OneWay,
-            propertyValidator: (_, value) => value != null
+            validateValue: (_, value) => value != null
             );
 
         /// <summary>
@@ -133,7 +133,7 @@ namespace ZALREVIA.Payments.Components
             typeof(DateFilters),
             string.Empty,
             BindingMode.OneWay,
-            propertyValidator: (_, value) => value != null
+            validateValue: (_, value) => value != null
             );
 
         /// <summary>
@@ -151,7 +151,7 @@ namespace ZALREVIA.Payments.Components
                 new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) }
             },
             BindingMode.OneWay,
-            propertyValidator: (_, value) => value != null
+            validateValue: (_, value) => value != null
             );
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace ZALREVIA.Payments.Components
             typeof(DateFilters),
             default(int),
             BindingMode.OneWay,
-            propertyValidator: (_, value) => value != null
+            validateValue: (_, value) => value != null
             );
 
         /// <summary>
@@ -175,7 +175,7 @@ namespace ZALREVIA.Payments.Components
             typeof(DateFilters),
             default(int),
             BindingMode.OneWay,
-            propertyValidator: (_, value) => value != null
+            validateValue: (_, value) => value != null
             );
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace ZALREVIA.Payments.Components
             typeof(DateFilters),
             default(int),
             BindingMode.OneWay,
-            propertyValidator: (_, value) => value != null
+            validateValue: (_, value) => value != null
             );
         #endregion
 

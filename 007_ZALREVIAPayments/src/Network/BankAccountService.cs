@@ -5,7 +5,7 @@ using ZALREVIA.Shared.Networking;
 using ZALREVIA.Shared.Utility;
 using Microsoft.Maui.Storage;
 using System.Net.Http.Json;
-using ZALREVIA.Payments.Models.Common;
+using ZALREVIA.Shared.Networking.Models.Common;
 
 namespace ZALREVIA.Payments.Network;
 

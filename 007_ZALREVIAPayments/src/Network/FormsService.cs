@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 using System.Net.Http.Json;
 using Newtonsoft.Json.Converters;
 using Formatting = Newtonsoft.Json.Formatting;
-using ZALREVIA.Payments.Models.Common;
+using ZALREVIA.Shared.Networking.Models.Common;
 
 namespace ZALREVIA.Payments.Network
 {

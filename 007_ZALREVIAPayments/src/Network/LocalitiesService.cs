@@ -1,5 +1,5 @@
 using System.Net.Http.Json;
-using ZALREVIA.Payments.Models.Common;
+using ZALREVIA.Shared.Networking.Models.Common;
 using ZALREVIA.Payments.Models.Forms;
 using ZALREVIA.Shared.Networking;
 using ZALREVIA.Shared.Utility;

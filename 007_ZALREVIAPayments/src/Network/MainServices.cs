@@ -3,7 +3,7 @@ using System.Net.Http.Json;
 using System.Threading.Tasks;
 using System.Net.Http;
 using ZALREVIA.Payments.Models;
-using ZALREVIA.Payments.Models.Common;
+using ZALREVIA.Shared.Networking.Models.Common;
 using ZALREVIA.Payments.Network;
 using ZALREVIA.Shared.Networking;
 using ZALREVIA.Shared.Utility;

@@ -1,7 +1,7 @@
 namespace ZALREVIA.Payments.Network
 {
     using System.Net.Http.Json;
-    using ZALREVIA.Payments.Models.Common;
+    using ZALREVIA.Shared.Networking.Models.Common;
     using ZALREVIA.Payments.Models.Forms;
     using ZALREVIA.Payments.Models.PaymentProcess;
     using ZALREVIA.Payments.Models.Templates;

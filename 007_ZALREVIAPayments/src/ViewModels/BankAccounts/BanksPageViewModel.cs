@@ -1,7 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using ZALREVIA.Payments.Models;
-using ZALREVIA.Payments.Models.Common;
+using ZALREVIA.Shared.Networking.Models.Common;
 using ZALREVIA.Payments.Network;
 using ZALREVIA.Shared.Interfaces;
 using ZALREVIA.Shared.ViewModels;

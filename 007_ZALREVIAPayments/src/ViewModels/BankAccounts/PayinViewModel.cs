@@ -1,7 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using ZALREVIA.Payments.Common;
-using ZALREVIA.Payments.Models.Common;
+using ZALREVIA.Shared.Networking.Models.Common;
 using ZALREVIA.Payments.Models.PaymentsHistory;
 using ZALREVIA.Payments.Network;
 using ZALREVIA.Shared.Interfaces;

@@ -2,7 +2,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using ZALREVIA.Payments.Common;
 using ZALREVIA.Payments.Models;
-using ZALREVIA.Payments.Models.Common;
+using ZALREVIA.Shared.Networking.Models.Common;
 using ZALREVIA.Payments.Network;
 using ZALREVIA.Payments.Views;
 using ZALREVIA.Shared.Controls;

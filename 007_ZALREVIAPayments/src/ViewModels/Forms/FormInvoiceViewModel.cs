@@ -9,6 +9,7 @@ using ZALREVIA.Payments.Network;
 using ZALREVIA.Payments.Utils;
 using ZALREVIA.Payments.Validators;
 using ZALREVIA.Payments.Views.Forms;
+using ZALREVIA.Payments.Views.PaymentProcess;
 using ZALREVIA.Shared.Interfaces;
 using ZALREVIA.Shared.Resources.Translations;
 using ZALREVIA.Shared.ViewModels;

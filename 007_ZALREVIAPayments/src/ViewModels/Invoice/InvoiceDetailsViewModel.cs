@@ -19,7 +19,6 @@ using InvoiceModel = ZALREVIA.Payments.Models.Invoices.InvoiceConfirmationModel;
 using Microsoft.Maui.ApplicationModel.DataTransfer;
 using ZALREVIA.Shared.Utility;
 using ZALREVIA.Shared.Resources.Translations;
-using MPayTechMobile.Components.Controls;
 using ZALREVIA.Payments.Models;
 
 namespace ZALREVIA.Payments.ViewModels.Invoice;

@@ -3,7 +3,7 @@ using CommunityToolkit.Mvvm.Input;
 using ZALREVIA.Payments.Enums;
 using Microsoft.Maui.ApplicationModel;
 using ZALREVIA.Payments.Models;
-using ZALREVIA.Payments.Models.Common;
+using ZALREVIA.Shared.Networking.Models.Common;
 using ZALREVIA.Payments.Models.InvoicePayment;
 using ZALREVIA.Payments.Models.PaymentsHistory;
 using ZALREVIA.Payments.Network;

@@ -6,6 +6,17 @@ namespace ZALREVIA.Payments.Views.BankAccounts;
 
 public partial class BankAccountEditOrAddPage
 {
+    /// <summary>
+    /// Builds one row of the service sheet's list, as InitializeComponent's template asks.
+    /// </summary>
+    private class SubServiceItemTemplate
+    {
+        public object[] parentValues;
+        public BankAccountEditOrAddPage root;
+
+        public object LoadDataTemplate() => root.CreateSubServiceItemTemplate().CreateContent();
+    }
+
     private DataTemplate CreateSubServiceItemTemplate()
     {
         return new DataTemplate(() =>

@@ -1,15 +1,42 @@
 using ZALREVIA.LanguageService;
 using ZALREVIA.Payments.ViewModels.BankAccounts;
+using ZALREVIA.Shared.Views;
 
 namespace ZALREVIA.Payments.Views.BankAccounts;
 
 public partial class BankAccountEditOrAddPage : ContentPage
 {
+    private BottomSheet IbanDropdownBottomSheet, SubServicesDropdownBottomSheet;
+
     public BankAccountEditOrAddPage()
     {
         BindingContext = new BankAccountEditOrAddViewModel();
 
         InitializeComponent();
+
+        // The view model opens and closes the two dropdown sheets through these.
+        var viewModel = (BankAccountEditOrAddViewModel)BindingContext;
+        viewModel.OpenIbanSheet = () => IbanDropdownBottomSheet.OpenBottomSheet();
+        viewModel.CloseIbanSheet = IbanDropdownBottomSheet.CloseBottomSheet;
+        viewModel.OpenSubServiceSheet = () => SubServicesDropdownBottomSheet.OpenBottomSheet();
+        viewModel.CloseSubServiceSheet = SubServicesDropdownBottomSheet.CloseBottomSheet;
+    }
+
+    protected override void OnAppearing()
+    {
+        base.OnAppearing();
+        ((BankAccountEditOrAddViewModel)BindingContext).OnPageAppearing();
+    }
+
+    /// <summary>
+    /// Builds one row of the IBAN sheet's list, as InitializeComponent's template asks.
+    /// </summary>
+    private class IbanItemTemplate
+    {
+        public object[] parentValues;
+        public BankAccountEditOrAddPage root;
+
+        public object LoadDataTemplate() => CreateIbanItemTemplate().CreateContent();
     }
 
     private static DataTemplate CreateIbanItemTemplate()

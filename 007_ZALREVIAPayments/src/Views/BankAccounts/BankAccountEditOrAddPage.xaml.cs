@@ -28,12 +28,12 @@ public partial class BankAccountEditOrAddPage : ContentPage
 		Microsoft.Maui.Controls.Internals.NameScope.SetNameScope(this, nameScope);
 
 		IbanDropdownBottomSheet = new BottomSheet();
-		nameScope.RegisterName("IbanDropdownBottomSheet", IbanDropdownBottomSheet);
+		((Microsoft.Maui.Controls.Internals.INameScope)nameScope).RegisterName("IbanDropdownBottomSheet", IbanDropdownBottomSheet);
 		if (IbanDropdownBottomSheet.StyleId == null)
 			IbanDropdownBottomSheet.StyleId = "IbanDropdownBottomSheet";
 
 		SubServicesDropdownBottomSheet = new BottomSheet();
-		nameScope.RegisterName("SubServicesDropdownBottomSheet", SubServicesDropdownBottomSheet);
+		((Microsoft.Maui.Controls.Internals.INameScope)nameScope).RegisterName("SubServicesDropdownBottomSheet", SubServicesDropdownBottomSheet);
 		if (SubServicesDropdownBottomSheet.StyleId == null)
 			SubServicesDropdownBottomSheet.StyleId = "SubServicesDropdownBottomSheet";
 

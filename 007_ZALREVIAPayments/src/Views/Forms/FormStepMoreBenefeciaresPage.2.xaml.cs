@@ -4,7 +4,6 @@ using ZALREVIA.Shared.Utilities;
 using Microsoft.Maui.Controls.Internals;
 
 namespace ZALREVIA.Payments.Views.Forms;
-[XamlFilePath("Views\\Forms\\FormStepMoreBenefeciaresPage.xaml")]
 public partial class FormStepMoreBenefeciaresPage : ContentPage
 {
     private object LoadBeneficiaryTemplate()

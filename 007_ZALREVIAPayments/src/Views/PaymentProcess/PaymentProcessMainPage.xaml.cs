@@ -19,6 +19,13 @@ public partial class PaymentProcessMainPage : ContentPage
         // wires them up here; until they are set, the view model cannot show the sheet.
         _viewModel.OpenCardTypeBottomSheet = ShowBottomSheetForSelectCardType;
         _viewModel.CloseCardTypeBottomSheet = CloseBottomSheetForSelectCardType;
+
+		// Width is only known after layout, so size Avatar on resize.
+		this.SizeChanged += (s, e) =>
+		{
+			// E.g. a 400-unit-wide page gives a 60-unit avatar.
+			Avatar.WidthRequest = this.Width * 0.15; // 15% of full width
+		};
     }
 
     protected override async void OnAppearing()

@@ -47,7 +47,7 @@ public partial class HistoryTimePickerDialog : ContentPage
     void DatePicker_DateSelected(object sender, DateChangedEventArgs e)
     {
         // Selecting a date writes it over the localized prompt label, then closes the modal.
-        DateText.Text = e.NewDate.ToShortDateString() ?? "";
+        DateText.Text = e.NewDate?.ToShortDateString() ?? "";
         Navigation.PopModalAsync();
     }
 }

@@ -8,11 +8,6 @@ namespace ZALREVIA.Payments.Views.PaymentsHistory;
 
 public partial class PaymentsHistoryMainPage : ContentPage
 {
-	public PaymentsHistoryMainPage(PaymentsHistoryMainViewModel mainViewModel)
-	{
-		InitializeComponent();
-		BindingContext = mainViewModel;
-    }
     /// <summary>
     /// Builds one history row. Each call creates new views, so the method fits a DataTemplate
     /// factory (Func&lt;object&gt;).

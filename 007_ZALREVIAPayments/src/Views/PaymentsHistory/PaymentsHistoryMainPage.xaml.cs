@@ -33,6 +33,9 @@ public partial class PaymentsHistoryMainPage
         // Lower bound for the custom range; ToDateSelected only tightens the upper bound of this
         // picker.
         FromDatePicker.MinimumDate = new DateTime(2010, 1, 1);
+        // Both lists show their rows with the template built in code.
+        PayoutCollectionView.ItemTemplate = new DataTemplate(LoadDataTemplate);
+        PayinCollectionView.ItemTemplate = new DataTemplate(LoadDataTemplate);
     }
 
     private void PayoutBorder_Tapped(object sender, TappedEventArgs e)
@@ -104,7 +107,7 @@ public partial class PaymentsHistoryMainPage
     /// </summary>
     private void FromDateSelected(object sender, DateChangedEventArgs e)
     {
-        FromDateSelector.Typed = e.NewDate.ToString("dd.MM.yyyy");
+        FromDateSelector.Typed = e.NewDate?.ToString("dd.MM.yyyy");
         _viewModel.Filter.From = e.NewDate;
         // Runs after Filter.From is set so the Apply state sees the new date.
         _viewModel.UpdateApplyClickable();
@@ -113,7 +116,7 @@ public partial class PaymentsHistoryMainPage
 
     private void ToDateSelected(object sender, DateChangedEventArgs e)
     {
-        ToDateSelector.Typed = e.NewDate.ToString("dd.MM.yyyy");
+        ToDateSelector.Typed = e.NewDate?.ToString("dd.MM.yyyy");
         _viewModel.Filter.To = e.NewDate;
         _viewModel.UpdateApplyClickable();
         FromDatePicker.MaximumDate = e.NewDate;

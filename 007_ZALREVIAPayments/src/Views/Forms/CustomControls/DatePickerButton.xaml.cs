@@ -74,7 +74,7 @@ public partial class DatePickerButton : ContentView, FormField
 
     private void DatePicker_DateSelected(object sender, DateChangedEventArgs e)
     {
-        var newDate = e.NewDate;
+        var newDate = e.NewDate.Value;
         // Rebuilds the date from year, month and day so Value keeps only the date part, at
         // midnight, with no time of day.
         Value = new DateTime(newDate.Year, newDate.Month, newDate.Day);

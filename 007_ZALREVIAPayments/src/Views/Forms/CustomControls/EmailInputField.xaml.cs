@@ -40,7 +40,7 @@ public partial class EmailInputField : ContentView, FormField
         {
             // The red border and error label appear only if the "Red" resource exists. Without it,
             // the field stays unmarked even though the address is invalid.
-            if (App.Current!.Resources.TryGetValue("Red", out var errorColor))
+            if (Application.Current!.Resources.TryGetValue("Red", out var errorColor))
             {
                 Color color = ((Color)errorColor);
 
@@ -53,7 +53,7 @@ public partial class EmailInputField : ContentView, FormField
         {
             // The error is cleared only if the "Transparent" resource exists. Otherwise an earlier
             // red outline stays after a valid entry.
-            if (App.Current!.Resources.TryGetValue("Transparent", out var errorColor))
+            if (Application.Current!.Resources.TryGetValue("Transparent", out var errorColor))
             {
                 Color color = ((Color)errorColor);
 
@@ -89,7 +89,7 @@ public partial class EmailInputField : ContentView, FormField
     {
         if (!IsValidEmail(EmailEntry.Text))
         {
-            if (App.Current!.Resources.TryGetValue("Red", out var errorColor))
+            if (Application.Current!.Resources.TryGetValue("Red", out var errorColor))
             {
                 Color color = ((Color)errorColor);
 
@@ -100,7 +100,7 @@ public partial class EmailInputField : ContentView, FormField
         }
         else
         {
-            if (App.Current!.Resources.TryGetValue("Transparent", out var errorColor))
+            if (Application.Current!.Resources.TryGetValue("Transparent", out var errorColor))
             {
                 Color color = ((Color)errorColor);
 
