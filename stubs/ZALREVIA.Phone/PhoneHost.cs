@@ -1,5 +1,6 @@
 // Stand-in for the Android phone that runs the app (MainApplication, MainActivity and the user): starts it and drives it by text commands.
 using Microsoft.Extensions.DependencyInjection;
+using Plugin.Maui.ScreenSecurity;
 
 namespace ZALREVIA.Phone;
 
@@ -36,6 +37,7 @@ public sealed class PhoneHost(Func<MauiApp> createMauiApp, string dataFolder)
             if (link != null) PhoneLinks.Launched(link);
             ((IWindow)Window).Created();
             ((IWindow)Window).Activated();
+            ScreenSecurity.Default.DeactivateScreenSecurityProtection();
         });
     }
 
@@ -79,8 +81,23 @@ public sealed class PhoneHost(Func<MauiApp> createMauiApp, string dataFolder)
     public string Type(string field, string text) => Do(() => screen.Type(field, text));
     public string Pick(string field, string item) => Do(() => screen.Pick(field, item));
     public string Go(string route) => Do(() => Shell.Current.GoToAsync(route));
-    public string Sleep() => Do(() => { ((IWindow)Window).Deactivated(); ((IWindow)Window).Stopped(); });
-    public string Resume() => Do(() => { ((IWindow)Window).Resumed(); ((IWindow)Window).Activated(); });
+
+    /// <summary>The user leaves the app (MainActivity's OnUserLeaveHint, OnPause, OnStop).</summary>
+    public string Sleep() => Do(() =>
+    {
+        ScreenSecurity.Default.ActivateScreenSecurityProtection();
+        ((IWindow)Window).Deactivated();
+        ((IWindow)Window).Stopped();
+    });
+
+    /// <summary>The user comes back (OnRestart, OnResume).</summary>
+    public string Resume() => Do(() =>
+    {
+        ((IWindow)Window).Resumed();
+        ((IWindow)Window).Activated();
+        ScreenSecurity.Default.DeactivateScreenSecurityProtection();
+    });
+
     public string Link(string url) => Do(() => PhoneLinks.NewIntent(url));
     public string Scan(string text) => Do(() => PhoneCamera.Scan(text));
 
@@ -103,10 +120,18 @@ public sealed class PhoneHost(Func<MauiApp> createMauiApp, string dataFolder)
         return 0;
     });
 
-    /// <summary>Reads commands, one a line, and prints the screen after each (see README).</summary>
-    public void Run(TextReader input, TextWriter output)
+    /// <summary>The phone's start for a Program.cs: args [--data FOLDER] [--link URL]; commands come from standard input.</summary>
+    public static void Main(Func<MauiApp> createMauiApp, string[] args)
     {
-        output.Write(Start());
+        string Arg(string name) => Array.IndexOf(args, name) is var i and >= 0 && i + 1 < args.Length ? args[i + 1] : null;
+        var data = Arg("--data") ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ZALREVIA.Phone");
+        new PhoneHost(createMauiApp, data).Run(Console.In, Console.Out, Arg("--link"));
+    }
+
+    /// <summary>Reads commands, one a line, and prints the screen after each (see README).</summary>
+    public void Run(TextReader input, TextWriter output, string link = null)
+    {
+        output.Write(Start(link));
         for (string line; (line = input.ReadLine()?.Trim()) != null;)
         {
             if (line.Length == 0 || line.StartsWith('#')) continue;

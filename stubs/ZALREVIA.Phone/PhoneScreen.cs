@@ -48,7 +48,8 @@ class PhoneScreen
                 if (item.IsEnabled) Target(0, item, "toolbar: " + item.Text);
             Walk(page, 0, false);
         }
-        if (window.Page is Shell tabsShell && page != null && Shell.GetTabBarIsVisible(page) && tabsShell.CurrentItem?.Items.Count > 1)
+        if (window.Page is Shell tabsShell && page != null && Shell.GetTabBarIsVisible(page) && tabsShell.CurrentItem?.Items.Count > 1
+            && window.Navigation.ModalStack.Count == 0 && tabsShell.Navigation.ModalStack.Count == 0)
         {
             Line(0, "-- tabs --");
             foreach (var section in tabsShell.CurrentItem.Items.Where(s => s.IsVisible))
@@ -115,10 +116,14 @@ class PhoneScreen
             case WebView wv:
                 Line(depth, "web: " + (wv.Source as UrlWebViewSource)?.Url);
                 return;
+            case ZXing.Net.Maui.Controls.CameraBarcodeReaderView or BarcodeScanner.Mobile.CameraView:
+                Line(depth, "(camera: scan TEXT)");
+                return;
             case ActivityIndicator ai:
                 if (ai.IsRunning) Line(depth, "(loading)");
                 return;
         }
+        if (e is RefreshView { Command: not null } rv) Target(depth, rv, "(pull to refresh)");
         if (Tappable(e))
         {
             Target(depth, e, TextOf(e) is { Length: > 0 } t ? t : e is Image img ? $"image {Name(img.Source)}" : e.GetType().Name);
@@ -132,14 +137,14 @@ class PhoneScreen
         else foreach (var child in Children(e)) Walk(child, depth, quiet);
     }
 
-    static IEnumerable<Element> Children(Element e) => e switch
+    static IEnumerable<Element> Children(Element e) => (e switch
     {
-        ContentView { ControlTemplate: null } cv => new[] { cv.Content },
-        Border b => new[] { b.Content },
-        ScrollView s => new[] { s.Content },
-        ContentPage p => new[] { p.Content },
+        ContentView { ControlTemplate: null } cv => new Element[] { cv.Content },
+        Border b => new Element[] { b.Content },
+        ScrollView s => new Element[] { s.Content },
+        ContentPage p => new Element[] { p.Content },
         _ => ((IVisualTreeElement)e).GetVisualChildren().OfType<Element>(),
-    } is var c ? c.Where(x => x != null) : null;
+    }).Where(x => x != null);
 
     static string LabelText(Label l) => l.FormattedText is { } f ? string.Concat(f.Spans.Select(s => s.Text)) : l.Text;
 
@@ -226,6 +231,7 @@ class PhoneScreen
             case Switch sw: sw.IsToggled = !sw.IsToggled; break;
             case CheckBox cb: cb.IsChecked = !cb.IsChecked; break;
             case RadioButton rb: rb.IsChecked = true; break;
+            case RefreshView rv: rv.IsRefreshing = true; break;
             case ToolbarItem ti: ((IMenuItemController)ti).Activate(); break;
             case ShellTab tab: ((IShellItemController)tab.Section.Parent).ProposeSection(tab.Section); break;
             case ListItem li when li.List is SelectableItemsView sv:
@@ -245,16 +251,17 @@ class PhoneScreen
         }
     }
 
+    /// <summary>Types into a field; a value ending in the two characters \n then presses the keyboard's return key.</summary>
     public void Type(string what, string value)
     {
+        var enter = value.EndsWith("\\n");
+        if (enter) value = value[..^2];
         switch (Find(what))
         {
-            case SearchBar sb:
-                sb.Text = value;
-                ((ISearchBarController)sb).OnSearchButtonPressed();
-                break;
             case InputView input when input.IsEnabled && !input.IsReadOnly:
                 input.Text = value;
+                if (enter && input is SearchBar sb) ((ISearchBarController)sb).OnSearchButtonPressed();
+                if (enter && input is Entry en) en.SendCompleted();
                 break;
             case var other:
                 throw new InvalidOperationException($"{what} ({other.GetType().Name}) takes no typing");
