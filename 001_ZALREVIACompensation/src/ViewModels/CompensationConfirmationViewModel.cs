@@ -149,9 +149,8 @@ namespace ZALREVIA.Compensation.ViewModels
                     // Each custom bill carries only its first selected image. FileType comes from
                     // that image's extension, so "bill.png" becomes "image/png". A bill with no
                     // image gets null FileName and FileContent encoded from an empty byte array.
-                    // IssueDate uses DateTime.Parse with the current culture, so a null Date
-                    // (passed on as "") or an unparseable one throws FormatException out of this
-                    // command. A null Quantity is sent as 0.
+                    // IssueDate is read in the "dd.MM.yyyy" form the bills step checks, whatever
+                    // the app's language. A null Quantity is sent as 0.
                     var requestData = new ZALREVIA.Shared.Networking.Models.Compensations.RequestModels.CompensationRequest
                     {
                         RequestorFirstName = name,
@@ -172,7 +171,7 @@ namespace ZALREVIA.Compensation.ViewModels
                         {
                             InvoiceNumber = b.Id,
                             CustomerNumber = b.Nlc,
-                            IssueDate = DateTime.Parse(b.Date ?? ""),
+                            IssueDate = DateTime.ParseExact(b.Date ?? "", "dd.MM.yyyy", System.Globalization.CultureInfo.InvariantCulture),
                             Amount = b.Quantity.GetValueOrDefault(),
                             VoltageType = b.Tension,
                             Provider = b.Provider,
@@ -191,15 +190,15 @@ namespace ZALREVIA.Compensation.ViewModels
 
 
                     // On success the alert is awaited before navigating, so the user must dismiss
-                    // it before the dashboard opens.
-                    if (response.data.Success)
+                    // it before the dashboard opens. No answer (offline) gets the generic error.
+                    if (response?.data?.Success == true)
                     {
                         await Shell.Current.DisplayAlert(Translations.CompensationSuccessMessageTitle, Translations.CompensationSuccessMessageContent, Translations.Continue);
                         await Shell.Current.GoToAsync("//DashboardPage");
                     }
                     else
                     {
-                        string error = response.data.Error;
+                        string error = response?.data?.Error;
 
                         // Server error keys are matched exactly and case-sensitively; any key not
                         // listed here, including null, gets the generic error text.

@@ -66,7 +66,7 @@ namespace ZALREVIA.Compensation.ViewModels
                     string billNumber = "";
                     string idno = "";
                     // All tokens but the last are rejoined with spaces, so "Alfa+Beta+123" gives
-                    // the name "Alfa Beta " with a trailing space and Idno "123".
+                    // the name "Alfa Beta" and Idno "123".
                     for (int i = 0; i < parts.Length-1; i++)
                     {
                         billNumber += parts[i] + " ";
@@ -75,7 +75,7 @@ namespace ZALREVIA.Compensation.ViewModels
 
                     Company company = new Company
                     {
-                        Name = billNumber,
+                        Name = billNumber.TrimEnd(),
                         Idno = idno
                     };
                     companiesIdnoListToCheckEligibility.Add(idno);

@@ -284,7 +284,10 @@ public static class SharedEndpoints
                     {
                         ["idno"] = (string)c["idno"],
                         ["askForAdditionalAid"] = (bool)c["compensation"]["askForAdditionalAid"],
-                        ["invoices"] = OpenInvoices(c),
+                        // Without the invoices already in a claim of the Compensation part that is not rejected (4).
+                        ["invoices"] = new JsonArray(OpenInvoices(c).Where(i => !store["compensation"]["applications"].AsArray()
+                            .Any(a => (int)a["status"] != 4 && a["invoices"].AsArray().Any(x => (string)x["invoiceNumber"] == (string)i["invoiceNumber"])))
+                            .Select(i => i.DeepClone()).ToArray()),
                     }).ToArray()));
         }).RequireToken(auth);
 

@@ -21,9 +21,9 @@ public class ItemRequest
     public int Status { get; set; }
     public string StatusName { get; set; }
     /// <summary>
-    /// This is a non-nullable DateTime, so a JSON null here makes deserialization throw.
+    /// Null for a request that has no estimated date yet.
     /// </summary>
-    public DateTime EstimateResponseDate { get; set; }
+    public DateTime? EstimateResponseDate { get; set; }
     /// <summary>
     /// Typed as object, so a JSON value lands as a JsonElement and is never typed.
     /// </summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using static ZALREVIA.Shared.ViewModels.DashboardServiceDetailsViewModel;
 
 namespace ZALREVIA.PublicServices.ServicesAPI.Models;
 
