@@ -6,6 +6,7 @@ using ZALREVIA.Shared.Interfaces.Services;
 using ZALREVIA.Shared.Models.API.Profile;
 using ZALREVIA.Shared.Networking;
 using ZALREVIA.Shared.Networking.Services;
+using ZALREVIA.Shared.Pages;
 using ZALREVIA.Shared.Resources.Translations;
 using ZALREVIA.Shared.ViewModels;
 using ZALREVIA.Shared.Views.Popups;
@@ -42,6 +43,18 @@ public class SharedJobsTests(BackendFixture backend)
         });
 
         Assert.Equal("//DashboardPage", app.Location);
+
+        Preferences.Set("general.biometricAuthAvailable", true);
+        var again = app.Get<PinViewModel>();
+        await Ui(async () =>
+        {
+            await app.Shell.GoToAsync("//PinPage");
+            await again.CheckBiometrics();
+            await again.CheckExistingPin();
+        });
+
+        Assert.True(again.BiometricsAvailable);
+        Assert.Equal("//DashboardPage", app.Location);
     }
 
     [Fact]
@@ -71,13 +84,35 @@ public class SharedJobsTests(BackendFixture backend)
     }
 
     [Fact]
+    public async Task Job3_BiometricUnlockIsTurnedOnAfterANewPin()
+    {
+        var app = new SharedApp(backend);
+        var register = app.Get<RegisterPinViewModel>();
+
+        await Ui(async () =>
+        {
+            register.ApplyQueryAttributes(new Dictionary<string, object> { ["OnSuccessRedirectTo"] = "//PinPage" });
+            foreach (var _ in "12")
+                await register.PinEnteredCommand.ExecuteAsync(Pin);
+            Assert.Equal("//ActivateBiometricsPage", app.Location);
+            var vm = app.Get<ActivateBiometricsViewModel>();
+            await vm.OnAppearing();
+            Assert.False(vm.IsFaceIdAvailable);
+            await vm.ActivateCommand.ExecuteAsync(null);
+        });
+
+        Assert.True(Preferences.Get("general.biometricAuthAvailable", false));
+        Assert.Equal("//PinPage", app.Location);
+    }
+
+    [Fact]
     public async Task Job4_ThePinIsChangedAfterTheCurrentOneAndAMatchingRepeat()
     {
         var app = new SharedApp(backend);
         var pins = app.Get<IPinService>();
         await SecureStorage.SetAsync("pinHash", pins.HashPin(Pin));
         var vm = app.Get<UpdatePinViewModel>();
-        app.Route("UpdatePinPage", vm);
+        Route("UpdatePinPage", () => new ContentPage { BindingContext = vm });
 
         await Ui(async () =>
         {
@@ -139,21 +174,21 @@ public class SharedJobsTests(BackendFixture backend)
     public async Task Job7_TheVoteButtonsOpenTheirServices()
     {
         var app = new SharedApp(backend);
-        var details = app.Get<DashboardServiceDetailsViewModel>();
-        app.Route("DashboardServiceDetailsPage", details);
+        Route("DashboardServiceDetailsPage", () => app.Get<DashboardServiceDetailsPage>());
         var vm = app.Get<DashboardViewModel>();
+        DashboardServiceDetailsViewModel Details() => app.Shell.CurrentPage.BindingContext as DashboardServiceDetailsViewModel;
 
         await Ui(async () =>
         {
             await app.Shell.GoToAsync("//DashboardPage");
             await vm.RegisterVoteClickedCommand.ExecuteAsync(null);
-            await Until(() => details.Model.Code == "005000144");
+            await Until(() => Details()?.Model.Code == "005000144");
             await app.Shell.GoToAsync("..");
             await vm.CorrespondenceVoteClickedCommand.ExecuteAsync(null);
-            await Until(() => details.Model.Code == "005000157");
+            await Until(() => Details()?.Model.Code == "005000157");
         });
 
-        Assert.True(details.EService);
+        Assert.True(Details().EService);
     }
 
     [Fact]
