@@ -140,6 +140,8 @@ public partial class App : Application
                    return;
                }
 
+               // Taken out of the container, so the next PIN entry does not open it again.
+               AppLinkContainer.DequeueLink();
                await _appLinkCentre.ProcessLinkAsync(link);
            }))
            .Concat()

@@ -8,14 +8,17 @@ namespace ZALREVIA.Core.Utils;
 public class AppLinkCentre : IAppLinkCentre
 {
     private readonly IEnumerable<IAppLinkHandler> _handlers;
+    private readonly INavigationService _navigationService;
 
-    public AppLinkCentre(IEnumerable<IAppLinkHandler> handlers)
+    public AppLinkCentre(IEnumerable<IAppLinkHandler> handlers, INavigationService navigationService)
     {
         _handlers = handlers;
+        _navigationService = navigationService;
     }
 
     /// <summary>
-    /// A link that no handler accepts is ignored.
+    /// The PIN page opens a pending link instead of the dashboard, so a link that no handler
+    /// accepts leads to the dashboard.
     /// </summary>
     public async Task ProcessLinkAsync(string link)
     {
@@ -23,5 +26,7 @@ public class AppLinkCentre : IAppLinkCentre
 
         if (handler != null)
             await handler.HandleAsync(link);
+        else
+            await _navigationService.GoToAsync("//DashboardPage", true);
     }
 }
