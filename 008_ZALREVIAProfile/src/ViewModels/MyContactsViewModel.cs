@@ -34,6 +34,17 @@ public partial class MyContactsViewModel : BaseViewModel
         EmailList = new ObservableCollection<MyContact>();
     }
     
+    /// <summary>
+    /// Called by the page once built: loads the contacts, then sizes each list to its rows, as the
+    /// lists sit inside a scroll view.
+    /// </summary>
+    public async void InitializeData(CollectionView phoneView, int phoneRowHeight, CollectionView emailView, int emailRowHeight)
+    {
+        await ApplyQueryAttributes();
+        phoneView.HeightRequest = PhoneList.Count * phoneRowHeight;
+        emailView.HeightRequest = EmailList.Count * emailRowHeight;
+    }
+
     public async Task ApplyQueryAttributes()
     {
         ShowEmptyLabel = false;

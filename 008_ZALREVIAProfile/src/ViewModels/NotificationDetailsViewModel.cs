@@ -88,10 +88,13 @@ public partial class NotificationDetailsViewModel : BaseViewModel, IQueryAttribu
     [RelayCommand]
     public void MarkUnReadMessage()
     {
-        // The command returns before the server call finishes, and the call's result is discarded.
+        // The command returns before the server call finishes; the inbox hears of it once the
+        // server confirms.
+        string id = Message.MessageId.ToString();
         Task.Run(async () =>
         {
-            await _service.UpdateReadedMessage(Message.MessageId.ToString());
+            if (await _service.UpdateReadedMessage(id, false))
+                EventAggregator.Publish(new Tuple<string, bool>(id, false));
         });
     }
 

@@ -1,4 +1,5 @@
 using System;
+using ZALREVIA.Shared.Behaviors;
 using ZALREVIA.Profile.ViewModels;
 using Microsoft.Maui.Controls;
 
@@ -29,12 +30,29 @@ public partial class AppSettingsPage : ContentPage
 
     private async void OpenBottomSheetLanguage(object sender, EventArgs e)
     {
-        await LanguageBottomSheet.OpenBottomSheet();
+        // The same tap both opens and closes the sheet, depending on its current state.
+        if (LanguageBottomSheet.IsSheetOpen)
+        {
+            // The animation task is discarded, so the handler returns before the sheet finishes
+            // moving.
+            _ = LanguageBottomSheet.AnimateCloseSheet(true);
+        }
+        else
+        {
+            await LanguageBottomSheet.OpenBottomSheet();
+        }
     }
 
     private async void OpenBottomSheetNotification(object sender, EventArgs e)
     {
-        await NotificationBottomSheet.OpenBottomSheet();
+        if (NotificationBottomSheet.IsSheetOpen)
+        {
+            _ = NotificationBottomSheet.AnimateCloseSheet(true);
+        }
+        else
+        {
+            await NotificationBottomSheet.OpenBottomSheet();
+        }
     }
 
     /// <summary>

@@ -1,9 +1,10 @@
+using Microsoft.Maui.Controls;
 using ZALREVIA.Profile.ViewModels;
 using ZALREVIA.Shared.Views;
 
 namespace ZALREVIA.Profile.Views;
 
-public partial class MainProfilePage
+public partial class MainProfilePage : ContentPage
 {
 	ProfileViewModel _viewModel;
 

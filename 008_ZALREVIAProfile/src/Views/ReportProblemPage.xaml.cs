@@ -1,4 +1,7 @@
+using ZALREVIA.Shared.Behaviors;
 using ZALREVIA.Profile.ViewModels;
+using ZALREVIA.Shared.Components.Base;
+using Microsoft.Maui.Platform;
 
 namespace ZALREVIA.Profile.Views;
 
@@ -8,8 +11,11 @@ public partial class ReportProblemPage : ContentPage
 
     public ReportProblemPage(ReportProblemViewModel viewModel)
     {
-        InitializeComponent();
+        // Set before InitializeComponent so the XAML bindings resolve against the view model when
+        // first created.
         BindingContext = viewModel;
+
+        InitializeComponent();
         _viewModel = viewModel;
         // The view model drives the bottom sheet and snack through these delegates instead of
         // holding references to page controls.

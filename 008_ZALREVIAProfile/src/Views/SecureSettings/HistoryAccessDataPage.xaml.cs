@@ -136,6 +136,7 @@ public partial class HistoryAccessDataPage : ContentPage
         FromDateSelector = CreateDateSelector("SearchFromPeriod");
         fromDateGrid.Children.Add(FromDateSelector);
         FromDatePicker = CreateHiddenDatePicker(FromDateSelected);
+        FromDatePicker.SetBinding(DatePicker.DateProperty, "FromDate");
         fromDateGrid.Children.Add(FromDatePicker);
         CustomFilter.Children.Add(fromDateGrid);
 
@@ -144,6 +145,7 @@ public partial class HistoryAccessDataPage : ContentPage
         ToDateSelector = CreateDateSelector("SearchUpToPeriod");
         toDateGrid.Children.Add(ToDateSelector);
         ToDatePicker = CreateHiddenDatePicker(ToDateSelected);
+        ToDatePicker.SetBinding(DatePicker.DateProperty, "ToDate");
         toDateGrid.Children.Add(ToDatePicker);
         CustomFilter.Children.Add(toDateGrid);
 
@@ -189,6 +191,33 @@ public partial class HistoryAccessDataPage : ContentPage
         rootGrid.Children.Add(mainLayout);
         rootGrid.Children.Add(loadingOverlay);
         Content = rootGrid;
+    }
+
+    /// <summary>
+    /// One access: who, why and when; a tap opens it through the page's view model.
+    /// </summary>
+    private object LoadHistoryItemTemplate()
+    {
+        var card = new Border { Padding = new Thickness(20, 16), Stroke = Brush.Transparent, StrokeShape = new Microsoft.Maui.Controls.Shapes.RoundRectangle { CornerRadius = 8 } };
+        SetThemeColor(card, BackgroundColorProperty, "HumanWhite", "SecondaryBackgroundDark");
+        var tap = new TapGestureRecognizer();
+        tap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("OpenDetailsCommand",
+            source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(HistoryAccessDataViewModel))));
+        tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+        card.GestureRecognizers.Add(tap);
+
+        var entity = new Label { FontSize = 18, FontFamily = "OnestMedium" };
+        entity.SetBinding(Label.TextProperty, "LegalEntity");
+        SetThemeColor(entity, Label.TextColorProperty, "HumanBlack", "HumanWhite");
+        var reason = new Label { FontSize = 14, FontFamily = "Onest" };
+        reason.SetBinding(Label.TextProperty, "LegalReason");
+        SetThemeColor(reason, Label.TextColorProperty, "HumanBlack", "HumanWhite");
+        var time = new Label { FontSize = 14, FontFamily = "Onest" };
+        time.SetBinding(Label.TextProperty, new Binding("Time", stringFormat: "{0:dd.MM.yyyy HH:mm}"));
+        SetThemeColor(time, Label.TextColorProperty, "Gray_828282", "Profile_MGray1");
+
+        card.Content = new VerticalStackLayout { Spacing = 4, Children = { entity, reason, time } };
+        return card;
     }
 
     private static DefaultSelector CreateDateSelector(string hintKey)

@@ -131,16 +131,17 @@ public class NotificationMessageAPIService
     }
 
     /// <summary>
-    /// Marks a message as read through a POST with no body. True only on a success status.
+    /// Marks a message as read (or, with read false, unread) through a POST with no body. True
+    /// only on a success status.
     /// </summary>
-    public async Task<bool> UpdateReadedMessage(string messageId)
+    public async Task<bool> UpdateReadedMessage(string messageId, bool read = true)
     {
         try
         {
             if(Connectivity.Current.NetworkAccess == NetworkAccess.Internet)
             {
                 var manager = new NetworkManager();
-                string url = NetworkConstants.BasePath + "/v1/profile/messages/read/" + messageId;
+                string url = NetworkConstants.BasePath + "/v1/profile/messages/" + (read ? "read/" : "unread/") + messageId;
 
                 var responseMessage = await manager.PostRequest(url, null , true, true, true);
 

@@ -7,6 +7,7 @@ namespace ZALREVIA.Shared.Models.API.Profile;
 /// </summary>
 public class HistoryAccessDataModel : ObservableObject
 {
+    public string Id { get; set; }
     public string LegalEntity { get; set; }
     public string LegalBasis { get; set; }
     public string LegalReason { get; set; }

@@ -1,7 +1,0 @@
-using Microsoft.Maui.Controls;
-
-namespace ZALREVIA.Profile.Views;
-
-public partial class MainProfilePage : ContentPage
-{
-}
