@@ -22,13 +22,14 @@ public sealed class SharedApp
     public MauiApp App { get; }
     public Shell Shell { get; } = new();
 
-    public SharedApp(BackendFixture backend)
+    public SharedApp(BackendFixture backend, Action<MauiAppBuilder> modules = null)
     {
         PhoneEssentials.Install(Path.Combine(Path.GetTempPath(), "zalrevia-tests", Guid.NewGuid().ToString("N")));
         NetworkConstants.BasePath = NetworkConstants.BaseMainServicesPath = backend.BaseUrl;
 
         var builder = MauiApp.CreateBuilder();
         builder.AddSharedModule();
+        modules?.Invoke(builder);
         builder.UseLocalizationResourceManager(settings => settings.AddResource(Translations.ResourceManager));
         builder.Services.AddSingleton(SemanticScreenReader.Default);
         builder.Services.AddSingleton<IAppLinkCentre, NoLinks>();
