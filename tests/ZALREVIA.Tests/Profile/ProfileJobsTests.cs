@@ -29,6 +29,11 @@ public class ProfileJobsTests(BackendFixture backend)
     }
 
     /// <summary>
+    /// Points a route at a plain page bound to the view model (Shell hands it the query).
+    /// </summary>
+    internal static void Bind(string route, object viewModel) => Route(route, () => new ContentPage { BindingContext = viewModel });
+
+    /// <summary>
     /// Runs a command that asks for confirmation and gives the answer.
     /// </summary>
     internal static async Task Confirmed(SharedApp app, Func<Task> command, bool answer = true)
@@ -47,8 +52,8 @@ public class ProfileJobsTests(BackendFixture backend)
         var authSheet = false;
         vm.OpenAuthBottomSheet = () => authSheet = true;
         vm.CloseAuthBottomSheet = vm.OpenRolesBottomSheet = vm.CloseRolesBottomSheet = () => { };
-        app.Route("NotificationsPage", null);
-        app.Route("FaqsPage", null);
+        Bind("NotificationsPage", null);
+        Bind("FaqsPage", null);
 
         await Ui(async () =>
         {
@@ -88,8 +93,8 @@ public class ProfileJobsTests(BackendFixture backend)
         var app = await SignedIn(backend);
         var inbox = app.Get<NotificationsViewModel>();
         var details = app.Get<NotificationDetailsViewModel>();
-        app.Route("NotificationsPage", inbox);
-        app.Route("NotificationDetailsPage", details);
+        Bind("NotificationsPage", inbox);
+        Bind("NotificationDetailsPage", details);
 
         await Ui(async () =>
         {
@@ -179,7 +184,7 @@ public class ProfileJobsTests(BackendFixture backend)
         var vm = app.Get<SecureSettingsViewModel>();
         vm.OpenAuthBottomSheet = vm.CloseAuthBottomSheet = () => { };
         foreach (var route in new[] { "ElectronicSignaturePage", "HistoryAccessDataPage", "TermsAndConditionsPage" })
-            app.Route(route, null);
+            Bind(route, null);
         var opened = new List<string>();
 
         await Ui(async () =>
@@ -204,7 +209,7 @@ public class ProfileJobsTests(BackendFixture backend)
     {
         var app = await SignedIn(backend);
         var details = app.Get<ElectronicSignatureDetailsViewModel>();
-        app.Route("ElectronicSignatureDetailsPage", details);
+        Bind("ElectronicSignatureDetailsPage", details);
 
         await Ui(async () =>
         {
@@ -222,7 +227,7 @@ public class ProfileJobsTests(BackendFixture backend)
     {
         var app = await SignedIn(backend);
         var details = app.Get<HistoryAccessDetailsViewModel>();
-        app.Route("HistoryAccesDetailsPage", details);
+        Bind("HistoryAccesDetailsPage", details);
 
         await Ui(async () =>
         {
@@ -250,7 +255,7 @@ public class ProfileJobsTests(BackendFixture backend)
         var vm = app.Get<MyCardsViewModel>();
         vm.OpenCardTypeBottomSheet = vm.CloseCardTypeBottomSheet = () => { };
         var bankPage = new QueryCapture();
-        app.Route("WebViewPage", bankPage);
+        Bind("WebViewPage", bankPage);
 
         await Ui(async () =>
         {
@@ -326,7 +331,7 @@ public class ProfileJobsTests(BackendFixture backend)
     {
         var app = new SharedApp(backend, builder => builder.AddProfileModule());
         var vm = app.Get<TermsAndConditionsViewModel>();
-        app.Route("TermsAndConditionsPage", vm);
+        Bind("TermsAndConditionsPage", vm);
 
         await Ui(async () =>
         {

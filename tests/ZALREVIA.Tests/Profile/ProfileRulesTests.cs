@@ -80,7 +80,7 @@ public class ProfileRulesTests(BackendFixture backend)
         var vm = app.Get<MyCardsViewModel>();
         vm.OpenCardTypeBottomSheet = vm.CloseCardTypeBottomSheet = () => { };
         var bankPage = new QueryCapture();
-        app.Route("WebViewPage", bankPage);
+        Bind("WebViewPage", bankPage);
 
         await Ui(async () =>
         {
