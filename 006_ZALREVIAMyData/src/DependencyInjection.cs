@@ -4,6 +4,8 @@ using Microsoft.Extensions.DependencyInjection;
 using Src.Core;
 
 using Src.Views.Main;
+using Src.ViewModels.Main;
+using Src.ViewModels.Vehicles;
 using Src.Views.SocialSecurity;
 using Src.Views.FiscalSituation;
 using Src.Views.PensionCalculator;

@@ -24,7 +24,7 @@ public partial class RadioButtonModel : ObservableObject
         }
         // The two type checks are independent. A type that matches neither leaves both images
         // null.
-        if (type == RadioButtonType.CircleRadioButton)
+        if (type == RadioButtonType.Circle)
         {
             CheckedImage = new FileImageSource { File = isLight ? "checked_radio_button.png" : "checked_radio_button.png" };
             UncheckedImage = new FileImageSource { File = isLight ? "unchecked_radio_button.png" : "unchecked_radio_button.png"};

@@ -120,6 +120,7 @@ public static class MyDataEndpoints
         app.MapGet("/v2/fiscal-situation/consolidated-fiscal-situation", (HttpContext ctx) =>
         {
             var person = Person(ctx);
+            Settle(store, person);
             var data = new JsonObject();
             foreach (var text in ctx.Request.Query["Years"])
             {
@@ -134,6 +135,7 @@ public static class MyDataEndpoints
         app.MapGet("/v1/fiscal-situation/get-debt-invoice", (HttpContext ctx) =>
         {
             var person = Person(ctx);
+            Settle(store, person);
             lock (store.Sync)
             {
                 var debts = UnpaidTaxes(person).Select(t => t.Tax)
@@ -200,13 +202,14 @@ public static class MyDataEndpoints
                     ["amount"] = items.Sum(i => (decimal)i["amount"]),
                     ["status"] = "pending",
                     ["items"] = new JsonArray(items),
+                    ["ecoCodes"] = new JsonArray(),
                 });
                 return Results.Json(new JsonObject { ["mPayOrderKey"] = key, ["isReadyMpay"] = true });
             }
         }).RequireToken(auth);
 
-        // Records the payment of one economic code of an order: those taxes become paid, so the
-        // debt invoice and the fiscal years show them settled.
+        // Adds one economic code of the debts to a prepared order: the order's taxes of that code are
+        // what its payment (in the Payments screens, as an MPay invoice) settles.
         app.MapPost("/v1/fiscal-situation/add-debt-payment", (HttpContext ctx, DebtPaymentBody body) =>
         {
             var session = auth.SessionOf(ctx);
@@ -221,32 +224,15 @@ public static class MyDataEndpoints
                     .FirstOrDefault(o => (string)o["mPayOrderKey"] == body.MPayOrderKey);
                 if (order == null)
                     return Results.NotFound();
-                var items = order["items"].AsArray().Where(i => (int)i["ecoCode"] == ecoCode && !(bool)i["paid"]).ToList();
-                if (items.Count == 0)
+                if ((string)order["status"] != "pending" || !order["items"].AsArray().Any(i => (int)i["ecoCode"] == ecoCode))
                     return Results.BadRequest();
-                foreach (var item in items)
-                {
-                    var tax = person["fiscal"]["years"][((int)item["year"]).ToString(Inv)]["taxes"].AsArray()
-                        .First(t => (int)t["ecoCode"] == ecoCode && (string)t["iban"] == (string)item["iban"]);
-                    tax["paid"] = (decimal)tax["calculated"];
-                    tax["penalty"] = 0m;
-                    item["paid"] = true;
-                    person["fiscal"]["payments"].AsArray().Add(new JsonObject
-                    {
-                        ["mPayOrderKey"] = body.MPayOrderKey,
-                        ["year"] = (int)item["year"],
-                        ["ecoCode"] = ecoCode,
-                        ["amount"] = (decimal)item["amount"],
-                        ["paidAt"] = DateTime.Now.ToString("s", Inv),
-                    });
-                }
-                if (order["items"].AsArray().All(i => (bool)i["paid"]))
-                    order["status"] = "paid";
-                person["fiscal"]["debtInvoiceVersion"] = (int)person["fiscal"]["debtInvoiceVersion"] + 1;
+                var ecoCodes = order["ecoCodes"].AsArray();
+                if (!ecoCodes.Any(c => (int)c == ecoCode))
+                    ecoCodes.Add(ecoCode);
                 return Results.Json(new JsonObject
                 {
                     ["mPayOrderKey"] = body.MPayOrderKey,
-                    ["ecoCodes"] = new JsonArray(ecoCode),
+                    ["ecoCodes"] = ecoCodes.DeepClone(),
                     ["subjectId"] = session.Idnp,
                 });
             }
@@ -378,6 +364,83 @@ public static class MyDataEndpoints
 
         app.MapGet("/v2/performed-controls", (HttpContext ctx) => Controls(ctx, false)).RequireToken(auth);
         app.MapGet("/v2/planned-controls", (HttpContext ctx) => Controls(ctx, true)).RequireToken(auth);
+    }
+
+    /// <summary>
+    /// The MPay invoice of a prepared fiscal order, for the Payments endpoints, which know invoices
+    /// by key: made (once) from the order's taxes of the economic codes added to it. Call it under
+    /// store.Sync; null when no pending order has that key.
+    /// </summary>
+    public static JsonNode FiscalInvoice(DataStore store, string key)
+    {
+        foreach (var (idnp, person) in store["mydata"]["persons"].AsObject())
+        {
+            var order = (person["fiscal"]?["orders"] as JsonArray ?? new JsonArray()).FirstOrDefault(o => (string)o["mPayOrderKey"] == key);
+            if (order == null || (string)order["status"] != "pending")
+                continue;
+            var ecoCodes = order["ecoCodes"].AsArray().Select(c => (int)c).ToList();
+            var lines = order["items"].AsArray().Where(i => ecoCodes.Contains((int)i["ecoCode"])).Select(i => (JsonNode)new JsonObject
+            {
+                ["LineID"] = (string)i["iban"],
+                ["Reason"] = $"{TaxName(person, i)} ({(int)i["year"]})",
+                ["Amount"] = (decimal)i["amount"],
+            }).ToArray();
+            if (lines.Length == 0)
+                return null;
+            var total = lines.Sum(l => (decimal)l["Amount"]);
+            var invoice = new JsonObject
+            {
+                ["InvoiceID"] = key, ["OrderKey"] = key, ["ServiceID"] = "SFS-DEBT", ["Reason"] = "Achitarea datoriilor fiscale",
+                ["Status"] = 0, ["IssuedAt"] = DateTime.Now.ToString("s", Inv), ["DueDate"] = DateTime.Today.AddDays(30).ToString("s", Inv),
+                ["TotalAmount"] = total, ["TotalAmountDue"] = total, ["Currency"] = "MDL",
+                ["CustomerType"] = "1", ["CustomerID"] = idnp, ["CustomerName"] = "",
+                ["Properties"] = new JsonArray(new JsonObject { ["Name"] = "idnp", ["DisplayName"] = "IDNP", ["Value"] = idnp, ["Type"] = "upid" }),
+                ["Lines"] = new JsonArray(lines),
+            };
+            store["payments"]["invoices"].AsArray().Add(invoice);
+            return invoice;
+        }
+        return null;
+    }
+
+    static string TaxName(JsonNode person, JsonNode item) =>
+        (string)person["fiscal"]["years"][((int)item["year"]).ToString(Inv)]["taxes"].AsArray()
+            .First(t => (int)t["ecoCode"] == (int)item["ecoCode"] && (string)t["iban"] == (string)item["iban"])["name"];
+
+    /// <summary>
+    /// Settles the orders whose MPay invoice was paid: their taxes of the added economic codes
+    /// become paid, so the debt invoice and the fiscal years show them settled.
+    /// </summary>
+    static void Settle(DataStore store, JsonNode person)
+    {
+        lock (store.Sync)
+        {
+            foreach (var order in person["fiscal"]?["orders"] as JsonArray ?? new JsonArray())
+            {
+                var invoice = store["payments"]["invoices"].AsArray().FirstOrDefault(i => (string)i["OrderKey"] == (string)order["mPayOrderKey"]);
+                if ((string)order["status"] != "pending" || invoice == null || (int)invoice["Status"] != 2)
+                    continue;
+                var ecoCodes = order["ecoCodes"].AsArray().Select(c => (int)c).ToList();
+                foreach (var item in order["items"].AsArray().Where(i => ecoCodes.Contains((int)i["ecoCode"])))
+                {
+                    var tax = person["fiscal"]["years"][((int)item["year"]).ToString(Inv)]["taxes"].AsArray()
+                        .First(t => (int)t["ecoCode"] == (int)item["ecoCode"] && (string)t["iban"] == (string)item["iban"]);
+                    tax["paid"] = (decimal)tax["calculated"];
+                    tax["penalty"] = 0m;
+                    item["paid"] = true;
+                    person["fiscal"]["payments"].AsArray().Add(new JsonObject
+                    {
+                        ["mPayOrderKey"] = (string)order["mPayOrderKey"],
+                        ["year"] = (int)item["year"],
+                        ["ecoCode"] = (int)item["ecoCode"],
+                        ["amount"] = (decimal)item["amount"],
+                        ["paidAt"] = (string)invoice["PaidAt"],
+                    });
+                }
+                order["status"] = "paid";
+                person["fiscal"]["debtInvoiceVersion"] = (int)person["fiscal"]["debtInvoiceVersion"] + 1;
+            }
+        }
     }
 
     const int RetirementAge = 63;

@@ -34,7 +34,7 @@ public static class PaymentsEndpoints
         int Next() { var n = (int)data["nextNumber"]; data["nextNumber"] = n + 1; return n; }
         JsonNode Service(string id) => A("services").FirstOrDefault(s => Same(Str(s["ServiceID"]), id));
         JsonNode Invoice(string key) => string.IsNullOrEmpty(key) ? null
-            : A("invoices").FirstOrDefault(i => Str(i["InvoiceID"]) == key || Str(i["OrderKey"]) == key);
+            : A("invoices").FirstOrDefault(i => Str(i["InvoiceID"]) == key || Str(i["OrderKey"]) == key) ?? MyDataEndpoints.FiscalInvoice(store, key);
         JsonNode Mine(string list, HttpContext c, Func<JsonNode, bool> match) =>
             A(list).FirstOrDefault(n => Str(n["Idnp"]) == Idnp(c) && match(n));
         IEnumerable<JsonNode> AllMine(string list, HttpContext c) => A(list).Where(n => Str(n["Idnp"]) == Idnp(c));

@@ -2,10 +2,18 @@ namespace ZALREVIA.MyData.Src.Views.ImmovableProperty
 {
     public partial class ImmovablePropertyPage : ContentPage
     {
-        public ImmovablePropertyPage()
+        private readonly ImmovablePropertyViewModel _viewModel;
+
+        public ImmovablePropertyPage(ImmovablePropertyViewModel viewModel)
         {
-            // Sets no BindingContext, so XAML bindings stay empty until one is assigned.
             InitializeComponent();
+            BindingContext = _viewModel = viewModel;
+        }
+
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+            await _viewModel.OnAppearing();
         }
     }
 }

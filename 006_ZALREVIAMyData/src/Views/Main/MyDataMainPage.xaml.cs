@@ -1,5 +1,6 @@
 using ZALREVIA.MyData.Src.Utils;
 using ZALREVIA.MyData.Src.ViewModels.Main;
+using ZALREVIA.Shared.Utility;
 using ZALREVIA.Shared.Views;
 
 namespace ZALREVIA.MyData.Src.Views.Main;

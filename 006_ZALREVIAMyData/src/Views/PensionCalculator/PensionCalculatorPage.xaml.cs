@@ -12,6 +12,12 @@ namespace ZALREVIA.MyData.Src.Views.PensionCalculator;
 
 public partial class PensionCalculatorPage : ContentPage
 {
+    public PensionCalculatorPage(PensionCalculatorViewModel viewModel)
+    {
+        InitializeComponent();
+        BindingContext = viewModel;
+    }
+
     /// <summary>
     /// The loading frame is added after the content stack so it draws on top and blocks input while
     /// IsRequestOngoing is true.

@@ -98,7 +98,7 @@ namespace ZALREVIA.MyData.Src.Views.PensionCalculator
             IsRequestOngoing = true;
             // This runs only through the button, which CheckTheAvailableButton enables just when
             // all three fields are filled and pass its checks.
-            var result = await _service.CalculatePension((double.Parse(contributionPeriodUntil1999)), (double.Parse(potentialContributionPeriod)), (int.Parse(salary)));
+            var result = await _service.CalculatePension((double.Parse(contributionPeriodUntil1999)), (double.Parse(potentialContributionPeriod)), ((int)decimal.Parse(salary)));
             // With no response or no data, nothing changes and the earlier figures stay visible.
             if (result is not null && result.data is not null)
             {

@@ -14,9 +14,10 @@ namespace ZALREVIA.MyData.Src.Views.SocialSecurity;
 
 public partial class SocialSecurityMainPage : ContentPage
 {
-    public SocialSecurityMainPage()
+    public SocialSecurityMainPage(SocialSecurityMainViewModel viewModel)
     {
         InitializeComponent();
+        BindingContext = _viewModel = viewModel;
     }
 
     /// <summary>

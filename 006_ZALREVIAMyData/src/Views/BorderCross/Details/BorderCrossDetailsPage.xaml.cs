@@ -1,4 +1,3 @@
-using ZALREVIA.MyData.Src.Views.BorderCross.Details.Vehicles.MasterData;
 
 namespace ZALREVIA.MyData.Src.Views.BorderCross.Details;
 

@@ -1,6 +1,5 @@
 namespace ZALREVIA.MyData.Views.Controls.Details;
 
-using ViewModels.Controls.Details;
 
 public partial class ControlDetailsPage : ContentPage
 {

@@ -13,9 +13,10 @@ public partial class ImmovableDetailsPage : ContentPage
 {
 	private ScrollView DetailsScrollView;
 
-	public ImmovableDetailsPage()
+	public ImmovableDetailsPage(ImmovableDetailsViewModel viewModel)
 	{
 		InitializeComponent();
+		BindingContext = viewModel;
 	}
 
 	/// <summary>

@@ -1,0 +1,9 @@
+namespace ZALREVIA.MyData.Src.Components;
+
+public partial class DetailsStyles : ResourceDictionary
+{
+    public DetailsStyles()
+    {
+        InitializeComponent();
+    }
+}
