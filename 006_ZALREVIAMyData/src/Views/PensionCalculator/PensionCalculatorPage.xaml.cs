@@ -213,7 +213,7 @@ public partial class PensionCalculatorPage : ContentPage
     {
         var entry = new DefaultEntry { Margin = margin };
         entry.SetValue(DefaultEntry.KeyboardTypeProperty, Keyboard.Numeric);
-        entry.SetBinding(DefaultEntry.TextChangedProperty, new Binding(textChangedCommandPath));
+        entry.SetBinding(DefaultEntry.OnTextChangedProperty, new Binding(textChangedCommandPath));
         entry.SetBinding(DefaultEntry.NameProperty, Translate(nameKey));
         entry.SetBinding(DefaultEntry.PlaceholderProperty, Translate(placeholderKey));
         return entry;

@@ -3,7 +3,6 @@ using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using ZALREVIA.MyData.Src.Models.Api;
-using ZALREVIA.MyData.Src.Service.Services.Abstractions;
 using ZALREVIA.Shared.Interfaces;
 using ZALREVIA.Shared.ViewModels;
 using ZALREVIA.Shared.Views.Modals.YesNoModal;
