@@ -63,7 +63,7 @@ public static class DependencyInjection
 
         // Registered under the shared IQrDataHandler interface, so it is resolved alongside any
         // other module's handlers for that interface.
-        builder.Services.AddSingleton<IQrDataHandler, MPowerQrDataHandler>();
+        builder.Services.AddSingleton<IQrDataHandler, PowerQrDataHandler>();
 
         return builder;
     }

@@ -399,7 +399,7 @@ public partial class EditDraftViewModel : BaseViewModel, IQueryAttributable
                 InformationalFieldValues = [],
                 DelegateAuthorizations = [],
                 AuthorizedIsLegal = NewPower.SelectedPower.AuthorizedIsLegal,
-                AuthorizationTypeId = NewPower.Value
+                AuthorizationTypeId = NewPower.SelectedPower.Value
             };
 
             // The context name mirrors the authorizing person's full name.

@@ -3,7 +3,7 @@ using CommunityToolkit.Mvvm.Input;
 using ZALREVIA.MPower.Enums;
 using ZALREVIA.MPower.Models;
 using ZALREVIA.MPower.Networking;
-using ZALREVIA.MPower.Pages.NewPower;
+using ZALREVIA.MPower.Views;
 using ZALREVIA.Shared.Resources.Translations;
 using ZALREVIA.Shared.Utility;
 using ZALREVIA.Shared.ViewModels;

@@ -20,6 +20,7 @@ public partial class EPowerMainPage : ContentPage
     public EPowerMainPage(EPowerMainViewModel viewModel)
     {
         InitializeComponent();
+        PowersList.ItemTemplate = CreateAuthorizationItemTemplate();
         BindingContext = viewModel;
         _viewModel = viewModel;
         _viewModel.SelectFilter = SelectFilter;

@@ -1,4 +1,5 @@
 using ZALREVIA.MPower.Models;
+using ZALREVIA.MPower.Networking;
 using ZALREVIA.Shared.Interfaces;
 using ZALREVIA.Shared.Resources.Translations;
 
@@ -35,8 +36,10 @@ public class PresentationPowerQrDataHandler: IPowerQrDataHandler
     {
         await _loaderService.OpenLoader(Translations.ProcessingData);
 
-        // The page receives the fixed value 4115 as PowerCode, not the powerCode argument.
-        var parameters = new Dictionary<string, object>{{"PowerCode", 4115}};
+        // The page reads PowerCode as the id of the power; it is the one of the user's powers that
+        // bears the scanned code.
+        var power = (await new MainMPowerService().GetMyPowers())?.data?.FirstOrDefault(p => p.Code == powerCode);
+        var parameters = new Dictionary<string, object>{{"PowerCode", power?.Id ?? 0}};
         await _navigationService.GoToAsync($"EPowerDetailsPage", parameters);
 
         await _loaderService.CloseLoader();
