@@ -6,6 +6,7 @@ using ZALREVIA.Shared;
 using ZALREVIA.Shared.Interfaces;
 using ZALREVIA.Shared.Networking;
 using ZALREVIA.Shared.Resources.Translations;
+using ZALREVIA.Shared.ViewModels;
 using ZALREVIA.Tests.Infrastructure;
 using Xunit;
 
@@ -13,50 +14,47 @@ namespace ZALREVIA.Tests.Shared;
 
 /// <summary>
 /// The Shared part as the app joins it (AddSharedModule on a MAUI builder, with what Core adds
-/// beside it), on the phone stand-in with fresh storage, against the backend stand-in, in a Shell
-/// holding the routes that Shared's pages go to.
+/// beside it), started on the phone stand-in with fresh storage, against the backend stand-in, in
+/// a Shell holding the routes that Shared's pages go to.
 /// </summary>
 public sealed class SharedApp
 {
-    public MauiApp App { get; }
-    public Shell Shell { get; } = new();
+    public PhoneHost Phone { get; }
+    public Shell Shell => (Shell)Phone.Window.Page;
 
     public SharedApp(BackendFixture backend)
     {
-        PhoneEssentials.Install(Path.Combine(Path.GetTempPath(), "zalrevia-tests", Guid.NewGuid().ToString("N")));
         NetworkConstants.BasePath = NetworkConstants.BaseMainServicesPath = backend.BaseUrl;
-
-        var builder = MauiApp.CreateBuilder();
-        builder.AddSharedModule();
-        builder.UseLocalizationResourceManager(settings => settings.AddResource(Translations.ResourceManager));
-        builder.Services.AddSingleton(SemanticScreenReader.Default);
-        builder.Services.AddSingleton<IAppLinkCentre, NoLinks>();
-        App = builder.Build();
-        AuthenticationManager.ZalreviaApp = App;
-        AuthenticationManager.isShowedPopup = false;
-
-        foreach (var route in new[] { "PinPage", "DashboardPage", "RegisterPinPage", "ActivateBiometricsPage" })
-            Shell.Items.Add(new ShellContent { Route = route, ContentTemplate = new DataTemplate(typeof(ContentPage)) });
         foreach (var route in new[] { "UpdatePinPage", "DashboardServiceDetailsPage", "ReportProblemPage", "CompensationMainPage" })
-            Route(route, null);
-        IApplication app = new PhoneApp(Shell);
-        foreach (var key in new[] { "HumanWhite", "HumanBlack", "Gray600", "LGray3", "Red_F03A3A" })
-            ((Application)app).Resources[key] = Colors.Gray;
-        app.CreateWindow(null);
+            Route(route, () => new ContentPage());
+        Phone = new PhoneHost(() =>
+        {
+            var builder = MauiApp.CreateBuilder();
+            builder.UseMauiApp<TestApp>();
+            builder.AddSharedModule();
+            builder.UseLocalizationResourceManager(settings => settings.AddResource(Translations.ResourceManager));
+            builder.Services.AddSingleton(SemanticScreenReader.Default);
+            builder.Services.AddSingleton<IAppLinkCentre, NoLinks>();
+            var app = builder.Build();
+            AuthenticationManager.ZalreviaApp = app;
+            AuthenticationManager.isShowedPopup = false;
+            return app;
+        }, Path.Combine(Path.GetTempPath(), "zalrevia-tests", Guid.NewGuid().ToString("N")));
+        Phone.Start();
     }
 
-    public T Get<T>() => App.Services.GetRequiredService<T>();
-
-    /// <summary>
-    /// Points a route at a plain page bound to the given view model (Shell hands it the query).
-    /// </summary>
-    public void Route(string route, object viewModel)
-    {
-        Routing.UnRegisterRoute(route);
-        Routing.RegisterRoute(route, new PageFactory(viewModel));
-    }
+    public T Get<T>() => Phone.MauiApp.Services.GetRequiredService<T>();
 
     public string Location => Shell.CurrentState.Location.ToString();
+
+    /// <summary>
+    /// Points a route at the pages that create makes (Shell hands each the query).
+    /// </summary>
+    public static void Route(string route, Func<Page> create)
+    {
+        Routing.UnRegisterRoute(route);
+        Routing.RegisterRoute(route, new PageFactory(create));
+    }
 
     /// <summary>
     /// Runs on the phone's UI thread, as the app's own code does.
@@ -75,14 +73,25 @@ public sealed class SharedApp
         Assert.True(condition());
     }
 
-    class PhoneApp(Shell shell) : Application
+    class TestApp : Application
     {
+        readonly Shell shell = new();
+
+        public TestApp(ActivateBiometricsViewModel activateBiometrics)
+        {
+            foreach (var key in new[] { "HumanWhite", "HumanBlack", "Gray600", "LGray3", "Red_F03A3A" })
+                Resources[key] = Colors.Gray;
+            foreach (var route in new[] { "PinPage", "DashboardPage", "RegisterPinPage" })
+                shell.Items.Add(new ShellContent { Route = route, ContentTemplate = new DataTemplate(typeof(ContentPage)) });
+            shell.Items.Add(new ShellContent { Route = "ActivateBiometricsPage", Content = new ContentPage { BindingContext = activateBiometrics } });
+        }
+
         protected override Window CreateWindow(IActivationState activationState) => new(shell);
     }
 
-    class PageFactory(object viewModel) : RouteFactory
+    class PageFactory(Func<Page> create) : RouteFactory
     {
-        public override Element GetOrCreate() => new ContentPage { BindingContext = viewModel };
+        public override Element GetOrCreate() => create();
 
         public override Element GetOrCreate(IServiceProvider services) => GetOrCreate();
     }
