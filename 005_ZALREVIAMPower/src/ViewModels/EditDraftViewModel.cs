@@ -268,7 +268,7 @@ public partial class EditDraftViewModel : BaseViewModel, IQueryAttributable
                         customViewField.Value = args.NewDate;
                         // The stored value is the DateTime itself; only the display uses
                         // dd.MM.yyyy.
-                        dateTimePicker.Typed = args.NewDate.ToString("dd.MM.yyyy");
+                        dateTimePicker.Typed = args.NewDate?.ToString("dd.MM.yyyy");
                     };
                     datePicker.Opacity = 0;
                     

@@ -16,7 +16,6 @@ using Colors = Microsoft.Maui.Graphics.Colors;
 
 namespace ZALREVIA.MPower.Views;
 
-[XamlFilePath("Views\\EPowerDetailsPage.xaml")]
 public partial class EPowerDetailsPage
 {
     private readonly ViewModels.EPowerDetailsViewModel _viewModel;
@@ -143,8 +142,8 @@ public partial class EPowerDetailsPage
 
     private void FromDatePicker_OnDateSelected(object sender, DateChangedEventArgs e)
     {
-        FromDateSelector.Typed = e.NewDate.ToDateTime();
-        _viewModel.SuspendFrom = e.NewDate;
+        FromDateSelector.Typed = e.NewDate.Value.ToDateTime();
+        _viewModel.SuspendFrom = e.NewDate.Value;
         _viewModel.TryEnableSuspendButton();
         // Each picker bounds the other, so the chosen start can never fall after the chosen end.
         ToDatePicker.MinimumDate = e.NewDate;
@@ -152,14 +151,14 @@ public partial class EPowerDetailsPage
     
     private void ToDatePicker_OnDateSelected(object sender, DateChangedEventArgs e)
     {
-        ToDateSelector.Typed = e.NewDate.ToDateTime();
+        ToDateSelector.Typed = e.NewDate.Value.ToDateTime();
         _viewModel.SuspendUntil = e.NewDate;
         _viewModel.TryEnableSuspendButton();
         // This is the mirror of the bound set in the start picker's handler.
         FromDatePicker.MaximumDate = e.NewDate;
         // The count excludes the end date: from the 3rd to the 10th gives 7. Picking the same day
         // for both gives 0.
-        TimeSpan days = ToDatePicker.Date - FromDatePicker.Date; 
+        TimeSpan days = (ToDatePicker.Date - FromDatePicker.Date).Value; 
         CalculatedSuspendDays.Hint = days.Days.ToString();
 
     }

@@ -7,14 +7,13 @@ using System.Net.Http.Json;
 using System.Runtime.CompilerServices;
 using ZALREVIA.MPower.Resources.Strings;
 using ZALREVIA.MPower.ViewModels;
-using Microsoft.Maui.Shapes;
+using Microsoft.Maui.Controls.Shapes;
 using Newtonsoft.Json;
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Layouts;
 using Microsoft.Maui;
 namespace ZALREVIA.MPower.Views;
-[Microsoft.Maui.Controls.Xaml.XamlFilePath("Views\\EditDraftPage.xaml")]
 public partial class EditDraftPage : ContentPage
 {
 	private sealed partial class DraftContext

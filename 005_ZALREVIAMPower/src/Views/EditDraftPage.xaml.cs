@@ -84,12 +84,12 @@ public partial class EditDraftPage : ContentPage
 
     private void FromDatePicker_OnDateSelected(object? sender, DateChangedEventArgs e)
     {
-        FromDateSelector.Typed = e.NewDate.ToString("dd.MM.yyyy");
-        _viewModel.From = e.NewDate;
+        FromDateSelector.Typed = e.NewDate?.ToString("dd.MM.yyyy");
+        _viewModel.From = e.NewDate.Value;
 
         // Until must fall at least one day after From, so a zero or negative day count cannot be
         // picked; the old Until is cleared and continuing stays off until a new one is chosen.
-        ToDatePicker.MinimumDate = e.NewDate.AddDays(1);
+        ToDatePicker.MinimumDate = e.NewDate.Value.AddDays(1);
         ToDateSelector.Typed = "";
         CalculatedSuspendDays.Typed = "0";
 
@@ -99,9 +99,9 @@ public partial class EditDraftPage : ContentPage
 
     private void ToDatePicker_OnDateSelected(object? sender, DateChangedEventArgs e)
     {
-        ToDateSelector.Typed = e.NewDate.ToString("dd.MM.yyyy");
+        ToDateSelector.Typed = e.NewDate?.ToString("dd.MM.yyyy");
 
-        _viewModel.Until = e.NewDate;
+        _viewModel.Until = e.NewDate.Value;
         // TimeSpan.Days counts whole days without the end date, e.g. 01.03 to 31.03 gives 30.
         var suspendedDays = _viewModel.Until - _viewModel.From;
         CalculatedSuspendDays.Typed = suspendedDays.Days.ToString();

@@ -39,12 +39,12 @@ public partial class NewPowerStep3Page : ContentPage
 
     private void FromDatePicker_OnDateSelected(object? sender, DateChangedEventArgs e)
     {
-        FromDateSelector.Typed = e.NewDate.ToString("dd.MM.yyyy");
-        _viewModel.From = e.NewDate;
+        FromDateSelector.Typed = e.NewDate?.ToString("dd.MM.yyyy");
+        _viewModel.From = e.NewDate.Value;
         // A new start date invalidates the chosen end, so the end must be picked again and
         // Continue stays off until then.
-        _viewModel.Until = e.NewDate.AddDays(1);
-        ToDatePicker.MinimumDate = e.NewDate.AddDays(1);
+        _viewModel.Until = e.NewDate.Value.AddDays(1);
+        ToDatePicker.MinimumDate = e.NewDate.Value.AddDays(1);
         ToDateSelector.Typed = "";
         CalculatedSuspendDays.Hint = "0";
         _viewModel.ContinueEnabled = false;
@@ -52,10 +52,10 @@ public partial class NewPowerStep3Page : ContentPage
 
     private void ToDatePicker_OnDateSelected(object? sender, DateChangedEventArgs e)
     {
-        ToDateSelector.Typed = e.NewDate.ToString("dd.MM.yyyy");
-        _viewModel.Until = e.NewDate;
+        ToDateSelector.Typed = e.NewDate?.ToString("dd.MM.yyyy");
+        _viewModel.Until = e.NewDate.Value;
         // Whole days from start to end date, e.g. 01.03 to 05.03 gives 4.
-        TimeSpan calculatedDateDifference = ToDatePicker.Date - FromDatePicker.Date;
+        TimeSpan calculatedDateDifference = (ToDatePicker.Date - FromDatePicker.Date).Value;
         CalculatedSuspendDays.Hint = calculatedDateDifference.Days.ToString();
         _viewModel.ContinueEnabled = true;
     }

@@ -1,4 +1,4 @@
-namespace ZALREVIA.MPower.Enums;
+namespace ZALREVIA.MPower.Models;
 
 /// <summary>
 /// An action on a power; the server numbers them from 1 (PowerDetailsService sends the value + 1).
