@@ -268,7 +268,7 @@ public partial class EditDraftViewModel : BaseViewModel, IQueryAttributable
                         customViewField.Value = args.NewDate;
                         // The stored value is the DateTime itself; only the display uses
                         // dd.MM.yyyy.
-                        dateTimePicker.Typed = args.NewDate.ToString("dd.MM.yyyy");
+                        dateTimePicker.Typed = args.NewDate?.ToString("dd.MM.yyyy");
                     };
                     datePicker.Opacity = 0;
                     
@@ -399,7 +399,7 @@ public partial class EditDraftViewModel : BaseViewModel, IQueryAttributable
                 InformationalFieldValues = [],
                 DelegateAuthorizations = [],
                 AuthorizedIsLegal = NewPower.SelectedPower.AuthorizedIsLegal,
-                AuthorizationTypeId = NewPower.Value
+                AuthorizationTypeId = NewPower.SelectedPower.Value
             };
 
             // The context name mirrors the authorizing person's full name.
