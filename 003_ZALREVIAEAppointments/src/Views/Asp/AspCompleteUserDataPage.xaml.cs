@@ -178,7 +178,7 @@ public partial class AspCompleteUserDataPage : ContentPage
     
     private void ToDatePicker_OnDateSelected(object sender, DateChangedEventArgs e)
     {
-        DateTime date = e.NewDate;
+        DateTime date = e.NewDate.Value;
 
         // A picked date shows as yyyy-MM-dd, for example 1990-03-07, and is sent in that same
         // form.

@@ -150,8 +150,23 @@ public partial class CompleteUserDataPage : ContentPage
             }
         };
 
+        // A foreign citizen's booking is sent with a passport number (UserInfo.Passport).
+        var passport = new InputField
+        {
+            Title = Translations.PassportNumber,
+            KeyboardType = Keyboard.Text,
+            FieldBackgroundColor = Application.Current.RequestedTheme == AppTheme.Light
+                ? Colors.White
+                : Color.Parse("#5B5B5B"),
+            Prop = new ShortProp()
+        };
+        passport.ListenerTextChangedStringIsValidated = isValid =>
+            _viewModel.UserInfo.Passport = isValid ? passport.Value : null;
+
         container.Children.Add(view);
         container.Children.Add(idnpView);
+        if (_viewModel.CitizenshipSelected == 1)
+            container.Children.Add(passport);
         container.Children.Add(address);
         container.Children.Add(phone);
         container.Children.Add(email);
