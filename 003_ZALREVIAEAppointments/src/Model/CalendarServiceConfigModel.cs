@@ -30,7 +30,7 @@ namespace ZALREVIA.EAppointments.Model
 
     public class EventData
     {
-        public DateTime Start { get; set; }
+        public DateTimeOffset Start { get; set; }
         public DateTime End { get; set; }
         public int BookedCount { get; set; }
     }

@@ -85,11 +85,11 @@ namespace ZALREVIA.EAppointments.Services
 
                 var bodyList = new List<object>();
 
-                // Name must hold at least two space-separated words: a single word makes the index
-                // 1 below throw, and only the first two words are kept.
+                // Only the first two space-separated words are kept; a single word leaves the last
+                // name empty, which the server refuses.
                 var firstName = userInfo.Name.Split(" ")[0];
 
-                var lastName = userInfo.Name.Split(" ")[1];
+                var lastName = userInfo.Name.Split(" ").ElementAtOrDefault(1);
 
                 var serviceNodes = new List<object>();
 

@@ -35,8 +35,6 @@ public partial class EAppointmentsMainPage : ContentPage
         // Waits half a second before tapping the second section, giving the toggle time to settle.
         await Task.Delay(500);
         ToggleView.SecondSection_OnTapped(null, new TappedEventArgs(null));
-
-        _viewModel.SelectSecondTab();
     }
 
     private async Task OpenAuthenticateSheet()

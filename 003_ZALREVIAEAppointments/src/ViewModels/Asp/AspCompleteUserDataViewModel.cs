@@ -142,7 +142,7 @@ public partial class AspCompleteUserDataViewModel : BaseViewModel, IQueryAttribu
             // ShowSnackMessage must be assigned before a failure that carries an error, or this
             // call throws; failures without an error show nothing.
             if(response != null && response.error != null)
-                ShowSnackMessage(false,response.error);
+                ShowSnackMessage(false,(string)response.error);
         }
     }
 }

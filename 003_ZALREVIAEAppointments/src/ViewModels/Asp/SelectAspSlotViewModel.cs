@@ -76,7 +76,7 @@ namespace ZALREVIA.EAppointments.ViewModels.Asp
             else if (response is not null && response.error is not null)
             {
                 // The view must set ShowSnackMessage before an error can arrive.
-                ShowSnackMessage.Invoke(false, response.error);
+                ShowSnackMessage.Invoke(false, (string)response.error);
             }
             LoadingViews = false;
         }

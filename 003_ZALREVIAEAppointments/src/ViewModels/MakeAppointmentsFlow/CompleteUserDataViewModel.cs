@@ -175,7 +175,7 @@ namespace ZALREVIA.EAppointments.ViewModels.MakeAppointmentsFlow
                 // must be assigned by the view, as it is invoked with no null check.
                 if (result != null && result.error != null)
                 {
-                    ShowSnackMessage.Invoke(false, result.error);
+                    ShowSnackMessage.Invoke(false, (string)result.error);
                 }
             }
         }
