@@ -22,7 +22,7 @@ public sealed class SharedApp
     public PhoneHost Phone { get; }
     public Shell Shell => (Shell)Phone.Window.Page;
 
-    public SharedApp(BackendFixture backend)
+    public SharedApp(BackendFixture backend, Action<MauiAppBuilder> modules = null)
     {
         NetworkConstants.BasePath = NetworkConstants.BaseMainServicesPath = backend.BaseUrl;
         foreach (var route in new[] { "UpdatePinPage", "DashboardServiceDetailsPage", "ReportProblemPage", "CompensationMainPage" })
@@ -32,6 +32,7 @@ public sealed class SharedApp
             var builder = MauiApp.CreateBuilder();
             builder.UseMauiApp<TestApp>();
             builder.AddSharedModule();
+            modules?.Invoke(builder);
             builder.UseLocalizationResourceManager(settings => settings.AddResource(Translations.ResourceManager));
             builder.Services.AddSingleton(SemanticScreenReader.Default);
             builder.Services.AddSingleton<IAppLinkCentre, NoLinks>();
