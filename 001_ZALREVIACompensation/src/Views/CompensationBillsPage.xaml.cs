@@ -27,7 +27,7 @@ namespace ZALREVIA.Compensation.Views
             {
                 // Stored as text in dd.MM.yyyy form, e.g. 5 March 2024 becomes "05.03.2024"; only
                 // pickers whose binding context is a Bill are written back.
-                bill.Date = e.NewDate.ToString("dd.MM.yyyy");
+                bill.Date = e.NewDate?.ToString("dd.MM.yyyy");
             }
         }
     }
