@@ -27,6 +27,8 @@ class PhoneHandler(IMauiContext context) : IViewHandler
     {
         if (command == nameof(IStackNavigation.RequestNavigation) && VirtualView is IStackNavigationView nav && args is NavigationRequest request)
             PhoneEssentials.Dispatcher.Dispatch(() => nav.NavigationFinished(request.NavigationStack));
+        if (command == nameof(IView.Focus) && args is FocusRequest focus)
+            focus.SetResult(true);
     }
 }
 

@@ -158,8 +158,7 @@ namespace ZALREVIA.Payments.Network
                     };
                         orderProperties.Add(orderProperty);
                     }
-                    // The per-beneficiary amounts are collected here but are not added to the body
-                    // below.
+                    // The per-beneficiary amounts go in the body as the invoice's service orders.
                     var beneficiariesPostModel = new List<object>();
                     foreach (var beneficiary in beneficiaries)
                     {
@@ -180,6 +179,7 @@ namespace ZALREVIA.Payments.Network
                     { "orderKey" , orderKey },
                     { "amount", ParsersUtils.ParseStringDecimal(amount) },
                     { "orderProperties", orderProperties },
+                    { "serviceOrders", beneficiariesPostModel },
                 };
                     // Logs the whole request body, including the user's form values.
                     Logg.Log("INVOICE POST: " + JsonConvert.SerializeObject(body, Formatting.Indented));

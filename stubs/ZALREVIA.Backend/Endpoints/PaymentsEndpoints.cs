@@ -243,6 +243,18 @@ public static class PaymentsEndpoints
                 }).ToArray()),
                 ["Lines"] = new JsonArray(new JsonObject { ["LineID"] = Str(payee["Key"]), ["Reason"] = Str(payee["Value"]), ["Amount"] = amount }),
             };
+            // Several payees: one line each, with its own amount.
+            var orders = (F(body, "serviceOrders") as JsonArray ?? new JsonArray()).ToList();
+            if (orders.Count > 1)
+            {
+                if (orders.Any(o => payees.All(b => Str(b["Key"]) != Str(F(o, "serviceId")))) || orders.Sum(o => Dec(F(o, "amount"))) != amount)
+                    return Error(400, "Sumele pe beneficiari nu corespund facturii");
+                invoice["Lines"] = new JsonArray(orders.Select(o => (JsonNode)new JsonObject
+                {
+                    ["LineID"] = Str(F(o, "serviceId")), ["Amount"] = Dec(F(o, "amount")),
+                    ["Reason"] = Str(payees.First(b => Str(b["Key"]) == Str(F(o, "serviceId")))["Value"]),
+                }).ToArray());
+            }
             A("invoices").Add(invoice);
             return Results.Json(new JsonObject { ["generateOrderResult"] = Str(invoice["OrderKey"]) });
         })).RequireToken(auth);

@@ -1,0 +1,104 @@
+using System.Text.RegularExpressions;
+using LocalizationResourceManager.Maui;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using ZALREVIA.Payments;
+using ZALREVIA.Phone;
+using ZALREVIA.Shared;
+using ZALREVIA.Shared.Interfaces;
+using ZALREVIA.Shared.Networking;
+using ZALREVIA.Shared.Resources.Translations;
+using ZALREVIA.Tests.Infrastructure;
+using Xunit;
+
+namespace ZALREVIA.Tests.Payments;
+
+/// <summary>
+/// The Payments part as the app joins it (AddSharedModule and AddPaymentsModule on a MAUI builder,
+/// its routes, the Payments tab and Core's colours), started on the phone stand-in with fresh
+/// storage and a signed-in citizen, against the backend stand-in.
+/// </summary>
+public sealed class PaymentsApp
+{
+    public PhoneHost Phone { get; }
+    public Shell Shell => (Shell)Phone.Window.Page;
+    public string CallbackUrl { get; }
+
+    public PaymentsApp(BackendFixture backend, bool signIn = true)
+    {
+        NetworkConstants.BasePath = NetworkConstants.BaseMainServicesPath = backend.BaseUrl;
+        CallbackUrl = backend.BaseUrl + "/callback/payment";
+        PaymentsShellRoutes.RegisterRoutes();
+        Phone = new PhoneHost(() =>
+        {
+            var builder = MauiApp.CreateBuilder();
+            builder.UseMauiApp<TestApp>();
+            builder.Configuration.AddInMemoryCollection(new Dictionary<string, string> { ["ZalreviaPaymentCallbackUrl"] = CallbackUrl });
+            builder.AddSharedModule();
+            builder.AddPaymentsModule();
+            builder.UseLocalizationResourceManager(settings => settings.AddResource(Translations.ResourceManager));
+            builder.Services.AddSingleton<IAppLinkCentre, NoLinks>();
+            var app = builder.Build();
+            AuthenticationManager.ZalreviaApp = app;
+            AuthenticationManager.isShowedPopup = false;
+            return app;
+        }, Path.Combine(Path.GetTempPath(), "zalrevia-tests", Guid.NewGuid().ToString("N")));
+        Phone.Start();
+        if (signIn)
+            Assert.True(Get<IAuthenticationService>().Authenticate().GetAwaiter().GetResult().Item1);
+    }
+
+    public T Get<T>() => Phone.MauiApp.Services.GetRequiredService<T>();
+
+    public string Location => Shell.CurrentState.Location.ToString();
+
+    /// <summary>
+    /// The page on top, and its view model.
+    /// </summary>
+    public Page Page => Shell.Navigation.ModalStack.LastOrDefault() ?? Shell.CurrentPage;
+
+    public T ViewModel<T>() where T : class => Page?.BindingContext as T;
+
+    /// <summary>
+    /// Runs on the phone's UI thread, as the app's own code does.
+    /// </summary>
+    public static Task Ui(Func<Task> action) => PhoneEssentials.Dispatcher.DispatchAsync(action);
+
+    public static async Task Until(Func<bool> condition)
+    {
+        for (var i = 0; i < 400 && !condition(); i++)
+            await Task.Delay(25);
+        Assert.True(condition());
+    }
+
+    class TestApp : Application
+    {
+        public TestApp()
+        {
+            var colors = File.ReadAllText(Path.Combine(Root(), "002_ZALREVIACore/src/Resources/Styles/Colors.xaml"));
+            foreach (Match m in Regex.Matches(colors, "<Color x:Key=\"(\\w+)\">(#\\w+)</Color>"))
+                Resources[m.Groups[1].Value] = Color.FromArgb(m.Groups[2].Value);
+        }
+
+        protected override Window CreateWindow(IActivationState activationState)
+        {
+            var shell = new Shell();
+            shell.Items.Add(new ShellContent { Route = "DashboardPage", ContentTemplate = new DataTemplate(typeof(ContentPage)) });
+            shell.Items.Add(new ShellContent { Route = "PaymentsMainPage", ContentTemplate = new DataTemplate(typeof(ZALREVIA.Payments.Views.PaymentsMainPage)) });
+            return new Window(shell);
+        }
+
+        static string Root()
+        {
+            var dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "ZALREVIA.slnx")))
+                dir = Path.GetDirectoryName(dir);
+            return dir;
+        }
+    }
+
+    class NoLinks : IAppLinkCentre
+    {
+        public Task ProcessLinkAsync(string link) => Task.CompletedTask;
+    }
+}
