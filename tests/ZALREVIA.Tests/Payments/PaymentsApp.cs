@@ -3,6 +3,9 @@ using LocalizationResourceManager.Maui;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using ZALREVIA.Payments;
+using ZALREVIA.Payments.Models;
+using ZALREVIA.Payments.Models.Forms;
+using ZALREVIA.Payments.ViewModels.PaymentProcess;
 using ZALREVIA.Phone;
 using ZALREVIA.Shared;
 using ZALREVIA.Shared.Interfaces;
@@ -63,6 +66,43 @@ public sealed class PaymentsApp
     /// Runs on the phone's UI thread, as the app's own code does.
     /// </summary>
     public static Task Ui(Func<Task> action) => PhoneEssentials.Dispatcher.DispatchAsync(action);
+
+    /// <summary>
+    /// A new passport-fee invoice of the amount, opened for payment as the form's summary opens it.
+    /// </summary>
+    public async Task<PaymentProcessMainViewModel> NewInvoiceToPay(decimal amount)
+    {
+        await Ui(() => Shell.GoToAsync("//PaymentsMainPage/FormInvoicePage", new Dictionary<string, object>
+        {
+            { "Beneficiaries", new List<BeneficiaryAmount> { new() { Beneficiary = new() { Key = "ASP-PAS", Value = "Agenția Servicii Publice" }, Amount = amount } } },
+            { "Steps", 2 },
+            { "Service", new ServiceModel { ServiceID = "PAS01", Name = new() { Romanian = "Taxa pentru eliberarea pașaportului" }, ServiceProviderName = new() { Romanian = "Agenția Servicii Publice" } } },
+            { "Properties", new List<Prop> { new() { Type = "CustomerType", Name = "CustomerType", Value = "1" }, new() { Type = "CustomerName", Name = "CustomerName", Value = "Ion Popescu" } } }
+        }));
+        await Until(() => Page is ZALREVIA.Payments.Views.Forms.FormInvoicePage);
+        Phone.Render();
+        Phone.Tap(Translations.PayNow);
+        return ViewModel<PaymentProcessMainViewModel>();
+    }
+
+    /// <summary>
+    /// What the web view does with the bank's page: it opens it, follows the named link (or the
+    /// redirect), and reports where the bank sends it.
+    /// </summary>
+    public async Task Bank(string link = null)
+    {
+        var web = (WebView)Page.FindByName("MyWebView");
+        var url = new Uri(((UrlWebViewSource)web.Source).Url);
+        using var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
+        var response = await http.GetAsync(url);
+        if (link != null)
+        {
+            var href = Regex.Match(await response.Content.ReadAsStringAsync(), $"href=\"([^\"]+)\">{link}<").Groups[1].Value;
+            response = await http.GetAsync(new Uri(url, System.Net.WebUtility.HtmlDecode(href)));
+        }
+        var next = new Uri(url, response.Headers.Location).ToString();
+        await Ui(async () => ((IWebViewController)web).SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, next)));
+    }
 
     public static async Task Until(Func<bool> condition)
     {

@@ -1,7 +1,11 @@
 using Microsoft.Extensions.DependencyInjection;
 using ZALREVIA.Payments.Enums;
 using ZALREVIA.Payments.Network;
+using System.Text.RegularExpressions;
+using ZALREVIA.Payments.ViewModels;
+using ZALREVIA.Payments.ViewModels.Invoice;
 using ZALREVIA.Payments.ViewModels.PaymentProcess;
+using ZALREVIA.Phone;
 using ZALREVIA.Shared.Interfaces;
 using ZALREVIA.Shared.Resources.Translations;
 using ZALREVIA.Tests.Infrastructure;
@@ -107,5 +111,67 @@ public class PaymentsJobsTests(BackendFixture backend, ITestOutputHelper output)
         var payment = app.ViewModel<PaymentProcessMainViewModel>().PaymentData;
         var invoice = (await new InvoicesServices().GetInvoiceDetails(payment.InvoiceId)).data;
         Assert.Equal(new[] { ("JBL", 200d), ("CSJ", 50.5d) }, invoice.Lines.Select(l => (l.LineID, l.Amount)));
+    }
+
+    [Fact]
+    public async Task Job5_APaymentIsMadeWithANewCardASavedCardAWalletOrAnInstantMiaPayment()
+    {
+        var app = new PaymentsApp(backend);
+        var cards = (await app.NewInvoiceToPay(10)).Cards.Count;
+        app.Phone.Tap(Translations.AddNewCard);
+        app.Phone.Tap(Translations.Continue);
+        await app.Bank("Confirmă plata");
+        await Until(() => app.ViewModel<InvoiceDetailsViewModel>()?.StatusName == Translations.Paid);
+
+        Assert.Equal(cards + 1, (await app.NewInvoiceToPay(11)).Cards.Count);
+        app.Phone.Tap("•• " + app.ViewModel<PaymentProcessMainViewModel>().Cards.Last().CardNumber);
+        await app.Bank();
+        await Until(() => app.ViewModel<InvoiceDetailsViewModel>()?.StatusName == Translations.Paid);
+
+        await app.NewInvoiceToPay(12);
+        app.Phone.Tap("Google Pay");
+        await Until(() => app.ViewModel<InvoiceDetailsViewModel>()?.StatusName == Translations.Paid);
+
+        var invoiceId = (await app.NewInvoiceToPay(13)).PaymentData.InvoiceId;
+        app.Phone.Tap("MIA");
+        var qr = app.ViewModel<WebViewViewModel>().Link;
+        Assert.Contains("[open] " + qr, PhoneEssentials.Opened);
+        using (var http = new HttpClient())
+            await http.GetStringAsync(Regex.Match(await http.GetStringAsync(qr), "href=\"([^\"]+)\">Confirmă").Groups[1].Value.Insert(0, backend.BaseUrl));
+        await Ui(() => Task.WhenAll(app.Get<IEnumerable<ILifecycleService>>().Select(s => s.OnResumedAsync())));
+        await Until(() => app.ViewModel<InvoiceDetailsViewModel>()?.StatusName == Translations.Paid);
+        Assert.Equal(invoiceId, app.ViewModel<InvoiceDetailsViewModel>().UiModel.MPayInvoiceNumber);
+    }
+
+    [Fact]
+    public async Task Job6_ThePaymentsResultIsFetchedAndShownAsAReceipt()
+    {
+        var app = new PaymentsApp(backend);
+        var payment = await app.NewInvoiceToPay(20);
+        app.Phone.Tap("•• " + payment.Cards.First().CardNumber);
+        await app.Bank();
+        await Until(() => app.ViewModel<InvoiceDetailsViewModel>()?.StatusName == Translations.Paid);
+
+        var receipt = app.ViewModel<InvoiceDetailsViewModel>();
+        Assert.Equal((payment.PaymentData.InvoiceId, "20.00", "MAIB", Translations.PaidTo), (receipt.UiModel.MPayInvoiceNumber, receipt.UiModel.Amount, receipt.UiModel.PaymentProvider, receipt.UiModel.InvoiceUserNameTitle));
+        Assert.True(receipt.ShowActionButtons && !receipt.ShowPayNowButton);
+        Assert.Equal(OrderStatus.Paid, (await new InvoicesServices().GetInvoiceDetails(payment.PaymentData.InvoiceId)).data.Status);
+    }
+
+    [Fact]
+    public async Task Job7_AnInvoiceFoundByItsNumberIsPaid()
+    {
+        var app = new PaymentsApp(backend);
+        app.Phone.Go("//PaymentsMainPage/VerifyInvoiceNumberPage");
+        app.Phone.Type("2", "2026000105");
+        var invoice = app.Phone.Tap(Translations.Search);
+        Assert.Contains(Translations.Unpaid, invoice);
+        Assert.Contains("450.00 MDL", invoice);
+
+        app.Phone.Tap(Translations.PayNow);
+        app.Phone.Tap("•• " + app.ViewModel<PaymentProcessMainViewModel>().Cards.First().CardNumber);
+        await app.Bank();
+        await Until(() => app.ViewModel<InvoiceDetailsViewModel>()?.StatusName == Translations.Paid);
+        Assert.Equal("2026000105", app.ViewModel<InvoiceDetailsViewModel>().UiModel.MPayInvoiceNumber);
     }
 }
