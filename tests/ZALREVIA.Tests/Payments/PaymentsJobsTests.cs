@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using ZALREVIA.Payments.ViewModels;
 using ZALREVIA.Payments.ViewModels.Invoice;
 using ZALREVIA.Payments.ViewModels.PaymentProcess;
+using Microsoft.Maui.ApplicationModel.DataTransfer;
 using ZALREVIA.Phone;
 using ZALREVIA.Shared.Interfaces;
 using ZALREVIA.Shared.Resources.Translations;
@@ -173,5 +174,60 @@ public class PaymentsJobsTests(BackendFixture backend, ITestOutputHelper output)
         await app.Bank();
         await Until(() => app.ViewModel<InvoiceDetailsViewModel>()?.StatusName == Translations.Paid);
         Assert.Equal("2026000105", app.ViewModel<InvoiceDetailsViewModel>().UiModel.MPayInvoiceNumber);
+    }
+
+    [Fact]
+    public async Task Job8_APaidInvoicesReceiptIsSharedAsAPdfAndItsNumberCopied()
+    {
+        var app = new PaymentsApp(backend);
+        app.Phone.Go("//PaymentsMainPage/VerifyInvoiceNumberPage");
+        app.Phone.Type("2", "2026000101");
+        Assert.Contains(Translations.Paid, app.Phone.Tap(Translations.Search));
+
+        app.Phone.Tap(Translations.Share);
+        var shared = PhoneEssentials.Opened.Last(o => o.StartsWith("[share]"));
+        var pdf = File.ReadAllText(shared[(shared.IndexOf(": ") + 2)..]);
+        Assert.StartsWith("%PDF", pdf);
+        Assert.Contains("Chitanta de plata", pdf);
+        Assert.Contains("2026000101", pdf);
+
+        app.Phone.Tap("2026000101");
+        Assert.Equal("2026000101", await Clipboard.Default.GetTextAsync());
+    }
+
+    [Fact]
+    public void Job9_ThePaymentNoteIsSentByEmail()
+    {
+        var app = new PaymentsApp(backend);
+        app.Phone.Go("//PaymentsMainPage/VerifyInvoiceNumberPage");
+        app.Phone.Type("2", "2026000102");
+        app.Phone.Tap(Translations.Search);
+        app.Phone.Tap(Translations.SendThePaymentNoteByEmail);
+        app.Phone.Type("2", "ion@example.md");
+
+        Assert.Contains(Translations.MessageWasSent, app.Phone.Tap(Translations.Send));
+    }
+
+    [Fact]
+    public void Job10_PaymentHistoryShowsMoneyReceivedAndIsFilteredByDatesAndTextToAReceipt()
+    {
+        var app = new PaymentsApp(backend);
+        app.Phone.Go("//PaymentsMainPage/PaymentsHistoryMainPage");
+        Assert.Contains("Compensație pentru transport 1,060.00 MDL", app.Phone.Tap(Translations.MoneyReceived));
+        Assert.Contains("PO-563010", app.Phone.Tap("1,060.00 MDL"));
+
+        app.Phone.Go("//PaymentsMainPage/PaymentsHistoryMainPage");
+        app.Phone.Tap(Translations.PaymentsMade);
+        app.Phone.Tap("6");
+        app.Phone.Pick("10", DateTime.Today.AddDays(-80).ToString("yyyy-MM-dd"));
+        app.Phone.Pick("13", DateTime.Today.AddDays(-30).ToString("yyyy-MM-dd"));
+        app.Phone.Type("7", "pașaport");
+        var found = app.Phone.Tap(Translations.Apply);
+
+        Assert.Contains("Taxa pentru eliberarea pașaportului 950.00 MDL", found);
+        Assert.DoesNotContain("312.40", found);
+        var receipt = app.Phone.Tap("950.00 MDL");
+        Assert.Contains(Translations.Paid, receipt);
+        Assert.Contains("2026000101", receipt);
     }
 }
