@@ -1,4 +1,5 @@
 using System.Text.RegularExpressions;
+using CommunityToolkit.Maui;
 using LocalizationResourceManager.Maui;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -35,7 +36,7 @@ public sealed class PaymentsApp
         Phone = new PhoneHost(() =>
         {
             var builder = MauiApp.CreateBuilder();
-            builder.UseMauiApp<TestApp>();
+            builder.UseMauiApp<TestApp>().UseMauiCommunityToolkit();
             builder.Configuration.AddInMemoryCollection(new Dictionary<string, string> { ["ZalreviaPaymentCallbackUrl"] = CallbackUrl });
             builder.AddSharedModule();
             builder.AddPaymentsModule();

@@ -230,4 +230,31 @@ public class PaymentsJobsTests(BackendFixture backend, ITestOutputHelper output)
         Assert.Contains(Translations.Paid, receipt);
         Assert.Contains("2026000101", receipt);
     }
+
+    [Fact]
+    public async Task Job11_ASavedTemplateIsPaidFromEditedAndDeleted()
+    {
+        var app = new PaymentsApp(backend);
+        app.Phone.Go("//PaymentsMainPage/TemplatesMainPage");
+        app.Phone.Tap("Impozit casa Orhei");
+        app.Phone.Tap(Translations.Apply);
+        app.Phone.Type("7", "2001234567891");
+        Assert.Contains("312.40 MDL", app.Phone.Tap(Translations.PayNow));
+        app.Phone.Tap(Translations.PayNow);
+        Assert.Equal(312.40m, (await new InvoicesServices().GetInvoiceDetails(app.ViewModel<PaymentProcessMainViewModel>().PaymentData.InvoiceId)).data.TotalAmountDue);
+
+        app.Phone.Go("//PaymentsMainPage/TemplatesMainPage");
+        app.Phone.Tap("Examen auto categoria B");
+        app.Phone.Tap(Translations.Edit);
+        app.Phone.Type("3", "Examen auto B, teorie");
+        app.Phone.Type("8", "2001234567891");
+        app.Phone.Type("16", "175");
+        Assert.Contains("Examen auto B, teorie", app.Phone.Tap(Translations.Save));
+        Assert.Equal(175m, (await new PaymentsTemplatesService().GetTemplateById("2")).data.ServiceOrders.Single().Amount);
+
+        app.Phone.Tap("Impozit casa Orhei");
+        app.Phone.Tap(Translations.Delete);
+        Assert.DoesNotContain("Impozit casa Orhei", app.Phone.Tap(Translations.Delete));
+        Assert.DoesNotContain((await new PaymentsTemplatesService().GetTemplateList()).data, t => t.Id == "1");
+    }
 }
