@@ -34,6 +34,24 @@ public class ProfileJobsTests(BackendFixture backend)
     internal static void Bind(string route, object viewModel) => Route(route, () => new ContentPage { BindingContext = viewModel });
 
     /// <summary>
+    /// The saved cards of the signed-in citizen, loaded, with the bank's page standing at WebViewPage.
+    /// </summary>
+    internal static async Task<(SharedApp, MyCardsViewModel)> Cards(BackendFixture backend, QueryCapture bankPage)
+    {
+        var app = await SignedIn(backend);
+        var vm = app.Get<MyCardsViewModel>();
+        vm.OpenCardTypeBottomSheet = vm.CloseCardTypeBottomSheet = () => { };
+        Bind("WebViewPage", bankPage);
+        await Ui(async () =>
+        {
+            vm.OnAppearing();
+            vm.ApplyQueryAttributes(new Dictionary<string, object>());
+            await Until(() => !vm.IsRequestOngoing && vm.MyCardsList.Count > 0);
+        });
+        return (app, vm);
+    }
+
+    /// <summary>
     /// Runs a command that asks for confirmation and gives the answer.
     /// </summary>
     internal static async Task Confirmed(SharedApp app, Func<Task> command, bool answer = true)
@@ -251,17 +269,11 @@ public class ProfileJobsTests(BackendFixture backend)
     [Fact]
     public async Task Job8_ACardIsDeletedAndANewOneIsSavedThroughTheBankPage()
     {
-        var app = await SignedIn(backend);
-        var vm = app.Get<MyCardsViewModel>();
-        vm.OpenCardTypeBottomSheet = vm.CloseCardTypeBottomSheet = () => { };
         var bankPage = new QueryCapture();
-        Bind("WebViewPage", bankPage);
+        var (app, vm) = await Cards(backend, bankPage);
 
         await Ui(async () =>
         {
-            vm.OnAppearing();
-            vm.ApplyQueryAttributes(new Dictionary<string, object>());
-            await Until(() => !vm.IsRequestOngoing && vm.MyCardsList.Count > 0);
             var card = vm.MyCardsList[0];
             await Confirmed(app, () => vm.RemoveCardCommand.ExecuteAsync(card));
             await Until(() => !vm.IsRequestOngoing && !vm.MyCardsList.Any(c => c.CardId == card.CardId));

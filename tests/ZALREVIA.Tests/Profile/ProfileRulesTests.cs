@@ -76,17 +76,11 @@ public class ProfileRulesTests(BackendFixture backend)
     [Fact]
     public async Task ACardNotYetEnteredAtTheBankAddsNothing()
     {
-        var app = await SignedIn(backend);
-        var vm = app.Get<MyCardsViewModel>();
-        vm.OpenCardTypeBottomSheet = vm.CloseCardTypeBottomSheet = () => { };
         var bankPage = new QueryCapture();
-        Bind("WebViewPage", bankPage);
+        var (_, vm) = await Cards(backend, bankPage);
 
         await Ui(async () =>
         {
-            vm.OnAppearing();
-            vm.ApplyQueryAttributes(new Dictionary<string, object>());
-            await Until(() => !vm.IsRequestOngoing);
             var cards = vm.MyCardsList.Count;
             vm.ConfirmSelectedCardCommand.Execute(null);
             await Until(() => bankPage.Query.ContainsKey("transactionId"));
