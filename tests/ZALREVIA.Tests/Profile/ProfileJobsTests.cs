@@ -19,8 +19,23 @@ namespace ZALREVIA.Tests.Profile;
 /// One test a job of the Profile part, through its view models as AddProfileModule registers them.
 /// </summary>
 [Collection(BackendCollection.Name)]
-public class ProfileJobsTests(BackendFixture backend)
+public class ProfileJobsTests(BackendFixture backend) : IDisposable
 {
+    static readonly List<string> bound = new();
+
+    /// <summary>
+    /// Gives the routes bound here back, so that the app's own registrations (ProfileShellRoutes,
+    /// PaymentsShellRoutes) can be made again by later tests.
+    /// </summary>
+    public void Dispose() => Unbind();
+
+    internal static void Unbind()
+    {
+        foreach (var route in bound)
+            Routing.UnRegisterRoute(route);
+        bound.Clear();
+    }
+
     internal static async Task<SharedApp> SignedIn(BackendFixture backend)
     {
         var app = new SharedApp(backend, builder => builder.AddProfileModule());
@@ -31,7 +46,11 @@ public class ProfileJobsTests(BackendFixture backend)
     /// <summary>
     /// Points a route at a plain page bound to the view model (Shell hands it the query).
     /// </summary>
-    internal static void Bind(string route, object viewModel) => Route(route, () => new ContentPage { BindingContext = viewModel });
+    internal static void Bind(string route, object viewModel)
+    {
+        bound.Add(route);
+        Route(route, () => new ContentPage { BindingContext = viewModel });
+    }
 
     /// <summary>
     /// The saved cards of the signed-in citizen, loaded, with the bank's page standing at WebViewPage.

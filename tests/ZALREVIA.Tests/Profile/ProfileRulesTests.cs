@@ -14,8 +14,10 @@ namespace ZALREVIA.Tests.Profile;
 /// The rules and error paths that the Profile jobs rest on.
 /// </summary>
 [Collection(BackendCollection.Name)]
-public class ProfileRulesTests(BackendFixture backend)
+public class ProfileRulesTests(BackendFixture backend) : IDisposable
 {
+    public void Dispose() => Unbind();
+
     [Fact]
     public async Task ARoleOfACompanyNotTheCitizensIsRefusedAndThePersonStays()
     {
