@@ -14,8 +14,10 @@ namespace ZALREVIA.Tests.Profile;
 /// The rules and error paths that the Profile jobs rest on.
 /// </summary>
 [Collection(BackendCollection.Name)]
-public class ProfileRulesTests(BackendFixture backend)
+public class ProfileRulesTests(BackendFixture backend) : IDisposable
 {
+    public void Dispose() => Unbind();
+
     [Fact]
     public async Task ARoleOfACompanyNotTheCitizensIsRefusedAndThePersonStays()
     {
@@ -76,17 +78,11 @@ public class ProfileRulesTests(BackendFixture backend)
     [Fact]
     public async Task ACardNotYetEnteredAtTheBankAddsNothing()
     {
-        var app = await SignedIn(backend);
-        var vm = app.Get<MyCardsViewModel>();
-        vm.OpenCardTypeBottomSheet = vm.CloseCardTypeBottomSheet = () => { };
         var bankPage = new QueryCapture();
-        Bind("WebViewPage", bankPage);
+        var (_, vm) = await Cards(backend, bankPage);
 
         await Ui(async () =>
         {
-            vm.OnAppearing();
-            vm.ApplyQueryAttributes(new Dictionary<string, object>());
-            await Until(() => !vm.IsRequestOngoing);
             var cards = vm.MyCardsList.Count;
             vm.ConfirmSelectedCardCommand.Execute(null);
             await Until(() => bankPage.Query.ContainsKey("transactionId"));
