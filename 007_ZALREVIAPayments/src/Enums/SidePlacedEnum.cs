@@ -6,5 +6,6 @@ namespace ZALREVIA.Payments.Enums;
 public enum SidePlacedEnum
 {
     Left,
-    Right
+    Right,
+    Top
 }
