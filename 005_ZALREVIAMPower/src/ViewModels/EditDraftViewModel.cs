@@ -121,6 +121,7 @@ public partial class EditDraftViewModel : BaseViewModel, IQueryAttributable
                     CustomUiViewField customViewField = new()
                     {
                         FieldName = e.Name,
+                        Value = e.Value,
                     };
 
                     VerticalStackLayout verticalStackLayout = new()
@@ -148,8 +149,8 @@ public partial class EditDraftViewModel : BaseViewModel, IQueryAttributable
                         Margin = new Thickness(8,0,8,0)
                     };
                     
-                    // Value is written only from this handler, so it keeps its default until the
-                    // user edits the text, even when the entry starts with a stored value.
+                    // Value starts as the stored value, as the entry does, and follows the user's
+                    // edits from this handler.
                     inputText.TextChanged += (_, _) =>
                     {
                         customViewField.Value = inputText.Text;

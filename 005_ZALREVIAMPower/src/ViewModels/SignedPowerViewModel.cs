@@ -215,7 +215,7 @@ public partial class SignedPowerViewModel
 			newPower.ActiveUntil = PowerDetails.ValidTo ?? DateTime.Now;
 			newPower.EmpoweredIdnp = PowerDetails.AuthorizedIdn;
 			newPower.PersonType = (global::ZALREVIA.MPower.Enums.PersonTypeEnum)PowerDetails.AuthorizedPartyType;
-			newPower.Details = PowerDetails.AuthorizedName;
+			newPower.Details = PowerDetails.Mentions;
 			newPower.Id = PowerDetails.Id;
 			newPower.AdditionalFields = PowerDetails.CustomFieldValues;
 			newPower.IsFreeForm = PowerDetails.IsFreeForm;
