@@ -34,6 +34,7 @@ namespace ZALREVIA.Shared
             services.AddSingleton<IConnectivityService, ConnectivityService>();
             services.AddSingleton<IAuthenticationService, AuthenticationService>();
             services.AddSingleton<IFirebaseAnalyticsService, FirebaseAnalyticsService>();
+            services.AddSingleton<ILoaderService, LoaderService>();
 
             services.AddTransient<AuthenticationManager>();
 

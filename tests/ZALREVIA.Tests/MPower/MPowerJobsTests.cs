@@ -5,6 +5,7 @@ using ZALREVIA.MPower.ViewModels;
 using ZALREVIA.MPower.Views;
 using ZALREVIA.Payments.Views.Forms.CustomControls;
 using ZALREVIA.Shared.Resources.Translations;
+using ZALREVIA.Shared.ViewModels;
 using ZALREVIA.Tests.Infrastructure;
 using Xunit;
 using static ZALREVIA.Tests.Shared.SharedApp;
@@ -28,6 +29,9 @@ public class MPowerJobsTests(BackendFixture backend)
     public async Task Job1_MyPowersAreFilteredSearchedAndPaged()
     {
         var app = await Start();
+        var tile = app.Get<DashboardViewModel>().DashboardItems.Single(i => i.NameTranslation == Translations.MPowerModuleTitle);
+        await Ui(async () => tile.GoToCommand.Execute(null));
+        await Until(() => app.Shell.CurrentState.Location.ToString() == "//EPowerMainPage");
         var vm = await app.OpenMain();
 
         await Ui(async () =>
