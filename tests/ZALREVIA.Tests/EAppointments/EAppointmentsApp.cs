@@ -1,0 +1,115 @@
+using System.Text.RegularExpressions;
+using LocalizationResourceManager.Maui;
+using Microsoft.Extensions.DependencyInjection;
+using ZALREVIA.EAppointments;
+using ZALREVIA.Phone;
+using ZALREVIA.Shared;
+using ZALREVIA.Shared.Interfaces;
+using ZALREVIA.Shared.Networking;
+using ZALREVIA.Shared.Resources.Translations;
+using ZALREVIA.Tests.Infrastructure;
+using Xunit;
+
+namespace ZALREVIA.Tests.EAppointments;
+
+/// <summary>
+/// The EAppointments part as the app joins it (AddSharedModule and AddEAppointmentsModule on a
+/// MAUI builder, its routes and Core's colours), started on the phone stand-in with fresh storage
+/// and the citizen signed in, against the backend stand-in.
+/// </summary>
+public sealed class EAppointmentsApp
+{
+    public PhoneHost Phone { get; }
+    public Shell Shell => (Shell)Phone.Window.Page;
+
+    public EAppointmentsApp(BackendFixture backend, bool signIn = true)
+    {
+        NetworkConstants.BasePath = NetworkConstants.BaseMainServicesPath = backend.BaseUrl;
+        EAppointmentsShellRoutes.RegisterRoutes();
+        Phone = new PhoneHost(() =>
+        {
+            var builder = MauiApp.CreateBuilder();
+            builder.UseMauiApp<TestApp>();
+            builder.AddSharedModule();
+            builder.AddEAppointmentsModule();
+            builder.UseLocalizationResourceManager(settings => settings.AddResource(Translations.ResourceManager));
+            builder.Services.AddSingleton<IAppLinkCentre, NoLinks>();
+            var app = builder.Build();
+            AuthenticationManager.ZalreviaApp = app;
+            return app;
+        }, Path.Combine(Path.GetTempPath(), "zalrevia-tests", Guid.NewGuid().ToString("N")));
+        Phone.Start();
+        if (signIn)
+            Assert.True(Get<IAuthenticationService>().Authenticate().GetAwaiter().GetResult().Item1);
+    }
+
+    public T Get<T>() => Phone.MauiApp.Services.GetRequiredService<T>();
+
+    public string Location => Shell.CurrentState.Location.ToString();
+
+    /// <summary>
+    /// The view model of the page on top.
+    /// </summary>
+    public T ViewModel<T>() where T : class => Shell.CurrentPage?.BindingContext as T;
+
+    /// <summary>
+    /// Runs on the phone's UI thread, as the app's own code does, and waits until the app is idle.
+    /// </summary>
+    public string Ui(Func<Task> action)
+    {
+        PhoneEssentials.Dispatcher.DispatchAsync(action).GetAwaiter().GetResult();
+        PhoneEssentials.Dispatcher.WaitIdle(TimeSpan.FromSeconds(20));
+        return Phone.Render();
+    }
+
+    /// <summary>
+    /// The first working day from the given number of days on, other than the days left out and
+    /// the holidays that the backend stand-in keeps (its seed's "holidays").
+    /// </summary>
+    public static DateTime Workday(int fromDays, params DayOfWeek[] leftOut)
+    {
+        var day = DateTime.Today.AddDays(fromDays);
+        while (day.DayOfWeek is DayOfWeek.Saturday or DayOfWeek.Sunday || leftOut.Contains(day.DayOfWeek)
+               || new[] { "01-01", "01-07", "01-08", "03-08", "05-01", "05-09", "06-01", "08-27", "08-31", "12-25" }.Contains(day.ToString("MM-dd")))
+            day = day.AddDays(1);
+        return day;
+    }
+
+    /// <summary>
+    /// What the phone printed (toasts, maps, calendar events) while the action ran.
+    /// </summary>
+    public static string Printed(Action action)
+    {
+        var before = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
+        try { action(); }
+        finally { Console.SetOut(before); }
+        return printed.ToString();
+    }
+
+    class TestApp : Application
+    {
+        public TestApp()
+        {
+            var dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "ZALREVIA.slnx")))
+                dir = Path.GetDirectoryName(dir);
+            var colors = File.ReadAllText(Path.Combine(dir, "002_ZALREVIACore/src/Resources/Styles/Colors.xaml"));
+            foreach (Match m in Regex.Matches(colors, "<Color x:Key=\"(\\w+)\">(#\\w+)</Color>"))
+                Resources[m.Groups[1].Value] = Color.FromArgb(m.Groups[2].Value);
+        }
+
+        protected override Window CreateWindow(IActivationState activationState)
+        {
+            var shell = new Shell();
+            shell.Items.Add(new ShellContent { Route = "DashboardPage", ContentTemplate = new DataTemplate(typeof(ContentPage)) });
+            return new Window(shell);
+        }
+    }
+
+    class NoLinks : IAppLinkCentre
+    {
+        public Task ProcessLinkAsync(string link) => Task.CompletedTask;
+    }
+}
