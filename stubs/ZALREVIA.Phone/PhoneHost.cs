@@ -64,7 +64,7 @@ public sealed class PhoneHost(Func<MauiApp> createMauiApp, string dataFolder)
     {
         var task = PhoneEssentials.Dispatcher.Invoke(action);
         var shown = Settle();
-        if (task.IsFaulted) throw task.Exception!.InnerException!;
+        if (task.IsFaulted) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Throw(task.Exception!.InnerException!);
         return shown;
     }
 

@@ -1,3 +1,4 @@
+using System.Reflection;
 using ZALREVIA.Phone;
 using ZALREVIA.Tests.Infrastructure;
 using Xunit;
@@ -75,6 +76,10 @@ public class CoreJobsTests(BackendFixture backend)
         app.Phone.Scan("https://evosign.gov.md/qr/auth?client=web");
         Assert.Contains("[open] https://evosign.gov.md/qr/auth?client=web", PhoneEssentials.Opened);
 
+        app.Phone.Scan("https://mpower.example/verify?code=W8X2Y6Z0A4B8C2D6");
+        Assert.Equal("//QrHandlerPage/QrScannerPageAndroid/EPowerDetailsPage", app.Location);
+        app.Phone.Back();
+
         Assert.Contains("2026000105", app.Phone.Scan("https://mpay.gov.md/qr/pay?code=1:1:1:2026000105AB"));
         Assert.EndsWith("/InvoiceDetailsPage", app.Location);
     }
@@ -119,5 +124,44 @@ public class CoreJobsTests(BackendFixture backend)
 
         Assert.Contains("(dark theme)", app.Start());
         Assert.Equal(AppTheme.Dark, app.Phone.App.UserAppTheme);
+    }
+
+    [Fact]
+    public async Task Job8_TheFiveTabsAndEveryRouteOfThePartsOpenTheirPages()
+    {
+        var app = new CoreApp(backend);
+        await app.StartSignedIn();
+        app.EnterPin();
+        var crashes = PhoneDispatcher.Crashes.Count;
+
+        foreach (var tab in app.Shell.CurrentItem.Items.ToList())
+        {
+            app.Phone.Go("//" + tab.CurrentItem.Route);
+            Assert.Same(tab, app.Shell.CurrentItem.CurrentItem);
+            Assert.NotNull(((IShellContentController)tab.CurrentItem).Page);
+        }
+        Assert.Equal(5, app.Shell.CurrentItem.Items.Count);
+
+        var routes = (IEnumerable<string>)typeof(Routing).GetMethod("GetRouteKeys", BindingFlags.Static | BindingFlags.NonPublic)!.Invoke(null, null);
+        var failed = new List<string>();
+        // Opened only with their callers' data (their parts' tests open them so); the time picker
+        // dialog has no caller, and reads its Window before Shell has set it.
+        var callersOnly = new[] { "QrScannerPageAndroid", "EditDraftPage", "PaymentProcessMainPage", "HistoryTimePickerDialog" };
+        foreach (var route in routes.Except(callersOnly).ToList())
+        {
+            try
+            {
+                app.Phone.Go("//DashboardPage");
+                app.Phone.Go(route);
+                if (!app.Location.EndsWith("/" + route) || PhoneDispatcher.Crashes.Count > crashes)
+                    failed.Add($"{route}: {app.Location} {PhoneDispatcher.Crashes.Skip(crashes).FirstOrDefault()?.Message}");
+            }
+            catch (Exception e)
+            {
+                failed.Add($"{route}: {e}");
+            }
+            crashes = PhoneDispatcher.Crashes.Count;
+        }
+        Assert.True(failed.Count == 0, string.Join("\n", failed));
     }
 }
