@@ -257,4 +257,58 @@ public class PaymentsJobsTests(BackendFixture backend, ITestOutputHelper output)
         Assert.DoesNotContain("Impozit casa Orhei", app.Phone.Tap(Translations.Delete));
         Assert.DoesNotContain((await new PaymentsTemplatesService().GetTemplateList()).data, t => t.Id == "1");
     }
+
+    [Fact]
+    public void Job12_TheAccountsThatReceiveMyPaymentsAreListedSearchedAndShown()
+    {
+        var app = new PaymentsApp(backend);
+        Assert.Contains("MD24AG000225100013104168", app.Phone.Go("//PaymentsMainPage/BankAccountsPage"));
+        app.Phone.Tap(Translations.SearchByNameOrCode);
+        var found = app.Phone.Type("2", "ingrijirea");
+        Assert.Contains("Indemnizație lunară pentru îngrijirea copilului MD24AG000225100013104168", found);
+        Assert.DoesNotContain("Salariu", found);
+
+        var details = app.Phone.Tap("Indemnizație lunară pentru îngrijirea copilului");
+        Assert.Contains("Casa Națională de Asigurări Sociale", details);
+        Assert.Contains("ILC01", details);
+    }
+
+    [Fact]
+    public void Job13_AnAccountIsAddedForASocialPaymentAndForASalaryMovedAndRemoved()
+    {
+        var app = new PaymentsApp(backend);
+        app.Phone.Go("//PaymentsMainPage/BankAccountsPage");
+        app.Phone.Tap(Translations.AddAccount);
+        app.Phone.Tap(Translations.SocialBenefits);
+        app.Phone.Tap(Translations.Select);
+        app.Phone.Tap("Ajutor social");
+        app.Phone.Tap(Translations.Select);
+        app.Phone.Tap("MD65ML000002251000123456");
+        var list = app.Phone.Tap(Translations.Save);
+        Assert.Contains("Ajutor social Număr de cont Număr cont MD65ML000002251000123456", list);
+        Assert.Contains(Translations.AddedSuccessfully, list);
+
+        app.Phone.Tap(Translations.AddAccount);
+        app.Phone.Tap(Translations.SalaryPayments);
+        app.Phone.Tap("2");
+        app.Phone.Tap("Regia Apă-Canal");
+        app.Phone.Tap("4");
+        app.Phone.Tap("Premii și alte plăți");
+        var accounts = app.Phone.Tap("6");
+        Assert.DoesNotContain("MD65ML000002251000123456", accounts);
+        app.Phone.Tap("MD11VI000002259000654321");
+        Assert.Contains("Premii și alte plăți Număr de cont Număr cont MD11VI000002259000654321", app.Phone.Tap(Translations.Save));
+
+        app.Phone.Tap("Ajutor social");
+        app.Phone.Tap(Translations.Edit);
+        app.Phone.Tap("2");
+        app.Phone.Tap("MD24AG000225100013104168");
+        list = app.Phone.Tap(Translations.Save);
+        Assert.Contains("Ajutor social Număr de cont Număr cont MD24AG000225100013104168", list);
+        Assert.Contains(Translations.Updated, list);
+
+        app.Phone.Tap("Premii și alte plăți");
+        app.Phone.Tap(Translations.Eliminate);
+        Assert.DoesNotContain("Premii și alte plăți", app.Phone.Tap(Translations.Eliminate));
+    }
 }
