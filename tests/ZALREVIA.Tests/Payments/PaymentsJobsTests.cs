@@ -311,4 +311,34 @@ public class PaymentsJobsTests(BackendFixture backend, ITestOutputHelper output)
         app.Phone.Tap(Translations.Eliminate);
         Assert.DoesNotContain("Premii și alte plăți", app.Phone.Tap(Translations.Eliminate));
     }
+
+    [Fact]
+    public void Job14_TheCulturalVouchersBalanceIsShown()
+    {
+        var app = new PaymentsApp(backend);
+        var voucher = app.Phone.Go("//PaymentsMainPage/VoucherCulturalPage");
+
+        Assert.Contains("500", voucher);
+        Assert.Contains(string.Format(Translations.VoucherActiveUntil, DateTime.Today.AddDays(-100).AddYears(1).ToString("dd.MM.yy")), voucher);
+        app.Phone.Tap("www.vouchercultural.md");
+        Assert.Equal("https://vouchercultural.md/", app.ViewModel<WebViewViewModel>().Link);
+    }
+
+    [Fact]
+    public async Task Job15_APaymentQrCodeAndAPaymentLinkOpenTheirInvoice()
+    {
+        var app = new PaymentsApp(backend);
+        app.Phone.Go("//DashboardPage");
+        var qr = app.Get<IEnumerable<IQrDataHandler>>().Single(h => h.CanHandle("https://mpay.gov.md/qr/pay?code=1:1:1:2026000104XX"));
+        await Ui(() => qr.HandleAsync("https://mpay.gov.md/qr/pay?code=1:1:1:2026000104XX"));
+        await Until(() => app.ViewModel<InvoiceDetailsViewModel>()?.UiModel?.MPayInvoiceNumber == "2026000104");
+
+        app.Phone.Go("//DashboardPage");
+        var link = app.Get<IEnumerable<IAppLinkHandler>>().Single(h => h.CanHandle("zalrevia://invoices/2026000103"));
+        await Ui(() => link.HandleAsync("zalrevia://invoices/2026000103"));
+        await Until(() => app.ViewModel<InvoiceDetailsViewModel>()?.UiModel?.MPayInvoiceNumber == "2026000103");
+        app.Phone.Render();
+        app.Phone.Tap("1");
+        Assert.Equal("//DashboardPage", app.Location);
+    }
 }
