@@ -66,8 +66,10 @@ public static class PublicServicesEndpoints
         app.MapGet("/rsspa-api/public-service/code/{code}", (string code) =>
         {
             var service = Services().FirstOrDefault(s => string.Equals((string)s["code"], code, StringComparison.OrdinalIgnoreCase));
+            // The services the dashboard's shortcuts open (Data/shared.json) belong to the same catalogue.
             if (service == null)
-                return Results.NotFound();
+                return store["shared"]["publicServices"].AsArray().FirstOrDefault(s => (string)s["code"] == code) is { } shortcut
+                    ? Results.Json(shortcut.DeepClone()) : Results.NotFound();
             var category = Categories().First(c => (string)c["id"] == (string)service["categoryId"]);
             var subcategory = category["subcategories"].AsArray().FirstOrDefault(s => (string)s["id"] == (string)service["subcategoryId"]);
             JsonNode Node(string id, string parentId, JsonNode title, int order, string icon, int type) => new JsonObject
