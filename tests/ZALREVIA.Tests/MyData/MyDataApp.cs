@@ -1,4 +1,6 @@
+using System.Text.RegularExpressions;
 using LocalizationResourceManager.Maui;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Accessibility;
 using ZALREVIA.MyData;
@@ -16,15 +18,18 @@ namespace ZALREVIA.Tests.MyData;
 /// <summary>
 /// The MyData part as the app joins it (AddSharedModule, AddPaymentsModule and AddMyDataModule, the
 /// parts' Shell routes), started on the phone stand-in with fresh storage against the backend
-/// stand-in, with the colours its pages look up.
+/// stand-in, with Core's colours.
 /// </summary>
 public sealed class MyDataApp
 {
     public PhoneHost Phone { get; }
     public Shell Shell => (Shell)Phone.Window.Page;
 
+    public string CallbackUrl { get; }
+
     public MyDataApp(BackendFixture backend)
     {
+        CallbackUrl = backend.BaseUrl + "/callback/payment";
         NetworkConstants.BasePath = NetworkConstants.BaseMainServicesPath = backend.BaseUrl;
         PaymentsShellRoutes.RegisterRoutes();
         MyDataShellRoutes.RegisterRoutes();
@@ -32,6 +37,7 @@ public sealed class MyDataApp
         {
             var builder = MauiApp.CreateBuilder();
             builder.UseMauiApp<TestApp>();
+            builder.Configuration.AddInMemoryCollection(new Dictionary<string, string> { ["ZalreviaPaymentCallbackUrl"] = CallbackUrl });
             builder.AddSharedModule();
             builder.AddPaymentsModule();
             builder.AddMyDataModule();
@@ -70,16 +76,17 @@ public sealed class MyDataApp
 
     class TestApp : Application
     {
+        /// <summary>
+        /// Core's colours, which its App.xaml merges.
+        /// </summary>
         public TestApp()
         {
-            // Core's Styles.xaml gives these; here every colour is grey.
-            foreach (var key in ("Gray0 Gray600 Gray_828282 Profile_MGray1 HumanWhite HumanBlack Blue_34709B Blue_C5DFF1 Blue_33ADE0 SecondaryBackgroundDark " +
-                         "CardBackgroundDark Divider Red_F03A3A BottomSheetBackgroundLight BottomSheetBackgroundDark DefaultSheetBackgroundColor " +
-                         "DefaultSheetDarkBackgroundColor PayGreen MGray2 LGray0Dark LGray0 LGray3 Red PayGreenLight PayGreen3Dark PayGreenDark PayGreen2Dark " +
-                         "MGray0Dark WhiteOpacity8 LightGreen PayGreenStatus LightPurple LightGray AppPurple WarningRed PurpleMain MGray1 LGray1 Dim " +
-                         "WhiteOpacity66 SuccessGreen PrimaryBackgroundLight_FFFFFF PrimaryBackgroundDark_1F2125 MBackgroundDarkThemePurple LGray2 Gray500 " +
-                         "DarkGray1 ButtonWhite BlueLight").Split(' '))
-                Resources[key] = Colors.Gray;
+            var dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "ZALREVIA.slnx")))
+                dir = Path.GetDirectoryName(dir);
+            var colors = File.ReadAllText(Path.Combine(dir, "002_ZALREVIACore/src/Resources/Styles/Colors.xaml"));
+            foreach (Match m in Regex.Matches(colors, "<Color x:Key=\"(\\w+)\">(#\\w+)</Color>"))
+                Resources[m.Groups[1].Value] = Color.FromArgb(m.Groups[2].Value);
         }
 
         protected override Window CreateWindow(IActivationState activationState) =>

@@ -1,7 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using ZALREVIA.MyData.Src.ApiServices;
 using ZALREVIA.MyData.Src.Views.SocialSecurity;
-using ZALREVIA.Payments.Views;
 using ZALREVIA.Shared.Interfaces;
 using ZALREVIA.Shared.Resources.Translations;
 using ZALREVIA.Tests.Infrastructure;
@@ -83,10 +82,11 @@ public class MyDataJobsTests(BackendFixture backend)
         Assert.Contains("9,991.20 MDL", app.Tap("Achită datoriile"));
         app.Tap("Achită acum");
         app.Tap("•• 11");
-        var bank = ((WebViewPage)app.Shell.CurrentPage).ViewModel;
+        var web = (WebView)app.Shell.CurrentPage.FindByName("MyWebView");
         using (var browser = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }))
-            await browser.GetAsync(bank.Link);
-        await Ui(bank.PostStatus);
+            await browser.GetAsync(((UrlWebViewSource)web.Source).Url);
+        await Ui(async () => ((IWebViewController)web).SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, app.CallbackUrl)));
+        await Until(() => app.Phone.Render().Contains("Achitat:\n9,991.20 MDL"));
 
         var years = (await new FiscalSituationService().GetConsolidateList(new() { "2025", "2024" })).data;
         Assert.Equal(0, years.firstYear.Debts + years.secondYear.Debts);
