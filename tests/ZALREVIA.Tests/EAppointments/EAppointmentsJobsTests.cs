@@ -162,6 +162,10 @@ public class EAppointmentsJobsTests(BackendFixture backend)
         app.Ui(async () => slots.DateTappedCommand.Execute(day));
         app.Phone.Tap(Translations.Confirm);
         app.Phone.Tap("08:30");
+        app.Ui(async () => slots.DateTappedCommand.Execute(Workday((day - DateTime.Today).Days + 1)));
+        Assert.False(slots.ContinueEnabled); // another day drops the hour picked
+        app.Ui(async () => slots.DateTappedCommand.Execute(day));
+        app.Phone.Tap("08:30");
         app.Phone.Tap(Translations.Continue);
         app.Phone.Tap(Translations.MakeAppointment);
         Assert.EndsWith("/AspCompleteUserDataPage", app.Location);

@@ -181,8 +181,9 @@ namespace ZALREVIA.EAppointments.ViewModels.Asp
         }
         private void CheckContinueEnabledButton()
         {
-            // Depends only on the slot text, not on SlotIsSelected.
-            ContinueEnabled = Model.SelectedSlot.IsNotNullOrEmpty();
+            // Needs a slot picked on the day shown: another day drops SlotIsSelected but keeps the
+            // slot text.
+            ContinueEnabled = Model.SlotIsSelected && Model.SelectedSlot.IsNotNullOrEmpty();
         }
 
         [RelayCommand]
