@@ -49,7 +49,7 @@ namespace ZALREVIA.Shared.Networking
         /// the chain stops after one extra attempt.
         /// </summary>
         public async Task<HttpResponseMessage> GetRequest(string url,
-            Dictionary<string, string> queryParameters, bool requiredAuth = true, bool repeatRequest = true,
+            Dictionary<string, string> queryParameters = null, bool requiredAuth = true, bool repeatRequest = true,
             bool tryAfterAuth = true, bool showAuthPopup = true)
         {
             var builder = new UriBuilder(new Uri(url));
@@ -94,7 +94,7 @@ namespace ZALREVIA.Shared.Networking
                 }
 
                 // The static flag lets only one popup show across all requests; later 401s return
-                // unchanged while it is set. This code sets it and never clears it.
+                // unchanged while it is set. AuthenticationManager clears it when the popup closes.
                 if (!AuthenticationManager.isShowedPopup)
                 {
                     AuthenticationManager.isShowedPopup = true;
@@ -403,9 +403,9 @@ namespace ZALREVIA.Shared.Networking
             }
 
             // Spaces are turned back into '+', as happens when a base64 token passes through form
-            // or URL decoding, for example "ab cd" becomes "ab+cd". A missing refresh token makes
-            // Contains throw.
-            if (refreshToken.Contains(" "))
+            // or URL decoding, for example "ab cd" becomes "ab+cd". A missing refresh token is sent
+            // as null, which the server refuses.
+            if (refreshToken != null && refreshToken.Contains(" "))
             {
                 refreshToken = refreshToken.Replace(" ", "+");
             }
