@@ -67,7 +67,11 @@ public static class PublicServicesEndpoints
         {
             var service = Services().FirstOrDefault(s => string.Equals((string)s["code"], code, StringComparison.OrdinalIgnoreCase));
             if (service == null)
-                return Results.NotFound();
+            {
+                // The dashboard's own services (the vote ones) are kept, already in details form, in Shared's seed.
+                var shared = store["shared"]["publicServices"].AsArray().FirstOrDefault(s => (string)s["code"] == code);
+                return shared == null ? Results.NotFound() : Results.Content(shared.ToJsonString(), "application/json");
+            }
             var category = Categories().First(c => (string)c["id"] == (string)service["categoryId"]);
             var subcategory = category["subcategories"].AsArray().FirstOrDefault(s => (string)s["id"] == (string)service["subcategoryId"]);
             JsonNode Node(string id, string parentId, JsonNode title, int order, string icon, int type) => new JsonObject

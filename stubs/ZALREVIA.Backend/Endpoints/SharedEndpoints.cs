@@ -382,11 +382,6 @@ public static class SharedEndpoints
         }).RequireToken(auth).WithOrder(Fallback);
 
         // Public service details by code, on the public services host (the same stand-in). Public.
-        app.MapGet("/rsspa-api/public-service/code/{code}", (string code) =>
-        {
-            lock (store.Sync)
-                return List("publicServices").FirstOrDefault(s => (string)s["code"] == code) is { } service ? Json(service) : Results.NotFound();
-        }).WithOrder(Fallback);
     }
 
     /// <summary>
