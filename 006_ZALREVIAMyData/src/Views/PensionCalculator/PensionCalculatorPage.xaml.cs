@@ -12,6 +12,12 @@ namespace ZALREVIA.MyData.Src.Views.PensionCalculator;
 
 public partial class PensionCalculatorPage : ContentPage
 {
+    public PensionCalculatorPage(PensionCalculatorViewModel viewModel)
+    {
+        InitializeComponent();
+        BindingContext = viewModel;
+    }
+
     /// <summary>
     /// The loading frame is added after the content stack so it draws on top and blocks input while
     /// IsRequestOngoing is true.
@@ -207,7 +213,7 @@ public partial class PensionCalculatorPage : ContentPage
     {
         var entry = new DefaultEntry { Margin = margin };
         entry.SetValue(DefaultEntry.KeyboardTypeProperty, Keyboard.Numeric);
-        entry.SetBinding(DefaultEntry.TextChangedProperty, new Binding(textChangedCommandPath));
+        entry.SetBinding(DefaultEntry.OnTextChangedProperty, new Binding(textChangedCommandPath));
         entry.SetBinding(DefaultEntry.NameProperty, Translate(nameKey));
         entry.SetBinding(DefaultEntry.PlaceholderProperty, Translate(placeholderKey));
         return entry;

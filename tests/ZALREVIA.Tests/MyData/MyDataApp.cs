@@ -1,0 +1,95 @@
+using System.Text.RegularExpressions;
+using LocalizationResourceManager.Maui;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui.Accessibility;
+using ZALREVIA.MyData;
+using ZALREVIA.Payments;
+using ZALREVIA.Phone;
+using ZALREVIA.Shared;
+using ZALREVIA.Shared.Interfaces;
+using ZALREVIA.Shared.Networking;
+using ZALREVIA.Shared.Resources.Translations;
+using ZALREVIA.Tests.Infrastructure;
+using Xunit;
+
+namespace ZALREVIA.Tests.MyData;
+
+/// <summary>
+/// The MyData part as the app joins it (AddSharedModule, AddPaymentsModule and AddMyDataModule, the
+/// parts' Shell routes), started on the phone stand-in with fresh storage against the backend
+/// stand-in, with Core's colours.
+/// </summary>
+public sealed class MyDataApp
+{
+    public PhoneHost Phone { get; }
+    public Shell Shell => (Shell)Phone.Window.Page;
+
+    public string CallbackUrl { get; }
+
+    public MyDataApp(BackendFixture backend)
+    {
+        CallbackUrl = backend.BaseUrl + "/callback/payment";
+        NetworkConstants.BasePath = NetworkConstants.BaseMainServicesPath = backend.BaseUrl;
+        PaymentsShellRoutes.RegisterRoutes();
+        MyDataShellRoutes.RegisterRoutes();
+        Phone = new PhoneHost(() =>
+        {
+            var builder = MauiApp.CreateBuilder();
+            builder.UseMauiApp<TestApp>();
+            builder.Configuration.AddInMemoryCollection(new Dictionary<string, string> { ["ZalreviaPaymentCallbackUrl"] = CallbackUrl });
+            builder.AddSharedModule();
+            builder.AddPaymentsModule();
+            builder.AddMyDataModule();
+            builder.UseLocalizationResourceManager(settings => settings.AddResource(Translations.ResourceManager));
+            builder.Services.AddSingleton(SemanticScreenReader.Default);
+            var app = builder.Build();
+            AuthenticationManager.ZalreviaApp = app;
+            AuthenticationManager.isShowedPopup = false;
+            return app;
+        }, Path.Combine(Path.GetTempPath(), "zalrevia-tests", Guid.NewGuid().ToString("N")));
+        Phone.Start();
+    }
+
+    public T Get<T>() => Phone.MauiApp.Services.GetRequiredService<T>();
+
+    public async Task SignIn() => Assert.True((await Get<IAuthenticationService>().Authenticate()).Item1);
+
+    public static async Task<MyDataApp> SignedIn(BackendFixture backend)
+    {
+        var app = new MyDataApp(backend);
+        await app.SignIn();
+        return app;
+    }
+
+    public string Tap(string target) => Phone.Tap(target);
+
+    /// <summary>
+    /// Opens a route as the app's navigation does and returns the screen.
+    /// </summary>
+    public string Go(string route) => Phone.Go(route);
+
+    /// <summary>
+    /// The view model of the page on top.
+    /// </summary>
+    public T Top<T>() => (T)Shell.CurrentPage.BindingContext;
+
+    class TestApp : Application
+    {
+        /// <summary>
+        /// Core's colours, which its App.xaml merges.
+        /// </summary>
+        public TestApp()
+        {
+            var dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "ZALREVIA.slnx")))
+                dir = Path.GetDirectoryName(dir);
+            var colors = File.ReadAllText(Path.Combine(dir, "002_ZALREVIACore/src/Resources/Styles/Colors.xaml"));
+            foreach (Match m in Regex.Matches(colors, "<Color x:Key=\"(\\w+)\">(#\\w+)</Color>"))
+                Resources[m.Groups[1].Value] = Color.FromArgb(m.Groups[2].Value);
+        }
+
+        protected override Window CreateWindow(IActivationState activationState) =>
+            new(new Shell { Items = { new ShellContent { Route = "DashboardPage", ContentTemplate = new DataTemplate(typeof(ContentPage)) } } });
+    }
+}
