@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Reactive.Subjects;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -15,10 +16,13 @@ namespace ZALREVIA.Tests.Core;
 /// <summary>
 /// The whole app as MauiProgram builds it, started on the phone stand-in as the phone's start
 /// does, with its settings pointed at the backend stand-in. Each Start is a fresh process on the
-/// same phone storage (a restart).
+/// same phone storage (a restart). The first run sets the app's language for the whole process,
+/// so tests give the culture back when done.
 /// </summary>
 public sealed class CoreApp(BackendFixture backend)
 {
+    static (CultureInfo, CultureInfo, CultureInfo, CultureInfo)? cultures;
+
     public const string Pin = "135790";
 
     public string Folder { get; } = Path.Combine(Path.GetTempPath(), "zalrevia-tests", Guid.NewGuid().ToString("N"));
@@ -72,6 +76,8 @@ public sealed class CoreApp(BackendFixture backend)
     /// </summary>
     static void FreshProcess()
     {
+        cultures ??= PhoneEssentials.Dispatcher.Invoke(() => (CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture,
+            CultureInfo.DefaultThreadCurrentCulture, CultureInfo.DefaultThreadCurrentUICulture));
         typeof(Routing).GetMethod("Clear", BindingFlags.Static | BindingFlags.NonPublic)!.Invoke(null, null);
         typeof(AppLinkObservables).GetField("_subject", BindingFlags.Static | BindingFlags.NonPublic)!.SetValue(null, new Subject<string>());
         AppLinkContainer.DequeueLink();
@@ -84,4 +90,12 @@ public sealed class CoreApp(BackendFixture backend)
     public static void SetIdleSince(DateTime utc) =>
         typeof(MauiProgram).Assembly.GetType("ZALREVIA.Core.Helpers.AppLock.AppLockHelper")!
             .GetField("lastActiveTime", BindingFlags.Static | BindingFlags.NonPublic)!.SetValue(null, utc);
+
+    public static void RestoreCulture()
+    {
+        if (cultures is not var (culture, uiCulture, threadCulture, threadUiCulture))
+            return;
+        PhoneEssentials.Dispatcher.Invoke(() => (CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture) = (culture, uiCulture));
+        (CultureInfo.DefaultThreadCurrentCulture, CultureInfo.DefaultThreadCurrentUICulture) = (threadCulture, threadUiCulture);
+    }
 }

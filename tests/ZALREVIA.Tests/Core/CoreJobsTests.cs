@@ -10,8 +10,10 @@ namespace ZALREVIA.Tests.Core;
 /// stand-in.
 /// </summary>
 [Collection(BackendCollection.Name)]
-public class CoreJobsTests(BackendFixture backend)
+public class CoreJobsTests(BackendFixture backend) : IDisposable
 {
+    public void Dispose() => CoreApp.RestoreCulture();
+
     [Fact]
     public async Task Job1_TheStartLeadsToOnboardingThenThePinPageWhenSignedInWithAPinElseTheDashboard()
     {

@@ -9,8 +9,10 @@ namespace ZALREVIA.Tests.Core;
 /// and a failed sign-in.
 /// </summary>
 [Collection(BackendCollection.Name)]
-public class CoreRulesTests(BackendFixture backend)
+public class CoreRulesTests(BackendFixture backend) : IDisposable
 {
+    public void Dispose() => CoreApp.RestoreCulture();
+
     const string Invoice = "zalrevia://invoices/2026000105";
 
     [Fact]
