@@ -182,6 +182,7 @@ class PhoneScreen
             return;
         }
         var selectable = list is SelectableItemsView s && s.SelectionMode != SelectionMode.None;
+        var shown = list is CarouselView carousel ? carousel.Position : -1;
         foreach (var item in items)
         {
             if (!views.TryGetValue(item, out var view))
@@ -200,7 +201,7 @@ class PhoneScreen
             }
             else
             {
-                Line(depth, "-");
+                Line(depth, items.IndexOf(item) == shown ? "* (shown)" : "-");
                 Walk(view, depth + 1, quiet);
             }
         }
