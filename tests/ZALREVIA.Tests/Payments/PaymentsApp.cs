@@ -69,16 +69,17 @@ public sealed class PaymentsApp
     public static Task Ui(Func<Task> action) => PhoneEssentials.Dispatcher.DispatchAsync(action);
 
     /// <summary>
-    /// A new passport-fee invoice of the amount, opened for payment as the form's summary opens it.
+    /// A new invoice of the amount (a passport fee unless said), opened for payment as the form's
+    /// summary opens it.
     /// </summary>
-    public async Task<PaymentProcessMainViewModel> NewInvoiceToPay(decimal amount)
+    public async Task<PaymentProcessMainViewModel> NewInvoiceToPay(decimal amount, string customerType = "1", string serviceId = "PAS01", string payee = "ASP-PAS")
     {
         await Ui(() => Shell.GoToAsync("//PaymentsMainPage/FormInvoicePage", new Dictionary<string, object>
         {
-            { "Beneficiaries", new List<BeneficiaryAmount> { new() { Beneficiary = new() { Key = "ASP-PAS", Value = "Agenția Servicii Publice" }, Amount = amount } } },
+            { "Beneficiaries", new List<BeneficiaryAmount> { new() { Beneficiary = new() { Key = payee }, Amount = amount } } },
             { "Steps", 2 },
-            { "Service", new ServiceModel { ServiceID = "PAS01", Name = new() { Romanian = "Taxa pentru eliberarea pașaportului" }, ServiceProviderName = new() { Romanian = "Agenția Servicii Publice" } } },
-            { "Properties", new List<Prop> { new() { Type = "CustomerType", Name = "CustomerType", Value = "1" }, new() { Type = "CustomerName", Name = "CustomerName", Value = "Ion Popescu" } } }
+            { "Service", new ServiceModel { ServiceID = serviceId, Name = new() { Romanian = "Taxa pentru eliberarea pașaportului" }, ServiceProviderName = new() { Romanian = "Agenția Servicii Publice" } } },
+            { "Properties", new List<Prop> { new() { Type = "CustomerType", Name = "CustomerType", Value = customerType }, new() { Type = "CustomerName", Name = "CustomerName", Value = "Ion Popescu" } } }
         }));
         await Until(() => Page is ZALREVIA.Payments.Views.Forms.FormInvoicePage);
         Phone.Render();

@@ -162,6 +162,10 @@ public partial class InvoiceDetailsViewModel(INavigationService navigation) : Ba
         {
             PostStatus();
         }
+
+        // The values are used once: Shell hands a page its query again on later navigations,
+        // which would post the payment's status again.
+        query.Clear();
     }
 
     private async Task PostStatus()
