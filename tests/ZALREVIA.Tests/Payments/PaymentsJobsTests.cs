@@ -1,17 +1,16 @@
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui.ApplicationModel.DataTransfer;
+using System.Text.RegularExpressions;
 using ZALREVIA.Payments.Enums;
 using ZALREVIA.Payments.Network;
-using System.Text.RegularExpressions;
 using ZALREVIA.Payments.ViewModels;
 using ZALREVIA.Payments.ViewModels.Invoice;
 using ZALREVIA.Payments.ViewModels.PaymentProcess;
-using Microsoft.Maui.ApplicationModel.DataTransfer;
 using ZALREVIA.Phone;
 using ZALREVIA.Shared.Interfaces;
 using ZALREVIA.Shared.Resources.Translations;
 using ZALREVIA.Tests.Infrastructure;
 using Xunit;
-using Xunit.Abstractions;
 using static ZALREVIA.Tests.Payments.PaymentsApp;
 
 namespace ZALREVIA.Tests.Payments;
@@ -21,7 +20,7 @@ namespace ZALREVIA.Tests.Payments;
 /// stand-in, against the backend stand-in.
 /// </summary>
 [Collection(BackendCollection.Name)]
-public class PaymentsJobsTests(BackendFixture backend, ITestOutputHelper output)
+public class PaymentsJobsTests(BackendFixture backend)
 {
     [Fact]
     public async Task Job1_TheDashboardTileOpensThePaymentsTabWhichLeadsToEachJob()
@@ -31,7 +30,8 @@ public class PaymentsJobsTests(BackendFixture backend, ITestOutputHelper output)
         foreach (var loader in app.Get<IEnumerable<IDashboardItemsLoader>>())
             loader.AddDashboardItems();
 
-        await Ui(async () => container.DashboardItems.Single(i => i.NameTranslation == Translations.Payments).GoToCommand.Execute(null));
+        var tile = container.DashboardItems.Single(i => i.NameTranslation == Translations.Payments);
+        await Ui(() => ((CommunityToolkit.Mvvm.Input.IAsyncRelayCommand)tile.GoToCommand).ExecuteAsync(null));
         await Until(() => app.Location == "//PaymentsMainPage");
 
         foreach (var (entry, route) in new[] { (Translations.SearchAService, "SearchServicePage"), (Translations.Verification, "VerifyInvoiceNumberPage"),
@@ -39,7 +39,7 @@ public class PaymentsJobsTests(BackendFixture backend, ITestOutputHelper output)
             (Translations.AccountsReceivingPayments, "BankAccountsPage"), (Translations.VoucherCultural, "VoucherCulturalPage") })
         {
             app.Phone.Go("//PaymentsMainPage");
-            output.WriteLine(app.Phone.Tap(entry));
+            app.Phone.Tap(entry);
             Assert.Equal("//PaymentsMainPage/" + route, app.Location);
         }
     }
