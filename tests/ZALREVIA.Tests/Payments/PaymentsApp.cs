@@ -103,7 +103,11 @@ public sealed class PaymentsApp
             response = await http.GetAsync(new Uri(url, System.Net.WebUtility.HtmlDecode(href)));
         }
         var next = new Uri(url, response.Headers.Location).ToString();
-        await Ui(async () => ((IWebViewController)web).SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, next)));
+        await Ui(() =>
+        {
+            ((IWebViewController)web).SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, next));
+            return Task.CompletedTask;
+        });
     }
 
     public static async Task Until(Func<bool> condition)
