@@ -42,7 +42,7 @@ public class EAppointmentsRulesTests(BackendFixture backend)
             form.ShowSnackMessage = (_, message) => shown = message;
             var service = new ServiceModel { CalendarLocationId = "cl-301", SelectedSlot = "11:30", selectedDateTime = day };
             form.ApplyQueryAttributes(new Dictionary<string, object> { ["services"] = new ObservableCollection<ServiceModel> { service }, ["citizen"] = 0 });
-            form.UserInfo = new UserDataModel { Name = name, Idnp = "2001234567890", Email = "ion.popescu@example.md", Phone = "+37369123456", Address = "mun. Chișinău" };
+            form.UserInfo = new UserDataModel { Name = name, Idnp = "2001234567891", Email = "ion.popescu@example.md", Phone = "+37369123456", Address = "mun. Chișinău" };
             return form;
         }
 
@@ -70,7 +70,7 @@ public class EAppointmentsRulesTests(BackendFixture backend)
             {
                 ["model"] = new AspService { PublicId = "asp-buletin", LocationBranche = new AspServiceBranches { PublicId = "asp-cahul" }, DateSelectedFromCalendar = $"{day:yyyy-MM-dd}", SelectedSlot = "10:00" }
             });
-            form.UserInfo = new UserDataModel { Name = "ion popescu", Idnp = "2001234567890", Email = "ion.popescu@example.md", Phone = "+37369123456", DateOfBirth = "1985-04-12" };
+            form.UserInfo = new UserDataModel { Name = "ion popescu", Idnp = "2001234567891", Email = "ion.popescu@example.md", Phone = "+37369123456", DateOfBirth = "1985-04-12" };
             app.Ui(() => form.MakeAppointmentCommand.ExecuteAsync(null));
         }
 
