@@ -96,7 +96,7 @@ public class CompensationJobsTests(BackendFixture backend)
 
             await main.BeginProcessCommand.ExecuteAsync(null);
             var company = Assert.Single(Top<CompensationCompanyInformationViewModel>(app).Companies);
-            Assert.Equal(("Agro Lux SRL", "1003600012345"), (company.Name, company.Idno));
+            Assert.Equal(("Agro Lux SRL", "1003600012344"), (company.Name, company.Idno));
         });
     }
 

@@ -107,7 +107,7 @@ public class ProfileJobsTests(BackendFixture backend) : IDisposable
             await vm.SelectRoleCommand.ExecuteAsync(vm.Roles[1]);
             Assert.Equal("Agro Lux SRL", vm.CurrentRole.Name);
             Assert.True(Preferences.Get("selected_role_juridical", false));
-            Assert.Equal("1003600012345", await SecureStorage.GetAsync("selected_role"));
+            Assert.Equal("1003600012344", await SecureStorage.GetAsync("selected_role"));
             Assert.NotEqual(personToken, await SecureStorage.GetAsync("access_token"));
 
             await vm.SelectRoleCommand.ExecuteAsync(vm.Roles[0]);

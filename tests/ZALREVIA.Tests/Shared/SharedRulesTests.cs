@@ -25,7 +25,7 @@ public class SharedRulesTests(BackendFixture backend)
         var app = new SharedApp(backend);
         var auth = app.Get<IAuthenticationService>();
         Assert.True((await auth.Authenticate()).Item1);
-        Assert.Equal("Agro Lux SRL+1003600012345,Tehno Service SRL+1012600034567", await SecureStorage.GetAsync("company_data"));
+        Assert.Equal("Agro Lux SRL+1003600012344,Tehno Service SRL+1012600034562", await SecureStorage.GetAsync("company_data"));
         Assert.True(Preferences.Get("has_company", false));
 
         app = new SharedApp(backend);
