@@ -68,11 +68,8 @@ public static class PublicServicesEndpoints
             var service = Services().FirstOrDefault(s => string.Equals((string)s["code"], code, StringComparison.OrdinalIgnoreCase));
             // The services the dashboard's shortcuts open (Data/shared.json) belong to the same catalogue.
             if (service == null)
-            {
-                // The dashboard's own services (the vote ones) are kept, already in details form, in Shared's seed.
-                var shared = store["shared"]["publicServices"].AsArray().FirstOrDefault(s => (string)s["code"] == code);
-                return shared == null ? Results.NotFound() : Results.Content(shared.ToJsonString(), "application/json");
-            }
+                return store["shared"]["publicServices"].AsArray().FirstOrDefault(s => (string)s["code"] == code) is { } shortcut
+                    ? Results.Json(shortcut.DeepClone()) : Results.NotFound();
             var category = Categories().First(c => (string)c["id"] == (string)service["categoryId"]);
             var subcategory = category["subcategories"].AsArray().FirstOrDefault(s => (string)s["id"] == (string)service["subcategoryId"]);
             JsonNode Node(string id, string parentId, JsonNode title, int order, string icon, int type) => new JsonObject
