@@ -1,5 +1,6 @@
 using System.Reflection;
 using ZALREVIA.Phone;
+using ZALREVIA.Shared.Resources.Translations;
 using ZALREVIA.Tests.Infrastructure;
 using Xunit;
 
@@ -84,6 +85,9 @@ public class CoreJobsTests(BackendFixture backend) : IDisposable
 
         Assert.Contains("2026000105", app.Phone.Scan("https://mpay.gov.md/qr/pay?code=1:1:1:2026000105AB"));
         Assert.EndsWith("/InvoiceDetailsPage", app.Location);
+
+        app.Phone.Go("//QrHandlerPage");
+        Assert.Contains($"{Translations.TheCode} hello {Translations.CodeNotFound}", app.Phone.Scan("hello"));
     }
 
     [Fact]

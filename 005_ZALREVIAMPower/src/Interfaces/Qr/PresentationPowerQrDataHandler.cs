@@ -17,8 +17,9 @@ public class PresentationPowerQrDataHandler: IPowerQrDataHandler
     }
 
     /// <summary>
-    /// Data without "mpower" is ignored silently; otherwise the last 16 characters are taken as the
-    /// power code, so shorter data throws ArgumentOutOfRangeException.
+    /// Data without "mpower", which no other handler took either, is answered with a code-not-found
+    /// alert; otherwise the last 16 characters are taken as the power code, so shorter data throws
+    /// ArgumentOutOfRangeException.
     /// </summary>
     public async Task HandleAsync(string qrData)
     {
@@ -26,6 +27,10 @@ public class PresentationPowerQrDataHandler: IPowerQrDataHandler
         {
             var powerCode = qrData.Substring(qrData.Length - 16);
             await GetPower(powerCode);
+        }
+        else
+        {
+            await _navigationService.OpenNativeAlertAsync(Translations.Warning, $"{Translations.TheCode} {qrData} {Translations.CodeNotFound}");
         }
     }
 
