@@ -73,6 +73,9 @@ class PhoneScreen
         Line(depth, $"[{targets.Count}] {line}");
     }
 
+    /// <summary>A tap area inside a custom button whose Clickable is false (it is greyed and ignores taps).</summary>
+    static bool Greyed(Element e) => e.Parent is { } p && p is not Page && (p.GetType().GetProperty("Clickable")?.GetValue(p) is false || Greyed(p));
+
     static bool Tappable(Element e) => e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
 
     /// <summary>Prints an element and what it holds; <paramref name="quiet"/> leaves out text already shown by a tappable parent.</summary>
@@ -127,7 +130,7 @@ class PhoneScreen
         if (e is RefreshView { Command: not null } rv) Target(depth, rv, "(pull to refresh)");
         if (Tappable(e))
         {
-            Target(depth, e, TextOf(e) is { Length: > 0 } t ? t : e is Image img ? $"image {Name(img.Source)}" : e.GetType().Name);
+            Target(depth, e, (TextOf(e) is { Length: > 0 } t ? t : e is Image img ? $"image {Name(img.Source)}" : e.GetType().Name) + (Greyed(e) ? " (disabled)" : ""));
             depth++;
             quiet = true;
         }
