@@ -393,7 +393,7 @@ public static class MyDataEndpoints
                 ["InvoiceID"] = key, ["OrderKey"] = key, ["ServiceID"] = "SFS-DEBT", ["Reason"] = "Achitarea datoriilor fiscale",
                 ["Status"] = 0, ["IssuedAt"] = DateTime.Now.ToString("s", Inv), ["DueDate"] = DateTime.Today.AddDays(30).ToString("s", Inv),
                 ["TotalAmount"] = total, ["TotalAmountDue"] = total, ["Currency"] = "MDL",
-                ["CustomerType"] = "1", ["CustomerID"] = idnp, ["CustomerName"] = "",
+                ["CustomerType"] = "1", ["CustomerID"] = idnp, ["CustomerName"] = (string)store["citizen"]["idnp"] == idnp ? $"{store["citizen"]["firstName"]} {store["citizen"]["lastName"]}" : "",
                 ["Properties"] = new JsonArray(new JsonObject { ["Name"] = "idnp", ["DisplayName"] = "IDNP", ["Value"] = idnp, ["Type"] = "upid" }),
                 ["Lines"] = new JsonArray(lines),
             };

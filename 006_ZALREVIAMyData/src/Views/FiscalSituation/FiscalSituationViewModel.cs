@@ -61,7 +61,7 @@ public partial class FiscalSituationViewModel : BaseViewModel
         if (!year.IsActive || (!year.IsSelected && Years.Count(y => y.IsSelected) == MaxYears))
             return;
         year.IsSelected = !year.IsSelected;
-        Years = Years.ToList();
+        Years = Years.Select(y => new YearModel(y.Year, y.IsSelected)).ToList();
         await Load(false);
     }
 
