@@ -44,7 +44,7 @@ public sealed class PhoneHost(Func<MauiApp> createMauiApp, string dataFolder)
     /// <summary>Every element that joins the window gets a handler, as the platform would give it a native view.</summary>
     static void Attach(Element element, IMauiContext context)
     {
-        if (element is VisualElement { Handler: null } v) v.Handler = new PhoneHandler(context);
+        if (element is VisualElement { Handler: null } v) v.Handler = v is WebView ? new PhoneWebView(context) : new PhoneHandler(context);
         if (element != null)
             foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>()) Attach(child, context);
     }

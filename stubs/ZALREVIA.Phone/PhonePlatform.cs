@@ -17,8 +17,8 @@ class PhoneHandler(IMauiContext context) : IViewHandler
     public bool HasContainer { get; set; }
 
     public void SetMauiContext(IMauiContext mauiContext) => MauiContext = mauiContext;
-    public void SetVirtualView(IElement view) => VirtualView = view as IView;
-    public void UpdateValue(string property) { }
+    public virtual void SetVirtualView(IElement view) => VirtualView = view as IView;
+    public virtual void UpdateValue(string property) { }
     public void DisconnectHandler() => VirtualView = null;
     public Size GetDesiredSize(double widthConstraint, double heightConstraint) => Size.Zero;
     public void PlatformArrange(Rect frame) { }

@@ -114,6 +114,12 @@ class PhoneScreen
             case RadioButton rb:
                 Target(depth, rb, (rb.IsChecked ? "(o) " : "( ) ") + (rb.Content is View cv ? TextOf(cv) : rb.Content));
                 return;
+            case WebView { Handler: PhoneWebView web }:
+                Line(depth, "web: " + web.Url + (web.Title is { Length: > 0 } title ? $" \"{title}\"" : ""));
+                foreach (var part in web.Parts)
+                    if (part is PhoneWebView.Link link) Target(depth + 1, link, $"<{link.Text}>");
+                    else Line(depth + 1, (string)part);
+                return;
             case WebView wv:
                 Line(depth, "web: " + (wv.Source as UrlWebViewSource)?.Url);
                 return;
@@ -234,6 +240,7 @@ class PhoneScreen
             case CheckBox cb: cb.IsChecked = !cb.IsChecked; break;
             case RadioButton rb: rb.IsChecked = true; break;
             case RefreshView rv: rv.IsRefreshing = true; break;
+            case PhoneWebView.Link link: link.Follow(); break;
             case ToolbarItem ti: ((IMenuItemController)ti).Activate(); break;
             case ShellTab tab: ((IShellItemController)tab.Section.Parent).ProposeSection(tab.Section); break;
             case ListItem li when li.List is SelectableItemsView sv:
