@@ -87,29 +87,6 @@ public sealed class PaymentsApp
         return ViewModel<PaymentProcessMainViewModel>();
     }
 
-    /// <summary>
-    /// What the web view does with the bank's page: it opens it, follows the named link (or the
-    /// redirect), and reports where the bank sends it.
-    /// </summary>
-    public async Task Bank(string link = null)
-    {
-        var web = (WebView)Page.FindByName("MyWebView");
-        var url = new Uri(((UrlWebViewSource)web.Source).Url);
-        using var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
-        var response = await http.GetAsync(url);
-        if (link != null)
-        {
-            var href = Regex.Match(await response.Content.ReadAsStringAsync(), $"href=\"([^\"]+)\">{link}<").Groups[1].Value;
-            response = await http.GetAsync(new Uri(url, System.Net.WebUtility.HtmlDecode(href)));
-        }
-        var next = new Uri(url, response.Headers.Location).ToString();
-        await Ui(() =>
-        {
-            ((IWebViewController)web).SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, next));
-            return Task.CompletedTask;
-        });
-    }
-
     public static async Task Until(Func<bool> condition)
     {
         for (var i = 0; i < 400 && !condition(); i++)

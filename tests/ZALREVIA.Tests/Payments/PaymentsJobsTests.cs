@@ -121,12 +121,11 @@ public class PaymentsJobsTests(BackendFixture backend)
         var cards = (await app.NewInvoiceToPay(10)).Cards.Count;
         app.Phone.Tap(Translations.AddNewCard);
         app.Phone.Tap(Translations.Continue);
-        await app.Bank("Confirmă plata");
+        app.Phone.Tap("Confirmă plata");
         await Until(() => app.ViewModel<InvoiceDetailsViewModel>()?.StatusName == Translations.Paid);
 
         Assert.Equal(cards + 1, (await app.NewInvoiceToPay(11)).Cards.Count);
         app.Phone.Tap("•• " + app.ViewModel<PaymentProcessMainViewModel>().Cards.Last().CardNumber);
-        await app.Bank();
         await Until(() => app.ViewModel<InvoiceDetailsViewModel>()?.StatusName == Translations.Paid);
 
         await app.NewInvoiceToPay(12);
@@ -150,7 +149,6 @@ public class PaymentsJobsTests(BackendFixture backend)
         var app = new PaymentsApp(backend);
         var payment = await app.NewInvoiceToPay(20);
         app.Phone.Tap("•• " + payment.Cards.First().CardNumber);
-        await app.Bank();
         await Until(() => app.ViewModel<InvoiceDetailsViewModel>()?.StatusName == Translations.Paid);
 
         var receipt = app.ViewModel<InvoiceDetailsViewModel>();
@@ -171,7 +169,6 @@ public class PaymentsJobsTests(BackendFixture backend)
 
         app.Phone.Tap(Translations.PayNow);
         app.Phone.Tap("•• " + app.ViewModel<PaymentProcessMainViewModel>().Cards.First().CardNumber);
-        await app.Bank();
         await Until(() => app.ViewModel<InvoiceDetailsViewModel>()?.StatusName == Translations.Paid);
         Assert.Equal("2026000105", app.ViewModel<InvoiceDetailsViewModel>().UiModel.MPayInvoiceNumber);
     }

@@ -27,7 +27,7 @@ public class PaymentsRulesTests(BackendFixture backend)
         app.Phone.Tap(Translations.Yes);
 
         Assert.Equal("102.70", payment.PaymentData.Amount);
-        Assert.EndsWith("/WebViewPage", app.Location);
+        Assert.EndsWith("/InvoiceDetailsPage", app.Location);
     }
 
     [Fact]
@@ -47,7 +47,7 @@ public class PaymentsRulesTests(BackendFixture backend)
         var invoiceId = (await app.NewInvoiceToPay(30)).PaymentData.InvoiceId;
         app.Phone.Tap(Translations.AddNewCard);
         app.Phone.Tap(Translations.Continue);
-        await app.Bank("Anulează");
+        app.Phone.Tap("Anulează");
 
         await Until(() => app.Phone.Render().Contains(Translations.PaymentErrorDeclinded));
         app.Phone.Render();
