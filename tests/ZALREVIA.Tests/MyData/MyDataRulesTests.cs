@@ -51,6 +51,7 @@ public class MyDataRulesTests(BackendFixture backend)
 
         Assert.DoesNotContain($"✓ {year}", unchanged);
         Assert.Contains($"\n{year - 3}\nVenituri", unchanged);
+        Assert.DoesNotContain($"✓ {year - 3}", fewer);
         Assert.DoesNotContain($"\n{year - 3}\nVenituri", fewer);
         Assert.Contains($"\n{year - 1}\nVenituri", fewer);
     }
