@@ -428,7 +428,7 @@ public static class PaymentsEndpoints
         // ---- History
         app.MapGet("/v1/payments/payins", (HttpRequest r, HttpContext c) => Locked(() =>
             Page(History(AllMine("payins", c), r, p => Str(p["PaidDate"]) ?? Str(p["ImportDate"]),
-                p => new[] { p["ServiceName"], p["OrderKey"], p["PayoutID"], p["PaidAtBank"] }).Select(p => Without(p, "Idnp")), r))).RequireToken(auth);
+                p => new[] { p["ServiceName"], p["OrderKey"], p["PayoutID"], p["PaidAtBank"] }).Select(p => p.DeepClone()), r))).RequireToken(auth);
 
         app.MapGet("/v1/payments/payouts", (HttpRequest r, HttpContext c) => Locked(() =>
         {

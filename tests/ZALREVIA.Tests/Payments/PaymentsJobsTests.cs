@@ -211,7 +211,9 @@ public class PaymentsJobsTests(BackendFixture backend)
         var app = new PaymentsApp(backend);
         app.Phone.Go("//PaymentsMainPage/PaymentsHistoryMainPage");
         Assert.Contains("Compensație pentru transport 1,060.00 MDL", app.Phone.Tap(Translations.MoneyReceived));
-        Assert.Contains("PO-563010", app.Phone.Tap("1,060.00 MDL"));
+        var payin = app.Phone.Tap("1,060.00 MDL");
+        Assert.Contains("PO-563010", payin);
+        Assert.Contains("2001234567891", payin);
 
         app.Phone.Go("//PaymentsMainPage/PaymentsHistoryMainPage");
         app.Phone.Tap(Translations.PaymentsMade);
