@@ -436,7 +436,7 @@ namespace ZALREVIA.MPower.ViewModels
         [RelayCommand]
         async Task ScanQrCode()
         {
-            await _qrService.OpenScanner("EPowerMainPage");
+            await _qrService.OpenScanner("EPowerMainPage", false);
             // The flag is set only after OpenScanner has completed.
             DataStorageSingleton.Instance.Put("ShowVerify", true);
         }

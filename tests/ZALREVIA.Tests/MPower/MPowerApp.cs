@@ -28,7 +28,7 @@ public sealed class MPowerApp
 {
     public PhoneHost Phone { get; }
     public Shell Shell => (Shell)Phone.Window.Page;
-    public string Scanned { get; private set; }
+    public (string ReturnUrl, bool UseHandlers) Scanned { get; private set; }
 
     public MPowerApp(BackendFixture backend)
     {
@@ -142,13 +142,13 @@ public sealed class MPowerApp
     }
 
     /// <summary>
-    /// The scanner that the app opens: it remembers where it was asked to return.
+    /// The scanner that the app opens: it remembers where it was asked to return, and whether the QR handlers were to take the text.
     /// </summary>
     class Scanner(MPowerApp app) : IQrService
     {
         public Task<bool> OpenScanner(string returnUrl = null, bool useHandlers = true)
         {
-            app.Scanned = returnUrl;
+            app.Scanned = (returnUrl, useHandlers);
             return Task.FromResult(true);
         }
     }

@@ -169,7 +169,7 @@ public class MPowerJobsTests(BackendFixture backend)
             await vm.ScanQrCodeCommand.ExecuteAsync(null);
             vm.ApplyQueryAttributes(new Dictionary<string, object> { ["resultScanner"] = "https://mpower.example/verify?code=P1Q5R9S3T7U1V5W9" });
         });
-        Assert.Equal("EPowerMainPage", app.Scanned);
+        Assert.Equal(("EPowerMainPage", false), app.Scanned);
         var scanned = await app.Shown<VerifyResultViewModel>(typeof(VerifyResultPage));
         Assert.Equal("Victor Ciobanu", scanned.Result.Authorization.AuthorizedName);
     }
