@@ -37,7 +37,7 @@ public partial class EditDraftViewModel : BaseViewModel, IQueryAttributable
     [ObservableProperty] bool continueEnabled;
     [ObservableProperty] bool idnpValid;
     [ObservableProperty] bool dateValid;
-    [ObservableProperty] List<CustomUiViewField> customTypeViews;
+    [ObservableProperty] System.Collections.ObjectModel.ObservableCollection<CustomUiViewField> customTypeViews;
     [ObservableProperty] bool individualAvailable;
     [ObservableProperty] bool legalAvailable;
     public DateTime From;

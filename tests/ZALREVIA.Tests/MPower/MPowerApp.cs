@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using LocalizationResourceManager.Maui;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -106,19 +105,14 @@ public sealed class MPowerApp
     }
 
     /// <summary>
-    /// On the MSign page that SignActionPage shows, taps Semnează (or Anulează) as the user does,
-    /// and hands the web view the address that MSign then opens.
+    /// On the MSign page that SignActionPage's web view shows, taps Semnează (or Anulează) as the user does.
     /// </summary>
     public async Task SignOnMSign(bool confirm = true)
     {
-        var vm = await Shown<SignActionViewModel>(typeof(SignActionPage));
-        var web = Page.FindByName<WebView>("MyWebView");
-        using var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
-        var html = await http.GetStringAsync(vm.Link);
-        var choice = Regex.Match(html, $"href=\"([^\"]+)\">{(confirm ? "Semnează" : "Anulează")}<").Groups[1].Value;
-        var back = (await http.GetAsync(System.Net.WebUtility.HtmlDecode(choice))).Headers.Location.ToString();
-        await Ui(async () => ((IWebViewController)web).SendNavigated(
-            new WebNavigatedEventArgs(WebNavigationEvent.NewPage, web.Source, back, WebNavigationResult.Success)));
+        var choice = confirm ? "Semnează" : "Anulează";
+        await Shown<SignActionViewModel>(typeof(SignActionPage));
+        await Until(() => Phone.Render().Contains($"<{choice}>"));
+        Phone.Tap(choice);
     }
 
     class TestApp : Application

@@ -125,9 +125,14 @@ public class MPowerJobsTests(BackendFixture backend)
         await Until(() => draft.PowerDetails.Code != null);
 
         await Ui(() => draft.SignDraftCommand.ExecuteAsync(null));
+        await app.SignOnMSign(confirm: false);
+        var refused = await app.Shown<SignedPowerViewModel>(typeof(SignedPowerPage));
+        await Until(() => refused.PowerDetails.Code != null);
+        await Ui(() => refused.SignPowerCommand.ExecuteAsync(null));
         await app.SignOnMSign();
 
-        var signed = await app.Shown<SignedPowerViewModel>(typeof(SignedPowerPage));
+        await Until(() => app.Page?.BindingContext is SignedPowerViewModel s && s != refused);
+        var signed = (SignedPowerViewModel)app.Page.BindingContext;
         await Until(() => signed.Code == $"{Translations.Code} C5D9 E3F7 G1H5 J9K3");
         Assert.True(signed.SignedSuccessfully);
         Assert.Equal(Translations.Granting, signed.ActionName);
@@ -242,8 +247,8 @@ public class MPowerJobsTests(BackendFixture backend)
         var edit = await app.Shown<EditDraftViewModel>(typeof(EditDraftPage));
         await Ui(async () =>
         {
-            var vin = edit.CustomTypeViews.Single(f => f.FieldName == "Numărul de identificare (VIN)");
-            ((Entry)((Border)((Layout)vin.ViewContent)[1]).Content).Text = "WVWZZZ1KZAW000456";
+            var vin = app.Page.GetVisualTreeDescendants().OfType<Layout>().Single(l => l.FirstOrDefault() is Label { Text: "Numărul de identificare (VIN)" });
+            ((Entry)((Border)vin[1]).Content).Text = "WVWZZZ1KZAW000456";
             await edit.GoToNextStepCommand.ExecuteAsync(null);
         });
         await app.Shown<EPowerMainViewModel>(typeof(EPowerMainPage));
