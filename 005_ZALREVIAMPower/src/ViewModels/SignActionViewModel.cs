@@ -15,6 +15,7 @@ namespace ZALREVIA.MPower.ViewModels;
 [QueryProperty(nameof(ResultId), "resultId")]
 [QueryProperty(nameof(PowerId), "powerId")]
 [QueryProperty(nameof(CreateFlow), "CreateFlow")]
+[QueryProperty(nameof(CreateFlow), "actionIsEmit")]
 [QueryProperty(nameof(ActionType), "actionType")]
 public partial class SignActionViewModel : BaseViewModel
 {
