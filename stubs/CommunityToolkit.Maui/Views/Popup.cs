@@ -64,9 +64,19 @@ public class Popup : Element
         navigation = owner.Navigation;
         result = new TaskCompletionSource<object>();
         var shown = result.Task;
+        // A popup is a dialog over its page: the page neither disappears under it nor appears again after it.
+        var under = new List<Page> { (owner as Shell)?.CurrentPage, navigation.ModalStack.LastOrDefault() };
+        for (Element e = owner; e != null; e = e.Parent)
+            under.Add(e as Page);
+        under.RemoveAll(p => p == null || !(bool)HasAppeared.GetValue(p));
+        under.ForEach(p => HasAppeared.SetValue(p, false));
         await navigation.PushModalAsync(page, false);
+        under.ForEach(p => HasAppeared.SetValue(p, true));
         return await shown;
     }
+
+    static readonly System.Reflection.FieldInfo HasAppeared =
+        typeof(Page).GetField("_hasAppeared", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
     async Task CloseAsync(object value)
     {
