@@ -1,9 +1,11 @@
 using Microsoft.Maui.Storage;
 using ZALREVIA.Payments.Enums;
+using ZALREVIA.Payments.ViewModels;
 using ZALREVIA.Phone;
 using ZALREVIA.Profile;
 using ZALREVIA.Profile.ViewModels;
 using ZALREVIA.Profile.ViewModels.SecureSettings;
+using ZALREVIA.Profile.Views.SecureSettings;
 using ZALREVIA.Shared.Interfaces;
 using ZALREVIA.Shared.Models.API.Profile;
 using ZALREVIA.Shared.Resources.Translations;
@@ -268,7 +270,8 @@ public class ProfileJobsTests(BackendFixture backend) : IDisposable
 
         await Ui(async () =>
         {
-            var vm = new HistoryAccessDataViewModel();
+            var page = new HistoryAccessDataPage();
+            var vm = (HistoryAccessDataViewModel)page.BindingContext;
             await Until(() => vm.HistoryList.Count == 3);
             await vm.SelectRangeFilterClickedCommand.ExecuteAsync(DateFilterType.SecondFilter);
             Assert.Equal(8, vm.HistoryList.Count);
@@ -276,6 +279,8 @@ public class ProfileJobsTests(BackendFixture backend) : IDisposable
             Assert.True(vm.CustomFilterClicked);
             vm.FromDate = DateTime.Today.AddDays(-100);
             vm.ToDate = DateTime.Today.AddDays(-30);
+            Assert.Equal(new[] { vm.FromDate, vm.ToDate }.Select(d => d?.ToString("dd.MM.yyyy")),
+                page.GetVisualTreeDescendants().OfType<ZALREVIA.Payments.Components.DefaultSelector>().Select(s => s.Typed));
             await vm.ApplyOtherFiltersCommand.ExecuteAsync(null);
             Assert.Equal(new[] { 41, 67, 98 }, vm.HistoryList.Select(h => (DateTime.Today - h.Time.Date).Days));
             await vm.OpenDetailsCommand.ExecuteAsync(vm.HistoryList[1]);

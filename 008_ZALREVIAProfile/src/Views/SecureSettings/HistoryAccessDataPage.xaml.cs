@@ -33,7 +33,10 @@ public partial class HistoryAccessDataPage : ContentPage
     private void FromDateSelected(object sender, DateChangedEventArgs e)
     {
         if (sender != null && sender is DatePicker picker)
+        {
             ToDatePicker.MinimumDate = picker.Date;
+            FromDateSelector.Typed = picker.Date?.ToString("dd.MM.yyyy");
+        }
     }
 
     /// <summary>
@@ -43,7 +46,10 @@ public partial class HistoryAccessDataPage : ContentPage
     private void ToDateSelected(object sender, DateChangedEventArgs e)
     {
         if (sender != null && sender is DatePicker picker)
+        {
             FromDatePicker.MaximumDate = picker.Date;
+            ToDateSelector.Typed = picker.Date?.ToString("dd.MM.yyyy");
+        }
     }
 
     /// <summary>
