@@ -125,7 +125,7 @@ public static class SharedEndpoints
         app.MapGet("/v1/profile/electronic-signatures/{serial}", (string serial) =>
         {
             lock (store.Sync)
-                return List("signatures").FirstOrDefault(s => (string)s["serialNumber"] == serial) is { } s
+                return List("signatures").FirstOrDefault(s => (string)s["certificateSerialNumber"] == serial) is { } s
                     ? Json(Signature(s)) : Results.NotFound();
         }).RequireToken(auth);
 

@@ -254,11 +254,11 @@ public class ProfileJobsTests(BackendFixture backend) : IDisposable
         {
             var vm = app.Get<ElectronicSignatureViewModel>();
             await Until(() => vm.SignatureList.Count == 3);
-            Assert.False(vm.SignatureList.Single(s => s.SerialNumber == "3A7F0089").Valability);
+            Assert.False(vm.SignatureList.Single(s => s.Organization == "Tehno Service SRL").Valability);
             await vm.ListItem_ClickedCommand.ExecuteAsync(vm.SignatureList.Single(s => s.Valability));
         });
 
-        Assert.Equal("3A7F0012", details.Model.SerialNumber);
+        Assert.Equal("5C0000A1B2C3D4E5F6", details.Model.CertificateSerialNumber);
     }
 
     [Fact]
