@@ -53,7 +53,7 @@ public partial class WebViewViewModel : BaseViewModel, IQueryAttributable
     /// <summary>
     /// A card added from the profile: back to the cards, which ask for its status.
     /// </summary>
-    public async Task BackToProfile() => await _navigationService.GoBackAsync(1, true);
+    public async Task BackToProfile() => await _navigationService.GoBackAsync(new Dictionary<string, object> { { "return_from_callback", true } }, 1, true);
 
     /// <summary>
     /// The bank is done: the payment pages leave the stack and the invoice page asks for the result.

@@ -219,16 +219,24 @@ public static class SharedEndpoints
             });
         }).RequireToken(auth);
 
-        // Stand-in for the bank's card page: opening it enters the card (cardNumber, a test
-        // Visa by default) and saves it for the transaction's citizen.
-        app.MapGet("/gateway/card/{transactionId}", (string transactionId, string cardNumber) =>
+        // Stand-in for the bank's card page: it offers a test card (a Moldovan Visa, or an
+        // international Mastercard) to enter; entering it (cardNumber) saves it for the
+        // transaction's citizen, and both ways out go back to the app's callback address.
+        app.MapGet("/gateway/card/{transactionId}", (HttpContext ctx, string transactionId, string cardNumber) =>
         {
-            cardNumber = string.IsNullOrWhiteSpace(cardNumber) ? "4111111111111111" : cardNumber.Replace(" ", "");
+            var callback = app.Configuration["ZalreviaPaymentCallbackUrl"] ?? $"{ctx.Request.Scheme}://{ctx.Request.Host}/callback/payment";
             lock (store.Sync)
             {
                 var transaction = List("cardTransactions").FirstOrDefault(t => (string)t["transactionId"] == transactionId);
                 if (transaction == null || (string)transaction["status"] != "Pending")
                     return Results.NotFound();
+                var offered = (bool)transaction["isMdCard"] ? "4111 1111 1111 1111" : "5555 5555 5555 4444";
+                if (cardNumber == null)
+                    return Results.Content("<html><head><title>Salvarea cardului</title></head><body>"
+                        + $"<form method=\"get\"><p>Numărul cardului: {offered}</p><input type=\"hidden\" name=\"cardNumber\" value=\"{offered}\">"
+                        + $"<button type=\"submit\">Salvează cardul</button></form><p><a href=\"{callback}\">Anulează</a></p></body></html>",
+                        "text/html; charset=utf-8");
+                cardNumber = cardNumber.Replace(" ", "");
                 if (cardNumber.Length < 12 || !cardNumber.All(char.IsDigit))
                     return Results.BadRequest();
                 transaction["status"] = "Completed";
@@ -241,7 +249,7 @@ public static class SharedEndpoints
                     ["cardType"] = cardNumber[0] switch { '4' => 1, '5' or '2' => 2, '3' => 3, '6' => 4, _ => 0 },
                     ["createdAt"] = DateTime.Now.ToString("s"),
                 });
-                return Results.Text("Cardul a fost salvat. Reveniți în aplicație.", "text/plain; charset=utf-8");
+                return Results.Redirect(callback);
             }
         });
 

@@ -295,9 +295,12 @@ public class ProfileJobsTests(BackendFixture backend) : IDisposable
     {
         var bankPage = new QueryCapture();
         var (app, vm) = await Cards(backend, bankPage);
+        Bind("MyCardsPage", vm);
 
         await Ui(async () =>
         {
+            await app.Shell.GoToAsync("MyCardsPage");
+            await Until(() => !vm.IsRequestOngoing && vm.MyCardsList.Count > 0);
             var card = vm.MyCardsList[0];
             await Confirmed(app, () => vm.RemoveCardCommand.ExecuteAsync(card));
             await Until(() => !vm.IsRequestOngoing && !vm.MyCardsList.Any(c => c.CardId == card.CardId));
@@ -306,9 +309,9 @@ public class ProfileJobsTests(BackendFixture backend) : IDisposable
             vm.ConfirmSelectedCardCommand.Execute(null);
             await Until(() => bankPage.Query.ContainsKey("link"));
             Assert.True((bool)bankPage.Query["addNewCard"]);
-            using var http = new HttpClient();
-            (await http.GetAsync(bankPage.Query["link"] + "?cardNumber=5555666677778888")).EnsureSuccessStatusCode();
-            vm.ApplyQueryAttributes(new Dictionary<string, object> { ["return_from_callback"] = true });
+            using var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
+            Assert.Equal(System.Net.HttpStatusCode.Redirect, (await http.GetAsync(bankPage.Query["link"] + "?cardNumber=5555666677778888")).StatusCode);
+            await new WebViewViewModel(app.Get<INavigationService>()).BackToProfile();
             await Until(() => vm.MyCardsList.Any(c => c.CardNumber.EndsWith("8888")));
         });
 
