@@ -1,9 +1,11 @@
 using Microsoft.Maui.Storage;
 using ZALREVIA.Payments.Enums;
+using ZALREVIA.Payments.ViewModels;
 using ZALREVIA.Phone;
 using ZALREVIA.Profile;
 using ZALREVIA.Profile.ViewModels;
 using ZALREVIA.Profile.ViewModels.SecureSettings;
+using ZALREVIA.Profile.Views.SecureSettings;
 using ZALREVIA.Shared.Interfaces;
 using ZALREVIA.Shared.Models.API.Profile;
 using ZALREVIA.Shared.Resources.Translations;
@@ -252,11 +254,11 @@ public class ProfileJobsTests(BackendFixture backend) : IDisposable
         {
             var vm = app.Get<ElectronicSignatureViewModel>();
             await Until(() => vm.SignatureList.Count == 3);
-            Assert.False(vm.SignatureList.Single(s => s.SerialNumber == "3A7F0089").Valability);
+            Assert.False(vm.SignatureList.Single(s => s.Organization == "Tehno Service SRL").Valability);
             await vm.ListItem_ClickedCommand.ExecuteAsync(vm.SignatureList.Single(s => s.Valability));
         });
 
-        Assert.Equal("3A7F0012", details.Model.SerialNumber);
+        Assert.Equal("5C0000A1B2C3D4E5F6", details.Model.CertificateSerialNumber);
     }
 
     [Fact]
@@ -268,7 +270,8 @@ public class ProfileJobsTests(BackendFixture backend) : IDisposable
 
         await Ui(async () =>
         {
-            var vm = new HistoryAccessDataViewModel();
+            var page = new HistoryAccessDataPage();
+            var vm = (HistoryAccessDataViewModel)page.BindingContext;
             await Until(() => vm.HistoryList.Count == 3);
             await vm.SelectRangeFilterClickedCommand.ExecuteAsync(DateFilterType.SecondFilter);
             Assert.Equal(8, vm.HistoryList.Count);
@@ -276,6 +279,8 @@ public class ProfileJobsTests(BackendFixture backend) : IDisposable
             Assert.True(vm.CustomFilterClicked);
             vm.FromDate = DateTime.Today.AddDays(-100);
             vm.ToDate = DateTime.Today.AddDays(-30);
+            Assert.Equal(new[] { vm.FromDate, vm.ToDate }.Select(d => d?.ToString("dd.MM.yyyy")),
+                page.GetVisualTreeDescendants().OfType<ZALREVIA.Payments.Components.DefaultSelector>().Select(s => s.Typed));
             await vm.ApplyOtherFiltersCommand.ExecuteAsync(null);
             Assert.Equal(new[] { 41, 67, 98 }, vm.HistoryList.Select(h => (DateTime.Today - h.Time.Date).Days));
             await vm.OpenDetailsCommand.ExecuteAsync(vm.HistoryList[1]);
@@ -290,9 +295,12 @@ public class ProfileJobsTests(BackendFixture backend) : IDisposable
     {
         var bankPage = new QueryCapture();
         var (app, vm) = await Cards(backend, bankPage);
+        Bind("MyCardsPage", vm);
 
         await Ui(async () =>
         {
+            await app.Shell.GoToAsync("MyCardsPage");
+            await Until(() => !vm.IsRequestOngoing && vm.MyCardsList.Count > 0);
             var card = vm.MyCardsList[0];
             await Confirmed(app, () => vm.RemoveCardCommand.ExecuteAsync(card));
             await Until(() => !vm.IsRequestOngoing && !vm.MyCardsList.Any(c => c.CardId == card.CardId));
@@ -301,9 +309,9 @@ public class ProfileJobsTests(BackendFixture backend) : IDisposable
             vm.ConfirmSelectedCardCommand.Execute(null);
             await Until(() => bankPage.Query.ContainsKey("link"));
             Assert.True((bool)bankPage.Query["addNewCard"]);
-            using var http = new HttpClient();
-            (await http.GetAsync(bankPage.Query["link"] + "?cardNumber=5555666677778888")).EnsureSuccessStatusCode();
-            vm.ApplyQueryAttributes(new Dictionary<string, object> { ["return_from_callback"] = true });
+            using var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
+            Assert.Equal(System.Net.HttpStatusCode.Redirect, (await http.GetAsync(bankPage.Query["link"] + "?cardNumber=5555666677778888")).StatusCode);
+            await new WebViewViewModel(app.Get<INavigationService>()).BackToProfile();
             await Until(() => vm.MyCardsList.Any(c => c.CardNumber.EndsWith("8888")));
         });
 
