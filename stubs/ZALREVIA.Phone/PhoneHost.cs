@@ -114,8 +114,11 @@ public sealed class PhoneHost(Func<MauiApp> createMauiApp, string dataFolder)
 
     public void Quit() => PhoneEssentials.Dispatcher.Invoke(() =>
     {
-        ((IWindow)Window).Deactivated();
-        ((IWindow)Window).Stopped();
+        if (Window.IsActivated)
+        {
+            ((IWindow)Window).Deactivated();
+            ((IWindow)Window).Stopped();
+        }
         ((IWindow)Window).Destroying();
         return 0;
     });
