@@ -82,10 +82,6 @@ public class MyDataJobsTests(BackendFixture backend)
         Assert.Contains("9,991.20 MDL", app.Tap("Achită datoriile"));
         app.Tap("Achită acum");
         app.Tap("•• 11");
-        var web = (WebView)app.Shell.CurrentPage.FindByName("MyWebView");
-        using (var browser = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }))
-            await browser.GetAsync(((UrlWebViewSource)web.Source).Url);
-        await Ui(async () => ((IWebViewController)web).SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, app.CallbackUrl)));
         await Until(() => app.Phone.Render().Contains("Achitat:\n9,991.20 MDL"));
 
         var years = (await new FiscalSituationService().GetConsolidateList(new() { "2025", "2024" })).data;
