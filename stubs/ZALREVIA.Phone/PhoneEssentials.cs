@@ -53,6 +53,7 @@ public static class PhoneEssentials
         Set(typeof(DeviceDisplay), "SetCurrent", new PhoneDisplay());
         Set(typeof(SemanticScreenReader), "SetDefault", new SilentScreenReader());
         PhonePermissions.Install();
+        PhonePageBusy.Install();
         Microsoft.Maui.Controls.DependencyService.RegisterSingleton<Microsoft.Maui.Controls.Internals.IFontNamedSizeService>(new PhoneFontSizes());
         Set(typeof(MediaPicker), "SetDefault", new AskingPicker());
         Set(typeof(FilePicker), "SetDefault", new AskingPicker());
