@@ -149,7 +149,7 @@ public sealed class PhoneHost(Func<MauiApp> createMauiApp, string dataFolder)
         var (first, more) = Split(rest);
         return command switch
         {
-            "screen" => Render(),
+            "screen" => Settle(),
             "tap" => Tap(Unquote(rest)),
             "type" => Type(first, more),
             "pick" when PhoneEssentials.Pending?.Kind == "pick" => Answer(rest),
