@@ -25,6 +25,9 @@ public static class PhoneEssentials
     /// <summary>The question the app waits on, or null.</summary>
     public static Question Pending { get; private set; }
 
+    /// <summary>Set when the app closes itself (Application.Quit), as Android finishes its activity.</summary>
+    public static bool Closed { get; internal set; }
+
     public static string DataFolder { get; private set; }
     public static PhoneDispatcher Dispatcher { get; private set; }
 

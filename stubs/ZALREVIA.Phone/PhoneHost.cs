@@ -140,6 +140,7 @@ public sealed class PhoneHost(Func<MauiApp> createMauiApp, string dataFolder)
             if (command == "quit") break;
             try { output.Write(Execute(command, rest)); }
             catch (Exception e) { output.WriteLine("! " + (e.InnerException ?? e).Message); }
+            if (PhoneEssentials.Closed) { output.WriteLine("[quit] the app closed itself"); break; }
         }
         Quit();
     }

@@ -29,6 +29,8 @@ class PhoneHandler(IMauiContext context) : IViewHandler
             PhoneEssentials.Dispatcher.Dispatch(() => nav.NavigationFinished(request.NavigationStack));
         if (command == nameof(IView.Focus) && args is FocusRequest focus)
             focus.SetResult(true);
+        if (command == "Terminate")
+            PhoneEssentials.Closed = true;
     }
 }
 
