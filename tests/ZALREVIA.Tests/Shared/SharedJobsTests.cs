@@ -247,6 +247,7 @@ public class SharedJobsTests(BackendFixture backend)
         });
 
         Assert.True(ZALREVIA.Shared.Utility.StaticFieldUse.ForceUpdatePopupShowed);
+        Assert.True(PhoneEssentials.Closed);
     }
 #endif
 
