@@ -33,6 +33,7 @@ public static class PhoneEssentials
 
     public static void Install(string dataFolder)
     {
+        Pending = null;
         DataFolder = Path.GetFullPath(dataFolder);
         Directory.CreateDirectory(DataFolder);
         Dispatcher ??= new PhoneDispatcher();
