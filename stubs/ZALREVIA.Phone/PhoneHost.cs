@@ -143,6 +143,7 @@ public sealed class PhoneHost(Func<MauiApp> createMauiApp, string dataFolder)
             if (command == "quit") break;
             try { output.Write(Execute(command, rest)); }
             catch (Exception e) { output.WriteLine("! " + (e.InnerException ?? e).Message); }
+            if (PhoneEssentials.Closed) { output.WriteLine("[quit] the app closed itself"); break; }
         }
         Quit();
     }
@@ -152,7 +153,7 @@ public sealed class PhoneHost(Func<MauiApp> createMauiApp, string dataFolder)
         var (first, more) = Split(rest);
         return command switch
         {
-            "screen" => Render(),
+            "screen" => Settle(),
             "tap" => Tap(Unquote(rest)),
             "type" => Type(first, more),
             "pick" when PhoneEssentials.Pending?.Kind == "pick" => Answer(rest),
