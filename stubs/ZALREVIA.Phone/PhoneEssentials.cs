@@ -33,7 +33,9 @@ public static class PhoneEssentials
 
     public static void Install(string dataFolder)
     {
+        // A new app starts with no question or answer of an earlier one.
         Pending = null;
+        Answers.Clear();
         DataFolder = Path.GetFullPath(dataFolder);
         Directory.CreateDirectory(DataFolder);
         Dispatcher ??= new PhoneDispatcher();
