@@ -98,7 +98,15 @@ public sealed class PhoneHost(Func<MauiApp> createMauiApp, string dataFolder)
         ScreenSecurity.Default.DeactivateScreenSecurityProtection();
     });
 
-    public string Link(string url) => Do(() => PhoneLinks.NewIntent(url));
+    /// <summary>A link tapped in another app: the user leaves this app if it is in front, the link arrives (OnNewIntent) and the user is back.</summary>
+    public string Link(string url)
+    {
+        var left = PhoneEssentials.Dispatcher.Invoke(() => Window.IsActivated);
+        if (left) Sleep();
+        var shown = Do(() => PhoneLinks.NewIntent(url));
+        return left ? Resume() : shown;
+    }
+
     public string Scan(string text) => Do(() => PhoneCamera.Scan(text));
 
     /// <summary>Answers the alert, action sheet, prompt or file choice that the app waits on.</summary>
