@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using LocalizationResourceManager.Maui;
 using Microsoft.Extensions.DependencyInjection;
 using ZALREVIA.EAppointments;
@@ -9,6 +8,7 @@ using ZALREVIA.Shared.Networking;
 using ZALREVIA.Shared.Resources.Translations;
 using ZALREVIA.Tests.Infrastructure;
 using Xunit;
+using static ZALREVIA.Tests.Shared.SharedApp;
 
 namespace ZALREVIA.Tests.EAppointments;
 
@@ -90,15 +90,7 @@ public sealed class EAppointmentsApp
 
     class TestApp : Application
     {
-        public TestApp()
-        {
-            var dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "ZALREVIA.slnx")))
-                dir = Path.GetDirectoryName(dir);
-            var colors = File.ReadAllText(Path.Combine(dir, "002_ZALREVIACore/src/Resources/Styles/Colors.xaml"));
-            foreach (Match m in Regex.Matches(colors, "<Color x:Key=\"(\\w+)\">(#\\w+)</Color>"))
-                Resources[m.Groups[1].Value] = Color.FromArgb(m.Groups[2].Value);
-        }
+        public TestApp() => AddCoreColors(Resources);
 
         protected override Window CreateWindow(IActivationState activationState)
         {
@@ -106,10 +98,5 @@ public sealed class EAppointmentsApp
             shell.Items.Add(new ShellContent { Route = "DashboardPage", ContentTemplate = new DataTemplate(typeof(ContentPage)) });
             return new Window(shell);
         }
-    }
-
-    class NoLinks : IAppLinkCentre
-    {
-        public Task ProcessLinkAsync(string link) => Task.CompletedTask;
     }
 }

@@ -146,9 +146,4 @@ public sealed class MPowerApp
             return Task.FromResult(true);
         }
     }
-
-    class NoLinks : IAppLinkCentre
-    {
-        public Task ProcessLinkAsync(string link) => Task.CompletedTask;
-    }
 }

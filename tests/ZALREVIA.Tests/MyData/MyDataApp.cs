@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using LocalizationResourceManager.Maui;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -12,6 +11,7 @@ using ZALREVIA.Shared.Networking;
 using ZALREVIA.Shared.Resources.Translations;
 using ZALREVIA.Tests.Infrastructure;
 using Xunit;
+using static ZALREVIA.Tests.Shared.SharedApp;
 
 namespace ZALREVIA.Tests.MyData;
 
@@ -76,18 +76,7 @@ public sealed class MyDataApp
 
     class TestApp : Application
     {
-        /// <summary>
-        /// Core's colours, which its App.xaml merges.
-        /// </summary>
-        public TestApp()
-        {
-            var dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "ZALREVIA.slnx")))
-                dir = Path.GetDirectoryName(dir);
-            var colors = File.ReadAllText(Path.Combine(dir, "002_ZALREVIACore/src/Resources/Styles/Colors.xaml"));
-            foreach (Match m in Regex.Matches(colors, "<Color x:Key=\"(\\w+)\">(#\\w+)</Color>"))
-                Resources[m.Groups[1].Value] = Color.FromArgb(m.Groups[2].Value);
-        }
+        public TestApp() => AddCoreColors(Resources);
 
         protected override Window CreateWindow(IActivationState activationState) =>
             new(new Shell { Items = { new ShellContent { Route = "DashboardPage", ContentTemplate = new DataTemplate(typeof(ContentPage)) } } });

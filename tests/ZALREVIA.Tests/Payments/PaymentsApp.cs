@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using CommunityToolkit.Maui;
 using LocalizationResourceManager.Maui;
 using Microsoft.Extensions.Configuration;
@@ -14,6 +13,7 @@ using ZALREVIA.Shared.Networking;
 using ZALREVIA.Shared.Resources.Translations;
 using ZALREVIA.Tests.Infrastructure;
 using Xunit;
+using static ZALREVIA.Tests.Shared.SharedApp;
 
 namespace ZALREVIA.Tests.Payments;
 
@@ -64,11 +64,6 @@ public sealed class PaymentsApp
     public T ViewModel<T>() where T : class => Page?.BindingContext as T;
 
     /// <summary>
-    /// Runs on the phone's UI thread, as the app's own code does.
-    /// </summary>
-    public static Task Ui(Func<Task> action) => PhoneEssentials.Dispatcher.DispatchAsync(action);
-
-    /// <summary>
     /// A new invoice of the amount (a passport fee unless said), opened for payment as the form's
     /// summary opens it.
     /// </summary>
@@ -87,21 +82,9 @@ public sealed class PaymentsApp
         return ViewModel<PaymentProcessMainViewModel>();
     }
 
-    public static async Task Until(Func<bool> condition)
-    {
-        for (var i = 0; i < 400 && !condition(); i++)
-            await Task.Delay(25);
-        Assert.True(condition());
-    }
-
     class TestApp : Application
     {
-        public TestApp()
-        {
-            var colors = File.ReadAllText(Path.Combine(Root(), "002_ZALREVIACore/src/Resources/Styles/Colors.xaml"));
-            foreach (Match m in Regex.Matches(colors, "<Color x:Key=\"(\\w+)\">(#\\w+)</Color>"))
-                Resources[m.Groups[1].Value] = Color.FromArgb(m.Groups[2].Value);
-        }
+        public TestApp() => AddCoreColors(Resources);
 
         protected override Window CreateWindow(IActivationState activationState)
         {
@@ -110,18 +93,5 @@ public sealed class PaymentsApp
             shell.Items.Add(new ShellContent { Route = "PaymentsMainPage", ContentTemplate = new DataTemplate(typeof(ZALREVIA.Payments.Views.PaymentsMainPage)) });
             return new Window(shell);
         }
-
-        static string Root()
-        {
-            var dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "ZALREVIA.slnx")))
-                dir = Path.GetDirectoryName(dir);
-            return dir;
-        }
-    }
-
-    class NoLinks : IAppLinkCentre
-    {
-        public Task ProcessLinkAsync(string link) => Task.CompletedTask;
     }
 }

@@ -4,7 +4,7 @@ using ZALREVIA.Payments.ViewModels.Invoice;
 using ZALREVIA.Shared.Resources.Translations;
 using ZALREVIA.Tests.Infrastructure;
 using Xunit;
-using static ZALREVIA.Tests.Payments.PaymentsApp;
+using static ZALREVIA.Tests.Shared.SharedApp;
 
 namespace ZALREVIA.Tests.Payments;
 

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using LocalizationResourceManager.Maui;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Accessibility;
@@ -69,9 +70,22 @@ public sealed class SharedApp
 
     public static async Task Until(Func<bool> condition)
     {
-        for (var i = 0; i < 200 && !condition(); i++)
+        for (var i = 0; i < 400 && !condition(); i++)
             await Task.Delay(25);
         Assert.True(condition());
+    }
+
+    /// <summary>
+    /// Core's colours, which its App.xaml merges.
+    /// </summary>
+    public static void AddCoreColors(ResourceDictionary resources)
+    {
+        var dir = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "ZALREVIA.slnx")))
+            dir = Path.GetDirectoryName(dir);
+        var colors = File.ReadAllText(Path.Combine(dir, "002_ZALREVIACore/src/Resources/Styles/Colors.xaml"));
+        foreach (Match m in Regex.Matches(colors, "<Color x:Key=\"(\\w+)\">(#\\w+)</Color>"))
+            resources[m.Groups[1].Value] = Color.FromArgb(m.Groups[2].Value);
     }
 
     class TestApp : Application
@@ -97,7 +111,7 @@ public sealed class SharedApp
         public override Element GetOrCreate(IServiceProvider services) => GetOrCreate();
     }
 
-    class NoLinks : IAppLinkCentre
+    public class NoLinks : IAppLinkCentre
     {
         public Task ProcessLinkAsync(string link) => Task.CompletedTask;
     }
