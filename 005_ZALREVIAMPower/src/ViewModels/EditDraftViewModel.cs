@@ -114,6 +114,8 @@ public partial class EditDraftViewModel : BaseViewModel, IQueryAttributable
         CustomTypeViews = [];
         foreach (var e in newPowerAdditionalFields)
         {
+            // The server writes "null" for a field that was never filled; it is shown empty.
+            var stored = e.Value == "null" ? null : e.Value;
             switch (e.Type)
             {
                 case CustomFieldTypes.TextString or CustomFieldTypes.MConnectConnection:
@@ -121,7 +123,7 @@ public partial class EditDraftViewModel : BaseViewModel, IQueryAttributable
                     CustomUiViewField customViewField = new()
                     {
                         FieldName = e.Name,
-                        Value = e.Value,
+                        Value = stored,
                     };
 
                     VerticalStackLayout verticalStackLayout = new()
@@ -141,7 +143,7 @@ public partial class EditDraftViewModel : BaseViewModel, IQueryAttributable
 
                     var inputText = new BorderlessEntry()
                     {
-                        Text = e.Value ?? string.Empty,
+                        Text = stored ?? string.Empty,
                         MinimumHeightRequest = 60,
                         FontSize = 16,
                         FontFamily = "Onest",
@@ -150,7 +152,7 @@ public partial class EditDraftViewModel : BaseViewModel, IQueryAttributable
                     };
                     
                     // Value starts as the stored value, as the entry does, and follows the user's
-                    // edits from this handler.
+                    // edits from this handler; the other inputs below do the same.
                     inputText.TextChanged += (_, _) =>
                     {
                         customViewField.Value = inputText.Text;
@@ -187,7 +189,7 @@ public partial class EditDraftViewModel : BaseViewModel, IQueryAttributable
                     {
                         FontSize = 16,
                         FontFamily = "Onest",
-                        Text = e.Label != null ? (string)e.Label : string.Empty,
+                        Text = stored ?? string.Empty,
                         MinimumHeightRequest = 60,
                         FontAutoScalingEnabled = true,
                         AutoSize = EditorAutoSizeOption.TextChanges,
@@ -196,7 +198,8 @@ public partial class EditDraftViewModel : BaseViewModel, IQueryAttributable
 
                     CustomUiViewField customViewField = new()
                     {
-                        FieldName = e.Name
+                        FieldName = e.Name,
+                        Value = stored
                     };
 
                     VerticalStackLayout verticalStackLayout = new()
@@ -240,7 +243,8 @@ public partial class EditDraftViewModel : BaseViewModel, IQueryAttributable
                 {
                     CustomUiViewField customViewField = new()
                     {
-                        FieldName = e.Name
+                        FieldName = e.Name,
+                        Value = stored
                     };
                     Grid grid = new();
                     Color backgroundColor = Colors.Gray;
@@ -254,7 +258,7 @@ public partial class EditDraftViewModel : BaseViewModel, IQueryAttributable
 
                     DefaultSelector dateTimePicker = new()
                     {
-                        Typed = e.Label != null ? ((DateTime)e.Label).ToString("dd.MM.yyyy") : DateTime.Today.ToString("dd.MM.yyyy"),
+                        Typed = DateTime.TryParse(stored, out var date) ? date.ToString("dd.MM.yyyy") : DateTime.Today.ToString("dd.MM.yyyy"),
                         BackgroundColor = backgroundColor,
                         Name = e.Name.Replace(":",""),
                         EndImage = "ic_calendar.png"
@@ -284,7 +288,8 @@ public partial class EditDraftViewModel : BaseViewModel, IQueryAttributable
                 {
                     CustomUiViewField customViewField = new()
                     {
-                        FieldName = e.Name
+                        FieldName = e.Name,
+                        Value = stored
                     };
 
                     Grid checkBoxGrid = new()
@@ -299,7 +304,7 @@ public partial class EditDraftViewModel : BaseViewModel, IQueryAttributable
 
                     CheckBox checkBox = new()
                     {
-                        IsChecked = e.Label != null && (bool)e.Label
+                        IsChecked = bool.TryParse(stored, out var isChecked) && isChecked
                     };
 
                     checkBox.CheckedChanged += (_, _) => { customViewField.Value = checkBox.IsChecked; };

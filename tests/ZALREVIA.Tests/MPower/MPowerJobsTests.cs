@@ -3,6 +3,7 @@ using ZALREVIA.MPower.Enums;
 using ZALREVIA.MPower.Models;
 using ZALREVIA.MPower.ViewModels;
 using ZALREVIA.MPower.Views;
+using ZALREVIA.Payments.Components;
 using ZALREVIA.Payments.Views.Forms.CustomControls;
 using ZALREVIA.Shared.Resources.Translations;
 using ZALREVIA.Shared.ViewModels;
@@ -44,6 +45,10 @@ public class MPowerJobsTests(BackendFixture backend)
             vm.FilterSelectedCommand.Execute(PowerStatus.Valid);
             Assert.NotEmpty(vm.Powers);
             Assert.All(vm.Powers, p => Assert.Equal(PowerStatus.Valid, p.Status));
+            var all = app.Page.FindByName<FilterItem>("AllFilter");
+            all.FilterItemSelected.Execute(all.FilterKeyword);
+            Assert.Equal(5, vm.Powers.Count);
+            Assert.Contains(vm.Powers, p => p.Status != PowerStatus.Valid);
 
             vm.SecondSectionSelectedCommand.Execute(null);
             Assert.Contains(vm.Powers, p => p.DisplayName == "Ana Moraru");
@@ -257,6 +262,7 @@ public class MPowerJobsTests(BackendFixture backend)
         draft = await app.Open<PowerDraftViewModel>(Edited, typeof(PowerDraftPage));
         await Until(() => draft.PowerDetails.Code != null);
         Assert.Contains(draft.PowerDetails.CustomFieldValues, f => f.Value == "CHC 456");
+        Assert.Contains(draft.PowerDetails.CustomFieldValues, f => f.Value == DateTime.Today.AddDays(30).ToString("yyyy-MM-dd'T'00:00:00"));
         await Ui(() => draft.SignDraftCommand.ExecuteAsync(null));
         await app.SignOnMSign(confirm: false);
 
@@ -277,5 +283,25 @@ public class MPowerJobsTests(BackendFixture backend)
         Assert.Equal("Înmatricularea și radierea vehiculelor", reissued.PowerDetails.AuthorizationTypeName);
         Assert.Null(reissued.PowerDetails.Mentions);
         Assert.Contains(reissued.PowerDetails.CustomFieldValues, f => f.Value == "WVWZZZ1KZAW000456");
+
+        // With only the period changed, the custom fields (a text box, a check box) keep their stored values; an unset one shows empty.
+        foreach (var (code, name) in new[] { ("G4H8J2K6L0M4N8P2", "Elena Popescu"), ("R3S7T1U5V9W3X7Y1", "Gheorghe Lungu") })
+        {
+            draft = await app.Open<PowerDraftViewModel>(code, typeof(PowerDraftPage));
+            await Until(() => draft.PowerDetails.Code != null);
+            var stored = draft.PowerDetails.CustomFieldValues.Select(f => f.Value).ToList();
+            await Ui(() => draft.EditDraftCommand.ExecuteAsync(null));
+            edit = await app.Shown<EditDraftViewModel>(typeof(EditDraftPage));
+            Assert.DoesNotContain(app.Page.GetVisualTreeDescendants().OfType<InputView>(), i => i.Text == "null");
+            await Ui(async () =>
+            {
+                app.Page.FindByName<RadioButton>("RadioButtonOneMonth").IsChecked = true;
+                await edit.GoToNextStepCommand.ExecuteAsync(null);
+            });
+            await app.Shown<EPowerMainViewModel>(typeof(EPowerMainPage));
+            var saved = await app.Open<PowerDraftViewModel>(p => p.Status == PowerStatus.Draft && p.AuthorizedName == name, typeof(PowerDraftPage));
+            await Until(() => saved.PowerDetails.Code != null);
+            Assert.Equal(stored, saved.PowerDetails.CustomFieldValues.Select(f => f.Value));
+        }
     }
 }

@@ -4,7 +4,9 @@ using ZALREVIA.MPower.Models;
 using ZALREVIA.MPower.ViewModels;
 using ZALREVIA.MPower.Views;
 using ZALREVIA.Payments.Views.Forms.CustomControls;
+using ZALREVIA.Phone;
 using ZALREVIA.Shared.Interfaces;
+using ZALREVIA.Shared.Resources.Translations;
 using ZALREVIA.Shared.Views;
 using ZALREVIA.Tests.Infrastructure;
 using Xunit;
@@ -32,6 +34,14 @@ public class MPowerRulesTests(BackendFixture backend)
         var details = await app.Shown<EPowerDetailsViewModel>(typeof(EPowerDetailsPage));
         await Until(() => details.PowerDetails.Code != null);
         Assert.Equal(("W8X2Y6Z0A4B8C2D6", "Gheorghe Lungu"), (details.PowerDetails.Code, details.PowerDetails.AuthorizingContextName));
+
+        // A power between two other people is none of mine: its code is not found and no page opens.
+        var pages = app.Shell.Navigation.NavigationStack.Count;
+        var scan = Ui(() => handler.HandleAsync("https://mpower.example/verify?code=P1Q5R9S3T7U1V5W9"));
+        await Until(() => PhoneEssentials.Pending?.Text.Contains($"{Translations.TheCode} P1Q5R9S3T7U1V5W9 {Translations.CodeNotFound}") == true);
+        PhoneEssentials.Answer("OK");
+        await scan;
+        Assert.Equal(pages, app.Shell.Navigation.NavigationStack.Count);
     }
 
     [Fact]

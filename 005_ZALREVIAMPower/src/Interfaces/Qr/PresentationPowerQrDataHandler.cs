@@ -42,9 +42,15 @@ public class PresentationPowerQrDataHandler: IPowerQrDataHandler
         await _loaderService.OpenLoader(Translations.ProcessingData);
 
         // The page reads PowerCode as the id of the power; it is the one of the user's powers that
-        // bears the scanned code.
+        // bears the scanned code, and a code that none of them bears is answered as not found.
         var power = (await new MainMPowerService().GetMyPowers())?.data?.FirstOrDefault(p => p.Code == powerCode);
-        var parameters = new Dictionary<string, object>{{"PowerCode", power?.Id ?? 0}};
+        if (power == null)
+        {
+            await _loaderService.CloseLoader();
+            await _navigationService.OpenNativeAlertAsync(Translations.Warning, $"{Translations.TheCode} {powerCode} {Translations.CodeNotFound}");
+            return;
+        }
+        var parameters = new Dictionary<string, object>{{"PowerCode", power.Id}};
         await _navigationService.GoToAsync($"EPowerDetailsPage", parameters);
 
         await _loaderService.CloseLoader();
