@@ -12,6 +12,7 @@ using ZALREVIA.Shared.Pages;
 using ZALREVIA.Shared.ViewModels;
 using LocalizationResourceManager.Maui;
 using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics.Text;
@@ -78,6 +79,15 @@ namespace ZALREVIA.Profile.ViewModels
         #endregion
 
         #region Constructor
+        /// <summary>
+        /// For the page's parameterless constructor: the view model takes the app's services itself.
+        /// </summary>
+        public AppSettingsViewModel() : this(IPlatformApplication.Current.Services.GetRequiredService<INavigationService>(),
+            IPlatformApplication.Current.Services.GetRequiredService<IConfiguration>(),
+            IPlatformApplication.Current.Services.GetRequiredService<ILocalizationResourceManager>())
+        {
+        }
+
         public AppSettingsViewModel(INavigationService navigationService,
             IConfiguration config, ILocalizationResourceManager localizationResourceManager)
         {

@@ -8,6 +8,18 @@ namespace ZALREVIA.Profile.Views;
 public partial class AppSettingsPage : ContentPage
 {
     private readonly AppSettingsViewModel _viewModel;
+
+    /// <summary>
+    /// Page for language, notification and theme settings; the bindings in the markup depend on the
+    /// view model set here.
+    /// </summary>
+    public AppSettingsPage()
+	{
+		InitializeComponent();
+
+        BindingContext = new AppSettingsViewModel();
+	}
+
     public AppSettingsPage(AppSettingsViewModel viewModel)
     {
 	    InitializeComponent();
