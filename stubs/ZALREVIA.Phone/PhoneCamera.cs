@@ -1,4 +1,4 @@
-// Stand-in for the phone's camera: what it reads goes to the scanner views on the screen.
+// Stand-in for the phone's camera: what it reads goes to the scanner view on the screen.
 namespace ZALREVIA.Phone;
 
 static class PhoneCamera
@@ -6,7 +6,6 @@ static class PhoneCamera
     /// <summary>The camera reads a QR code holding <paramref name="text"/> (call on the UI thread).</summary>
     public static void Scan(string text)
     {
-        ZXing.Net.Maui.Controls.CameraBarcodeReaderView.ReportScan(text);
         BarcodeScanner.Mobile.CameraView.ReportScan(text);
     }
 }

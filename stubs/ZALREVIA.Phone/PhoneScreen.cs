@@ -126,7 +126,7 @@ class PhoneScreen
             case WebView wv:
                 Line(depth, "web: " + (wv.Source as UrlWebViewSource)?.Url);
                 return;
-            case ZXing.Net.Maui.Controls.CameraBarcodeReaderView or BarcodeScanner.Mobile.CameraView:
+            case BarcodeScanner.Mobile.CameraView:
                 Line(depth, "(camera: scan TEXT)");
                 return;
             case ActivityIndicator ai:
