@@ -1,5 +1,6 @@
 // The stand-in's PDF documents (invoices, receipts, powers of attorney, requests): one A4 page in Helvetica.
 using System.Text;
+using ZALREVIA.Backend.Endpoints;
 
 namespace ZALREVIA.Backend;
 
@@ -31,5 +32,17 @@ static class PdfDocument
             pdf.Append($"{offset:D10} 00000 n \n");
         pdf.Append($"trailer\n<< /Size {objects.Length + 1} /Root 1 0 R >>\nstartxref\n{xref}\n%%EOF\n");
         return Encoding.ASCII.GetBytes(pdf.ToString());
+    }
+
+    /// <summary>
+    /// The text of a PDF string in Helvetica: letters lose their diacritics, as the standard font's encoding
+    /// lacks some Romanian ones; other letters outside ASCII read "?"; \ ( ) are escaped.
+    /// </summary>
+    public static string Text(string text)
+    {
+        var plain = new StringBuilder();
+        foreach (var c in MPowerEndpoints.Plain(text.Replace('„', '"').Replace('”', '"').Replace('–', '-')))
+            plain.Append(c is '\\' or '(' or ')' ? "\\" + c : c < 128 ? c.ToString() : "?");
+        return plain.ToString();
     }
 }

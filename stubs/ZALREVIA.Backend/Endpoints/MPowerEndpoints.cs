@@ -652,25 +652,13 @@ public static class MPowerEndpoints
         var first = true;
         foreach (var line in lines)
         {
-            content.Append('(').Append(PdfText(line)).Append(") Tj T*\n");
+            content.Append('(').Append(PdfDocument.Text(line)).Append(") Tj T*\n");
             if (first)
                 content.Append("/F1 11 Tf\n");
             first = false;
         }
         content.Append("ET");
         return PdfDocument.OnePage(content);
-    }
-
-    static string PdfText(string text)
-    {
-        var plain = new StringBuilder();
-        foreach (var c in text.Replace('„', '"').Replace('”', '"').Replace('–', '-').Normalize(NormalizationForm.FormD))
-        {
-            if (CharUnicodeInfo.GetUnicodeCategory(c) == UnicodeCategory.NonSpacingMark)
-                continue;
-            plain.Append(c is '\\' or '(' or ')' ? "\\" + c : c < 128 ? c.ToString() : "?");
-        }
-        return plain.ToString();
     }
 
     static string NewCode(JsonArray powers)
@@ -683,8 +671,7 @@ public static class MPowerEndpoints
         return code;
     }
 
-    static string Fold(string text) => new string(text.Normalize(NormalizationForm.FormD)
-        .Where(c => CharUnicodeInfo.GetUnicodeCategory(c) != UnicodeCategory.NonSpacingMark).ToArray()).ToLowerInvariant();
+    static string Fold(string text) => Plain(text).ToLowerInvariant();
 
     static JsonObject Envelope(JsonNode data) => new() { ["success"] = true, ["messages"] = new JsonArray(), ["data"] = data };
 
@@ -703,7 +690,7 @@ public static class MPowerEndpoints
 
     static string Html(string text) => (text ?? "").Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;");
 
-    static IResult Page(string title, string body, int status = 200) => Results.Text(
+    internal static IResult Page(string title, string body, int status = 200) => Results.Text(
         $"<!DOCTYPE html><html lang=\"ro\"><head><meta charset=\"utf-8\"><title>{title}</title></head><body>{body}</body></html>",
         "text/html; charset=utf-8", statusCode: status);
 
@@ -743,6 +730,12 @@ public static class MPowerEndpoints
         DateTimeOffset.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out var date) ? date.DateTime : null;
 
     internal static string Stamp(DateTime date) => date.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
+
+    /// <summary>
+    /// The text without diacritics ("Pașaport" reads "Pasaport"), for searches and PDFs.
+    /// </summary>
+    internal static string Plain(string text) => new(text.Normalize(NormalizationForm.FormD)
+        .Where(c => CharUnicodeInfo.GetUnicodeCategory(c) != UnicodeCategory.NonSpacingMark).ToArray());
 }
 
 /// <summary>

@@ -319,7 +319,6 @@ public static class PaymentsEndpoints
 
         // A card payment's transaction, or (MIA) the invoice whose number stands for the transaction, or
         // a card that Profile saves (Shared's "cardTransactions": 200 once entered, 409 while pending).
-        // This route answers before SharedEndpoints' fallback of the same route.
         app.MapPost("/v1/payments/status", (JsonNode body, HttpContext c) => Locked(() =>
         {
             var id = Str(F(body, "transactionId"));
@@ -654,12 +653,9 @@ public static class PaymentsEndpoints
     static bool Matches(string query, JsonNode text) =>
         string.IsNullOrWhiteSpace(query)
         || (text is JsonObject o ? o.Select(p => Str(p.Value)) : new[] { Str(text) })
-            .Any(t => t != null && Plain(t).ToLowerInvariant().Contains(Plain(query.Trim()).ToLowerInvariant()));
+            .Any(t => t != null && MPowerEndpoints.Plain(t).ToLowerInvariant().Contains(MPowerEndpoints.Plain(query.Trim()).ToLowerInvariant()));
 
     static bool Same(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
-
-    static string Plain(string text) =>
-        new(text.Normalize(NormalizationForm.FormD).Where(ch => CharUnicodeInfo.GetUnicodeCategory(ch) != UnicodeCategory.NonSpacingMark).ToArray());
 
     /// <summary>
     /// A field of a request body, whatever the case the client wrote its name in.
@@ -693,9 +689,7 @@ public static class PaymentsEndpoints
 
     static string Enc(string text) => WebUtility.HtmlEncode(text);
 
-    static IResult Html(int status, string title, string body) => Results.Content(
-        $"<!DOCTYPE html><html lang=\"ro\"><head><meta charset=\"utf-8\"><title>{Enc(title)}</title></head><body><h1>{Enc(title)}</h1>{body}</body></html>",
-        "text/html; charset=utf-8", Encoding.UTF8, status);
+    static IResult Html(int status, string title, string body) => MPowerEndpoints.Page(Enc(title), $"<h1>{Enc(title)}</h1>{body}", status);
 
     /// <summary>
     /// Replaces each seeded "today-N" or "today-N:format" string by that date.
@@ -743,10 +737,7 @@ public static class PaymentsEndpoints
 
         var content = new StringBuilder("BT\n50 790 Td\n");
         foreach (var (size, text) in lines)
-        {
-            var ascii = new string(Plain(text ?? "").Select(ch => ch < 128 ? ch : '?').ToArray());
-            content.Append($"/F1 {size} Tf ({ascii.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)")}) Tj 0 -{size + 8} Td\n");
-        }
+            content.Append($"/F1 {size} Tf ({PdfDocument.Text(text ?? "")}) Tj 0 -{size + 8} Td\n");
         content.Append("ET");
         return PdfDocument.OnePage(content);
     }

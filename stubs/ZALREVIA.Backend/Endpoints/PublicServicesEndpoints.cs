@@ -209,8 +209,7 @@ public static class PublicServicesEndpoints
     /// </summary>
     static string Fold(string text)
     {
-        var decomposed = (text ?? "").Trim().ToLowerInvariant().Normalize(NormalizationForm.FormD);
-        var plain = new string(decomposed.Where(c => CharUnicodeInfo.GetUnicodeCategory(c) != UnicodeCategory.NonSpacingMark).ToArray());
+        var plain = MPowerEndpoints.Plain((text ?? "").Trim().ToLowerInvariant());
         return string.Join(' ', plain.Split(' ', StringSplitOptions.RemoveEmptyEntries));
     }
 
@@ -222,11 +221,7 @@ public static class PublicServicesEndpoints
     {
         var text = new StringBuilder("BT /F1 12 Tf 56 780 Td 16 TL\n");
         foreach (var line in lines)
-        {
-            var plain = new string(line.Normalize(NormalizationForm.FormD)
-                .Where(c => c < 128 && CharUnicodeInfo.GetUnicodeCategory(c) != UnicodeCategory.NonSpacingMark).ToArray());
-            text.Append('(').Append(plain.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)")).Append(") Tj T*\n");
-        }
+            text.Append('(').Append(PdfDocument.Text(line)).Append(") Tj T*\n");
         text.Append("ET");
         return PdfDocument.OnePage(text);
     }

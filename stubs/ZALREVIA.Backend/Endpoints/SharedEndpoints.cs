@@ -1,18 +1,16 @@
-// Stand-in for the remote endpoints that the Shared part calls (its Networking/Services, the dashboard
-// and the public service details), on the state seeded from Data/shared.json and Data/citizen.json.
+// Stand-in for the remote endpoints that the Shared part calls (its Networking/Services and the
+// dashboard), on the state seeded from Data/shared.json and Data/citizen.json.
 using System.Globalization;
-using System.Text.Encodings.Web;
-using System.Text.Json;
 using System.Text.Json.Nodes;
+using static ZALREVIA.Backend.Endpoints.MPowerEndpoints;
 
 namespace ZALREVIA.Backend.Endpoints;
 
 public static class SharedEndpoints
 {
     /// <summary>
-    /// Routes that another part's code calls too (saved cards, payment status, legal-person fees,
-    /// public service details, the compensation requests): mapped with this order so that the
-    /// owning part's file, if it maps the same route, answers instead, with no ambiguity.
+    /// Routes that another part's code calls too (saved cards, legal-person fees): mapped with this
+    /// order so that the owning part's file, if it maps the same route, answers instead, with no ambiguity.
     /// </summary>
     const int Fallback = 1;
 
@@ -253,21 +251,6 @@ public static class SharedEndpoints
             }
         });
 
-        // Status of a card-saving transaction: 200 once the card was entered, 409 while pending.
-        app.MapPost("/v1/payments/status", (HttpContext ctx, JsonObject body) =>
-        {
-            var idnp = auth.SessionOf(ctx).Idnp;
-            lock (store.Sync)
-            {
-                var transaction = List("cardTransactions").FirstOrDefault(t =>
-                    (string)t["transactionId"] == (string)body?["transactionId"] && (string)t["idnp"] == idnp);
-                if (transaction == null)
-                    return Results.NotFound();
-                var status = new JsonObject { ["transactionId"] = transaction["transactionId"].DeepClone(), ["status"] = transaction["status"].DeepClone() };
-                return (string)transaction["status"] == "Completed" ? Json(status) : Json(status, StatusCodes.Status409Conflict);
-            }
-        }).RequireToken(auth).WithOrder(Fallback);
-
         app.MapGet("/v1/legal-person-fees", () =>
         {
             lock (store.Sync)
@@ -298,110 +281,7 @@ public static class SharedEndpoints
                             .Select(i => i.DeepClone()).ToArray()),
                     }).ToArray()));
         }).RequireToken(auth);
-
-        // The citizen's compensation requests for Filter.IdnoList, searched by Keyword, sorted by
-        // date (SortDirection 0 oldest first, else newest first), Page counted from 0.
-        app.MapPost("/v1/fod/verify-request-status", (HttpContext ctx, JsonObject body) =>
-        {
-            var idnp = auth.SessionOf(ctx).Idnp;
-            var idnos = body?["Filter"]?["IdnoList"]?.AsArray().Select(i => (string)i).ToList();
-            var keyword = (string)body?["Keyword"];
-            var page = Math.Max((int?)body?["Page"] ?? 0, 0);
-            var size = (int?)body?["PageSize"] ?? 0;
-            if (size <= 0)
-                size = 10;
-            lock (store.Sync)
-            {
-                var found = List("compensationRequests")
-                    .Where(r => (string)r["requestorIdnp"] == idnp)
-                    .Where(r => idnos == null || idnos.Contains((string)r["requestorIdno"]))
-                    .Where(r => string.IsNullOrWhiteSpace(keyword)
-                        || new[] { "requestNumber", "requestorCompanyName", "iban" }.Any(k => Has((string)r[k], keyword)))
-                    .ToList();
-                var sorted = (int?)body?["SortDirection"] == 0
-                    ? found.OrderBy(r => Date(r["requestedDate"]))
-                    : found.OrderByDescending(r => Date(r["requestedDate"]));
-                return Json(new JsonObject
-                {
-                    ["items"] = new JsonArray(sorted.Skip(page * size).Take(size).Select(r => r.DeepClone()).ToArray()),
-                    ["total"] = found.Count,
-                });
-            }
-        }).RequireToken(auth).WithOrder(Fallback);
-
-        // A request for an eligible company of the citizen, with the consent and at least one of
-        // its open invoices or an invoice entered by hand; the answer is read whatever the status.
-        app.MapPost("/v1/fod/create-request", (HttpContext ctx, JsonObject body) =>
-        {
-            var session = auth.SessionOf(ctx);
-            IResult Refused(string error, IEnumerable<string> invoices = null) => Json(new JsonObject
-            {
-                ["success"] = false, ["message"] = null, ["error"] = error,
-                ["invoices"] = new JsonArray((invoices ?? []).Select(i => (JsonNode)i).ToArray()),
-            }, StatusCodes.Status400BadRequest);
-
-            lock (store.Sync)
-            {
-                var company = CompanyOf(session, (string)body?["RequestorIdno"]);
-                if (company == null || !(bool)company["compensation"]["eligible"])
-                    return Refused("Compania nu este eligibilă pentru compensație.");
-                if ((bool?)body["RequestorConsent"] != true)
-                    return Refused("Lipsește acordul solicitantului.");
-                if (string.IsNullOrWhiteSpace((string)body["Iban"]))
-                    return Refused("Lipsește contul bancar.");
-                var open = OpenInvoices(company);
-                var chosen = body["DefaultInvoices"]?.AsArray().Select(i => (string)i["InvoiceNumber"]).ToList() ?? [];
-                var unknown = chosen.Where(n => !open.Any(i => (string)i["invoiceNumber"] == n)).ToList();
-                if (unknown.Count > 0)
-                    return Refused("Facturile nu pot fi compensate.", unknown);
-                var invoices = open.Where(i => chosen.Contains((string)i["invoiceNumber"])).Select(i => i.DeepClone())
-                    .Concat((body["CustomInvoices"]?.AsArray() ?? []).Select(i => (JsonNode)new JsonObject
-                    {
-                        ["customerNumber"] = (string)i["CustomerNumber"],
-                        ["invoiceNumber"] = (string)i["InvoiceNumber"],
-                    })).ToArray();
-                if (invoices.Length == 0)
-                    return Refused("Nu a fost aleasă nicio factură.");
-
-                var last = List("compensationRequests").Select(r => int.Parse(((string)r["requestNumber"])[^6..])).DefaultIfEmpty(0).Max();
-                var number = $"FOD-{DateTime.Now.Year}-{last + 1:D6}";
-                List("compensationRequests").Add(new JsonObject
-                {
-                    ["requestNumber"] = number,
-                    ["requestorIdnp"] = session.Idnp,
-                    ["requestorIdno"] = (string)company["idno"],
-                    ["requestorCompanyName"] = (string)company["name"],
-                    ["iban"] = (string)body["Iban"],
-                    ["status"] = 0,
-                    ["statusReason"] = null,
-                    ["requestedDate"] = DateTime.Now.ToString("s"),
-                    ["calculatedCompensation"] = 0,
-                    ["invoices"] = new JsonArray(invoices),
-                });
-                return Json(new JsonObject
-                {
-                    ["success"] = true, ["message"] = $"Cererea {number} a fost înregistrată.", ["error"] = null,
-                    ["invoices"] = new JsonArray(invoices.Select(i => (JsonNode)(string)i["invoiceNumber"]).ToArray()),
-                });
-            }
-        }).RequireToken(auth).WithOrder(Fallback);
-
-        app.MapGet("/v1/fod/get-bank-accounts", (HttpContext ctx, string idno) =>
-        {
-            lock (store.Sync)
-                return CompanyOf(auth.SessionOf(ctx), idno) is { } company ? Json(company["bankAccounts"]) : Results.NotFound();
-        }).RequireToken(auth).WithOrder(Fallback);
-
-        // Public service details by code, on the public services host (the same stand-in). Public.
     }
-
-    /// <summary>
-    /// The node as JSON text, written at once (inside the caller's lock).
-    /// </summary>
-    static IResult Json(JsonNode node, int status = StatusCodes.Status200OK) =>
-        Results.Content(node?.ToJsonString(Written) ?? "null", "application/json", null, status);
-
-    static readonly JsonSerializerOptions Written = new() { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
     static DateTime Date(JsonNode node) =>
         DateTime.Parse((string)node, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
