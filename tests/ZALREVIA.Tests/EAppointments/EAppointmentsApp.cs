@@ -1,11 +1,7 @@
-using LocalizationResourceManager.Maui;
 using Microsoft.Extensions.DependencyInjection;
 using ZALREVIA.EAppointments;
 using ZALREVIA.Phone;
-using ZALREVIA.Shared;
 using ZALREVIA.Shared.Interfaces;
-using ZALREVIA.Shared.Networking;
-using ZALREVIA.Shared.Resources.Translations;
 using ZALREVIA.Tests.Infrastructure;
 using Xunit;
 using static ZALREVIA.Tests.Shared.SharedApp;
@@ -24,21 +20,8 @@ public sealed class EAppointmentsApp
 
     public EAppointmentsApp(BackendFixture backend, bool signIn = true)
     {
-        NetworkConstants.BasePath = NetworkConstants.BaseMainServicesPath = backend.BaseUrl;
         EAppointmentsShellRoutes.RegisterRoutes();
-        Phone = new PhoneHost(() =>
-        {
-            var builder = MauiApp.CreateBuilder();
-            builder.UseMauiApp<TestApp>();
-            builder.AddSharedModule();
-            builder.AddEAppointmentsModule();
-            builder.UseLocalizationResourceManager(settings => settings.AddResource(Translations.ResourceManager));
-            builder.Services.AddSingleton<IAppLinkCentre, NoLinks>();
-            var app = builder.Build();
-            AuthenticationManager.ZalreviaApp = app;
-            return app;
-        }, Path.Combine(Path.GetTempPath(), "zalrevia-tests", Guid.NewGuid().ToString("N")));
-        Phone.Start();
+        Phone = Start<TestApp>(backend, builder => builder.AddEAppointmentsModule());
         if (signIn)
             Assert.True(Get<IAuthenticationService>().Authenticate().GetAwaiter().GetResult().Item1);
     }

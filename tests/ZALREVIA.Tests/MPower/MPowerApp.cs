@@ -1,17 +1,12 @@
-using LocalizationResourceManager.Maui;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Maui.Accessibility;
 using ZALREVIA.MPower;
 using ZALREVIA.MPower.Models;
 using ZALREVIA.MPower.ViewModels;
 using ZALREVIA.MPower.Views;
 using ZALREVIA.Payments;
 using ZALREVIA.Phone;
-using ZALREVIA.Shared;
 using ZALREVIA.Shared.Interfaces;
-using ZALREVIA.Shared.Networking;
-using ZALREVIA.Shared.Resources.Translations;
 using ZALREVIA.Tests.Infrastructure;
 using Xunit;
 using static ZALREVIA.Tests.Shared.SharedApp;
@@ -31,30 +26,18 @@ public sealed class MPowerApp
 
     public MPowerApp(BackendFixture backend)
     {
-        NetworkConstants.BasePath = NetworkConstants.BaseMainServicesPath = backend.BaseUrl;
         MPowerShellRoutes.RegisterRoutes();
-        Phone = new PhoneHost(() =>
+        Phone = Start<TestApp>(backend, builder =>
         {
-            var builder = MauiApp.CreateBuilder();
-            builder.UseMauiApp<TestApp>();
             builder.Configuration.AddInMemoryCollection(new Dictionary<string, string>
             {
                 ["MSignUrl"] = backend.BaseUrl + "/msign/sign/",
                 ["ZalreviaEPowerCallbackUrl"] = backend.BaseUrl + "/callback/epower",
             });
-            builder.AddSharedModule();
             builder.AddPaymentsModule();
             builder.AddMPowerModule();
-            builder.UseLocalizationResourceManager(settings => settings.AddResource(Translations.ResourceManager));
-            builder.Services.AddSingleton(SemanticScreenReader.Default);
-            builder.Services.AddSingleton<IAppLinkCentre, NoLinks>();
             builder.Services.AddSingleton<IQrService>(new Scanner(this));
-            var app = builder.Build();
-            AuthenticationManager.ZalreviaApp = app;
-            AuthenticationManager.isShowedPopup = false;
-            return app;
-        }, Path.Combine(Path.GetTempPath(), "zalrevia-tests", Guid.NewGuid().ToString("N")));
-        Phone.Start();
+        });
     }
 
     public T Get<T>() => Phone.MauiApp.Services.GetRequiredService<T>();

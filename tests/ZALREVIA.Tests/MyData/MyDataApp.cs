@@ -1,14 +1,9 @@
-using LocalizationResourceManager.Maui;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Maui.Accessibility;
 using ZALREVIA.MyData;
 using ZALREVIA.Payments;
 using ZALREVIA.Phone;
-using ZALREVIA.Shared;
 using ZALREVIA.Shared.Interfaces;
-using ZALREVIA.Shared.Networking;
-using ZALREVIA.Shared.Resources.Translations;
 using ZALREVIA.Tests.Infrastructure;
 using Xunit;
 using static ZALREVIA.Tests.Shared.SharedApp;
@@ -30,25 +25,14 @@ public sealed class MyDataApp
     public MyDataApp(BackendFixture backend)
     {
         CallbackUrl = backend.BaseUrl + "/callback/payment";
-        NetworkConstants.BasePath = NetworkConstants.BaseMainServicesPath = backend.BaseUrl;
         PaymentsShellRoutes.RegisterRoutes();
         MyDataShellRoutes.RegisterRoutes();
-        Phone = new PhoneHost(() =>
+        Phone = Start<TestApp>(backend, builder =>
         {
-            var builder = MauiApp.CreateBuilder();
-            builder.UseMauiApp<TestApp>();
             builder.Configuration.AddInMemoryCollection(new Dictionary<string, string> { ["ZalreviaPaymentCallbackUrl"] = CallbackUrl });
-            builder.AddSharedModule();
             builder.AddPaymentsModule();
             builder.AddMyDataModule();
-            builder.UseLocalizationResourceManager(settings => settings.AddResource(Translations.ResourceManager));
-            builder.Services.AddSingleton(SemanticScreenReader.Default);
-            var app = builder.Build();
-            AuthenticationManager.ZalreviaApp = app;
-            AuthenticationManager.isShowedPopup = false;
-            return app;
-        }, Path.Combine(Path.GetTempPath(), "zalrevia-tests", Guid.NewGuid().ToString("N")));
-        Phone.Start();
+        });
     }
 
     public T Get<T>() => Phone.MauiApp.Services.GetRequiredService<T>();

@@ -1,5 +1,4 @@
 using CommunityToolkit.Maui;
-using LocalizationResourceManager.Maui;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using ZALREVIA.Payments;
@@ -7,9 +6,7 @@ using ZALREVIA.Payments.Models;
 using ZALREVIA.Payments.Models.Forms;
 using ZALREVIA.Payments.ViewModels.PaymentProcess;
 using ZALREVIA.Phone;
-using ZALREVIA.Shared;
 using ZALREVIA.Shared.Interfaces;
-using ZALREVIA.Shared.Networking;
 using ZALREVIA.Shared.Resources.Translations;
 using ZALREVIA.Tests.Infrastructure;
 using Xunit;
@@ -30,24 +27,14 @@ public sealed class PaymentsApp
 
     public PaymentsApp(BackendFixture backend, bool signIn = true)
     {
-        NetworkConstants.BasePath = NetworkConstants.BaseMainServicesPath = backend.BaseUrl;
         CallbackUrl = backend.BaseUrl + "/callback/payment";
         PaymentsShellRoutes.RegisterRoutes();
-        Phone = new PhoneHost(() =>
+        Phone = Start<TestApp>(backend, builder =>
         {
-            var builder = MauiApp.CreateBuilder();
-            builder.UseMauiApp<TestApp>().UseMauiCommunityToolkit();
+            builder.UseMauiCommunityToolkit();
             builder.Configuration.AddInMemoryCollection(new Dictionary<string, string> { ["ZalreviaPaymentCallbackUrl"] = CallbackUrl });
-            builder.AddSharedModule();
             builder.AddPaymentsModule();
-            builder.UseLocalizationResourceManager(settings => settings.AddResource(Translations.ResourceManager));
-            builder.Services.AddSingleton<IAppLinkCentre, NoLinks>();
-            var app = builder.Build();
-            AuthenticationManager.ZalreviaApp = app;
-            AuthenticationManager.isShowedPopup = false;
-            return app;
-        }, Path.Combine(Path.GetTempPath(), "zalrevia-tests", Guid.NewGuid().ToString("N")));
-        Phone.Start();
+        });
         if (signIn)
             Assert.True(Get<IAuthenticationService>().Authenticate().GetAwaiter().GetResult().Item1);
     }

@@ -25,13 +25,22 @@ public sealed class SharedApp
 
     public SharedApp(BackendFixture backend, Action<MauiAppBuilder> modules = null)
     {
-        NetworkConstants.BasePath = NetworkConstants.BaseMainServicesPath = backend.BaseUrl;
         foreach (var route in new[] { "UpdatePinPage", "DashboardServiceDetailsPage", "ReportProblemPage", "CompensationMainPage" })
             Route(route, () => new ContentPage());
-        Phone = new PhoneHost(() =>
+        Phone = Start<TestApp>(backend, modules);
+    }
+
+    /// <summary>
+    /// The app TApp on the phone stand-in with fresh storage, against the backend stand-in: the Shared
+    /// part and what modules adds (the parts, their settings) joined on a MAUI builder as the app joins them.
+    /// </summary>
+    public static PhoneHost Start<TApp>(BackendFixture backend, Action<MauiAppBuilder> modules) where TApp : class, IApplication
+    {
+        NetworkConstants.BasePath = NetworkConstants.BaseMainServicesPath = backend.BaseUrl;
+        var phone = new PhoneHost(() =>
         {
             var builder = MauiApp.CreateBuilder();
-            builder.UseMauiApp<TestApp>();
+            builder.UseMauiApp<TApp>();
             builder.AddSharedModule();
             modules?.Invoke(builder);
             builder.UseLocalizationResourceManager(settings => settings.AddResource(Translations.ResourceManager));
@@ -42,7 +51,8 @@ public sealed class SharedApp
             AuthenticationManager.isShowedPopup = false;
             return app;
         }, Path.Combine(Path.GetTempPath(), "zalrevia-tests", Guid.NewGuid().ToString("N")));
-        Phone.Start();
+        phone.Start();
+        return phone;
     }
 
     public T Get<T>() => Phone.MauiApp.Services.GetRequiredService<T>();
