@@ -17,16 +17,17 @@ public class AppLinkCentre : IAppLinkCentre
     }
 
     /// <summary>
-    /// The PIN page opens a pending link instead of the dashboard, so a link that no handler
-    /// accepts leads to the dashboard.
+    /// The PIN page hands a pending link here instead of going to the dashboard, so the link
+    /// opens over the dashboard, and a link that no handler accepts leads to the dashboard. A link
+    /// that arrives as the app runs opens over the current page.
     /// </summary>
     public async Task ProcessLinkAsync(string link)
     {
         var handler = _handlers.FirstOrDefault(h => h.CanHandle(link));
 
+        if (handler == null || _navigationService.CurrentLocation.ToString().Contains("PinPage"))
+            await _navigationService.GoToAsync("//DashboardPage", true);
         if (handler != null)
             await handler.HandleAsync(link);
-        else
-            await _navigationService.GoToAsync("//DashboardPage", true);
     }
 }

@@ -157,6 +157,10 @@ public partial class FormStepPage : ContentPage
                                             _viewModel.EnableContinue();
                                         };
                                     }
+                                    else if (fieldView is DatePickerButton datePicker)
+                                    {
+                                        datePicker.ListenerTextChangedStringIsValidated = FieldTextChanged;
+                                    }
                                 }
                             }
                         }

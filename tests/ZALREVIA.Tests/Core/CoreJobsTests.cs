@@ -98,13 +98,15 @@ public class CoreJobsTests(BackendFixture backend) : IDisposable
         Assert.Equal("//PinPage", app.Location);
 
         app.EnterPin();
-        Assert.Equal("//PinPage/InvoiceDetailsPage", app.Location);
+        Assert.Equal("//DashboardPage/InvoiceDetailsPage", app.Location);
+        app.Phone.Tap("1");
+        Assert.Equal("//DashboardPage", app.Location);
 
-        app.Phone.Go("//DashboardPage");
+        app.Phone.Go("//PaymentsMainPage");
         app.Phone.Sleep();
         app.Phone.Resume();
         app.Phone.Link("zalrevia://invoices/2026000104");
-        Assert.Equal("//DashboardPage/InvoiceDetailsPage", app.Location);
+        Assert.Equal("//PaymentsMainPage/InvoiceDetailsPage", app.Location);
     }
 
     [Fact]

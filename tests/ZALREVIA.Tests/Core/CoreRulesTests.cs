@@ -47,7 +47,7 @@ public class CoreRulesTests(BackendFixture backend) : IDisposable
         app.Phone.Resume();
         Assert.Equal("//PinPage", app.Location);
         app.EnterPin();
-        Assert.Equal("//PinPage/InvoiceDetailsPage", app.Location);
+        Assert.Equal("//DashboardPage/InvoiceDetailsPage", app.Location);
     }
 
     [Fact]

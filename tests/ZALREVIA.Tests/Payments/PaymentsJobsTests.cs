@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using ZALREVIA.Payments.Enums;
 using ZALREVIA.Payments.Network;
 using ZALREVIA.Payments.ViewModels;
+using ZALREVIA.Payments.ViewModels.Forms;
 using ZALREVIA.Payments.ViewModels.Invoice;
 using ZALREVIA.Payments.ViewModels.PaymentProcess;
 using ZALREVIA.Phone;
@@ -56,6 +57,16 @@ public class PaymentsJobsTests(BackendFixture backend)
         Assert.DoesNotContain("pașaport", found);
         Assert.Contains("Inspectoratul General al Poliției", app.Phone.Tap("Amenzi pentru contravenții rutiere"));
         Assert.EndsWith("/FormInitialPage", app.Location);
+
+        app.Phone.Tap(Translations.Complete);
+        app.Phone.Tap(Translations.Individual);
+        app.Phone.Type("6", "2001234567891");
+        app.Phone.Type("8", "Ion Popescu");
+        app.Phone.Type("10", "PV-2026-0042");
+        app.Phone.Type("14", "300");
+        app.Phone.Pick("13", "2026-06-01");
+        Assert.True(app.ViewModel<FormStepViewModel>().FieldsValids);
+        Assert.Contains("Data și ora contravenției", app.Phone.Tap(Translations.Next));
     }
 
     [Fact]
@@ -237,6 +248,11 @@ public class PaymentsJobsTests(BackendFixture backend)
         app.Phone.Go("//PaymentsMainPage/TemplatesMainPage");
         app.Phone.Tap("Impozit casa Orhei");
         app.Phone.Tap(Translations.Apply);
+        app.Phone.Type("15", "");
+        Assert.Contains(Translations.DefaultTextError, app.Phone.Tap(Translations.PayNow));
+        Assert.EndsWith("/TemplatesDetailsPage", app.Location);
+        Assert.Equal(5, (await new PaymentsTemplatesService().GetTemplateById("1")).data.InvoiceProperties.Count);
+        app.Phone.Type("15", "6401213045");
         app.Phone.Type("7", "2001234567891");
         Assert.Contains("312.40 MDL", app.Phone.Tap(Translations.PayNow));
         app.Phone.Tap(Translations.PayNow);

@@ -82,9 +82,9 @@ public partial class DatePickerButton : ContentView, FormField
 		CalendarHint.IsVisible = false;
 		PickedDate.IsVisible = true;
 		PickedDate.Text = newDate.ToShortDateString();
-        // Throws a NullReferenceException if no listener is assigned before the first date is
-        // picked. The argument is always true here, since PickedDate.Text was just set to a
-        // non-empty string.
+        // FormStepPage assigns the listener; the template pages assign none, so there this throws
+        // a NullReferenceException. The argument is always true here, since PickedDate.Text was
+        // just set to a non-empty string.
         ListenerTextChangedStringIsValidated(isDateValid());
     }
 
