@@ -671,7 +671,7 @@ public static class MPowerEndpoints
         return code;
     }
 
-    static string Fold(string text) => Plain(text).ToLowerInvariant();
+    internal static string Fold(string text) => Plain(text).ToLowerInvariant();
 
     static JsonObject Envelope(JsonNode data) => new() { ["success"] = true, ["messages"] = new JsonArray(), ["data"] = data };
 

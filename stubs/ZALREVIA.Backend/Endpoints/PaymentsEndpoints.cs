@@ -653,7 +653,7 @@ public static class PaymentsEndpoints
     static bool Matches(string query, JsonNode text) =>
         string.IsNullOrWhiteSpace(query)
         || (text is JsonObject o ? o.Select(p => Str(p.Value)) : new[] { Str(text) })
-            .Any(t => t != null && MPowerEndpoints.Plain(t).ToLowerInvariant().Contains(MPowerEndpoints.Plain(query.Trim()).ToLowerInvariant()));
+            .Any(t => t != null && MPowerEndpoints.Fold(t).Contains(MPowerEndpoints.Fold(query.Trim())));
 
     static bool Same(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
 
