@@ -29,9 +29,10 @@ public partial class EditDraftPage : ContentPage
         AdditionalDetailsEditor.Text = _viewModel.Details;
 
         FromDatePicker.MinimumDate = DateTime.Today;
-        // On first show Until may equal From here, but a date picked later must be at least one
-        // day after From.
-        ToDatePicker.MinimumDate =  _viewModel.From;
+        // The picker takes the stored Until before its minimum is raised, so the minimum cannot
+        // move it; a date picked later must be at least one day after From.
+        ToDatePicker.Date = _viewModel.Until;
+        ToDatePicker.MinimumDate =  _viewModel.From.AddDays(1);
 
         FromDateSelector.Typed = _viewModel.From.ToString("dd.MM.yyyy");
         ToDateSelector.Typed = _viewModel.Until.ToString("dd.MM.yyyy");

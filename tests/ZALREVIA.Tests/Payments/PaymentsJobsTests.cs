@@ -253,6 +253,10 @@ public class PaymentsJobsTests(BackendFixture backend)
         Assert.EndsWith("/TemplatesDetailsPage", app.Location);
         Assert.Equal(5, (await new PaymentsTemplatesService().GetTemplateById("1")).data.InvoiceProperties.Count);
         app.Phone.Type("15", "6401213045");
+        app.Phone.Type("16", "");
+        app.Phone.Tap(Translations.PayNow);
+        Assert.EndsWith("/TemplatesDetailsPage", app.Location);
+        app.Phone.Type("16", "312.40");
         app.Phone.Type("7", "2001234567891");
         Assert.Contains("312.40 MDL", app.Phone.Tap(Translations.PayNow));
         app.Phone.Tap(Translations.PayNow);
@@ -271,6 +275,35 @@ public class PaymentsJobsTests(BackendFixture backend)
         app.Phone.Tap(Translations.Delete);
         Assert.DoesNotContain("Impozit casa Orhei", app.Phone.Tap(Translations.Delete));
         Assert.DoesNotContain((await new PaymentsTemplatesService().GetTemplateList()).data, t => t.Id == "1");
+
+        // A template saved with a road fine takes a new date on both template pages, and is paid.
+        app.Phone.Go("//PaymentsMainPage/SearchServicePage");
+        app.Phone.Type("2", "amenzi");
+        app.Phone.Tap("Amenzi pentru contravenții rutiere");
+        app.Phone.Tap(Translations.Complete);
+        app.Phone.Tap(Translations.Individual);
+        app.Phone.Type("6", "2001234567891");
+        app.Phone.Type("8", "Ion Popescu");
+        app.Phone.Type("10", "PV-2026-0077");
+        app.Phone.Type("14", "250");
+        app.Phone.Pick("13", "2026-11-20");
+        app.Phone.Tap(Translations.Next);
+        app.Phone.Tap("2");
+        app.Phone.Tap(Translations.PayNow);
+        app.Phone.Tap("•• " + app.ViewModel<PaymentProcessMainViewModel>().Cards.First().CardNumber);
+        await Until(() => app.ViewModel<InvoiceDetailsViewModel>()?.StatusName == Translations.Paid);
+        app.Phone.Go("//PaymentsMainPage/TemplatesMainPage");
+        app.Phone.Tap("Amenzi pentru contravenții rutiere");
+        app.Phone.Tap(Translations.Edit);
+        app.Phone.Pick("15", "2026-11-21");
+        app.Phone.Tap(Translations.Save);
+        app.Phone.Tap("Amenzi pentru contravenții rutiere");
+        app.Phone.Tap(Translations.Apply);
+        app.Phone.Pick("14", "2026-11-22");
+        Assert.Contains("250.00 MDL", app.Phone.Tap(Translations.PayNow));
+        app.Phone.Tap(Translations.PayNow);
+        var invoice = (await new InvoicesServices().GetInvoiceDetails(app.ViewModel<PaymentProcessMainViewModel>().PaymentData.InvoiceId)).data;
+        Assert.Contains(invoice.Properties, p => p.Value == new DateTime(2026, 11, 22).ToShortDateString());
     }
 
     [Fact]

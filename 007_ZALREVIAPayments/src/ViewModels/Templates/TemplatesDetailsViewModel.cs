@@ -106,8 +106,9 @@ public partial class TemplatesDetailsViewModel : BaseViewModel, IQueryAttributab
     }
     public async Task Saved(List<Prop> props, List<ServiceOrder> serviceOrders)
     {
-        // An invalid field gives no props: the user stays on the page, and nothing is saved or paid.
-        if (props == null || props.Count == 0) return;
+        // An invalid field gives no props, an invalid amount no service orders: the user stays on
+        // the page, and nothing is saved or paid.
+        if (props == null || props.Count == 0 || serviceOrders.Count == 0) return;
         // Stored choices are cleared before navigating away.
         DataStorageSingleton.Instance.Pop("Locality");
         DataStorageSingleton.Instance.Pop("Region");

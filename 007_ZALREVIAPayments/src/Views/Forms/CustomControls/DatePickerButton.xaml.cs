@@ -82,10 +82,10 @@ public partial class DatePickerButton : ContentView, FormField
 		CalendarHint.IsVisible = false;
 		PickedDate.IsVisible = true;
 		PickedDate.Text = newDate.ToShortDateString();
-        // FormStepPage assigns the listener; the template pages assign none, so there this throws
-        // a NullReferenceException. The argument is always true here, since PickedDate.Text was
-        // just set to a non-empty string.
-        ListenerTextChangedStringIsValidated(isDateValid());
+        // FormStepPage assigns the listener; the template pages assign none. The result is always
+        // true here, since PickedDate.Text was just set to a non-empty string.
+        var isValid = isDateValid();
+        ListenerTextChangedStringIsValidated?.Invoke(isValid);
     }
 
 	public Prop GetProp()=>new()
