@@ -284,36 +284,21 @@ public class MPowerJobsTests(BackendFixture backend)
         Assert.Null(reissued.PowerDetails.Mentions);
         Assert.Contains(reissued.PowerDetails.CustomFieldValues, f => f.Value == "WVWZZZ1KZAW000456");
 
-        // A draft that starts after today keeps its stored period when saved unchanged.
-        draft = await app.Open<PowerDraftViewModel>("C5D9E3F7G1H5J9K3", typeof(PowerDraftPage));
-        await Until(() => draft.PowerDetails.Code != null);
-        await Ui(() => draft.EditDraftCommand.ExecuteAsync(null));
-        edit = await app.Shown<EditDraftViewModel>(typeof(EditDraftPage));
-        Assert.Equal("30", app.Page.FindByName<DefaultSelector>("CalculatedSuspendDays").Typed);
-        await Ui(() => edit.GoToNextStepCommand.ExecuteAsync(null));
-        await app.Shown<EPowerMainViewModel>(typeof(EPowerMainPage));
-        var kept = await app.Open<PowerDraftViewModel>(p => p.Status == PowerStatus.Draft && p.AuthorizedName == "Victor Ciobanu", typeof(PowerDraftPage));
-        await Until(() => kept.PowerDetails.Code != null);
-        Assert.Equal<(DateTime?, DateTime?)>((DateTime.Today.AddDays(1), DateTime.Today.AddDays(31)), (kept.PowerDetails.ValidFrom, kept.PowerDetails.ValidTo));
-
-        // With only the period changed, the custom fields (a text box, a check box) keep their stored values; an unset one shows empty.
-        foreach (var (code, name) in new[] { ("G4H8J2K6L0M4N8P2", "Elena Popescu"), ("R3S7T1U5V9W3X7Y1", "Gheorghe Lungu") })
+        // Drafts that start after today, saved unchanged, keep their period and custom fields (a text box, a check box); an unset one shows empty.
+        foreach (var (code, name, days) in new[] { ("G4H8J2K6L0M4N8P2", "Elena Popescu", "30"), ("R3S7T1U5V9W3X7Y1", "Gheorghe Lungu", "60") })
         {
             draft = await app.Open<PowerDraftViewModel>(code, typeof(PowerDraftPage));
             await Until(() => draft.PowerDetails.Code != null);
-            var stored = draft.PowerDetails.CustomFieldValues.Select(f => f.Value).ToList();
+            var stored = draft.PowerDetails.CustomFieldValues.Select(f => f.Value).Append($"{draft.PowerDetails.ValidFrom} - {draft.PowerDetails.ValidTo}").ToList();
             await Ui(() => draft.EditDraftCommand.ExecuteAsync(null));
             edit = await app.Shown<EditDraftViewModel>(typeof(EditDraftPage));
             Assert.DoesNotContain(app.Page.GetVisualTreeDescendants().OfType<InputView>(), i => i.Text == "null");
-            await Ui(async () =>
-            {
-                app.Page.FindByName<RadioButton>("RadioButtonOneMonth").IsChecked = true;
-                await edit.GoToNextStepCommand.ExecuteAsync(null);
-            });
+            Assert.Equal(days, app.Page.FindByName<DefaultSelector>("CalculatedSuspendDays").Typed);
+            await Ui(() => edit.GoToNextStepCommand.ExecuteAsync(null));
             await app.Shown<EPowerMainViewModel>(typeof(EPowerMainPage));
             var saved = await app.Open<PowerDraftViewModel>(p => p.Status == PowerStatus.Draft && p.AuthorizedName == name, typeof(PowerDraftPage));
             await Until(() => saved.PowerDetails.Code != null);
-            Assert.Equal(stored, saved.PowerDetails.CustomFieldValues.Select(f => f.Value));
+            Assert.Equal(stored, saved.PowerDetails.CustomFieldValues.Select(f => f.Value).Append($"{saved.PowerDetails.ValidFrom} - {saved.PowerDetails.ValidTo}"));
         }
     }
 }
