@@ -58,6 +58,14 @@ public class PaymentsJobsTests(BackendFixture backend)
         Assert.Contains("Inspectoratul General al Poliției", app.Phone.Tap("Amenzi pentru contravenții rutiere"));
         Assert.EndsWith("/FormInitialPage", app.Location);
 
+        FillRoadFine(app);
+        Assert.True(app.ViewModel<FormStepViewModel>().FieldsValids);
+        Assert.Contains("Data și ora contravenției", app.Phone.Tap(Translations.Next));
+    }
+
+    // The road-fine form, from its first page, filled in for an individual.
+    static void FillRoadFine(PaymentsApp app)
+    {
         app.Phone.Tap(Translations.Complete);
         app.Phone.Tap(Translations.Individual);
         app.Phone.Type("6", "2001234567891");
@@ -65,8 +73,6 @@ public class PaymentsJobsTests(BackendFixture backend)
         app.Phone.Type("10", "PV-2026-0042");
         app.Phone.Type("14", "300");
         app.Phone.Pick("13", "2026-06-01");
-        Assert.True(app.ViewModel<FormStepViewModel>().FieldsValids);
-        Assert.Contains("Data și ora contravenției", app.Phone.Tap(Translations.Next));
     }
 
     [Fact]
@@ -280,13 +286,7 @@ public class PaymentsJobsTests(BackendFixture backend)
         app.Phone.Go("//PaymentsMainPage/SearchServicePage");
         app.Phone.Type("2", "amenzi");
         app.Phone.Tap("Amenzi pentru contravenții rutiere");
-        app.Phone.Tap(Translations.Complete);
-        app.Phone.Tap(Translations.Individual);
-        app.Phone.Type("6", "2001234567891");
-        app.Phone.Type("8", "Ion Popescu");
-        app.Phone.Type("10", "PV-2026-0077");
-        app.Phone.Type("14", "250");
-        app.Phone.Pick("13", "2026-11-20");
+        FillRoadFine(app);
         app.Phone.Tap(Translations.Next);
         app.Phone.Tap("2");
         app.Phone.Tap(Translations.PayNow);
@@ -300,7 +300,7 @@ public class PaymentsJobsTests(BackendFixture backend)
         app.Phone.Tap("Amenzi pentru contravenții rutiere");
         app.Phone.Tap(Translations.Apply);
         app.Phone.Pick("14", "2026-11-22");
-        Assert.Contains("250.00 MDL", app.Phone.Tap(Translations.PayNow));
+        Assert.Contains("300.00 MDL", app.Phone.Tap(Translations.PayNow));
         app.Phone.Tap(Translations.PayNow);
         var invoice = (await new InvoicesServices().GetInvoiceDetails(app.ViewModel<PaymentProcessMainViewModel>().PaymentData.InvoiceId)).data;
         Assert.Contains(invoice.Properties, p => p.Value == new DateTime(2026, 11, 22).ToShortDateString());
