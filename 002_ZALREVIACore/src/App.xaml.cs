@@ -142,7 +142,14 @@ public partial class App : Application
 
                // Taken out of the container, so the next PIN entry does not open it again.
                AppLinkContainer.DequeueLink();
-               await _appLinkCentre.ProcessLinkAsync(link);
+               try
+               {
+                   await _appLinkCentre.ProcessLinkAsync(link);
+               }
+               catch (Exception ex)
+               {
+                   Logg.Log("***** Deep link processing failed *****: " + ex.Message);
+               }
            }))
            .Concat()
            .Subscribe();
