@@ -65,8 +65,11 @@ public class MainActivity : MauiAppCompatActivity
 			if (dataString.Contains("msc://auth?id="))
 			{
 				string id = dataString.Replace("msc://auth?id=", null);
-				var message = new UserAuthenticatedMessage { RequestId = Guid.Parse(id) };
-				WeakReferenceMessenger.Default.Send(message);
+				if (Guid.TryParse(id, out var requestId))
+				{
+					var message = new UserAuthenticatedMessage { RequestId = requestId };
+					WeakReferenceMessenger.Default.Send(message);
+				}
 			}
 		}
 

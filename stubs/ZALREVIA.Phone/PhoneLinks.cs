@@ -12,9 +12,9 @@ static class PhoneLinks
     public static void Launched(string url)
     {
         NewIntent(url);
-        if (!url.Contains("msc://auth?id=")) return;
+        if (!url.Contains("msc://auth?id=") || !Guid.TryParse(url.Replace("msc://auth?id=", null), out var requestId)) return;
         var message = Activator.CreateInstance(AppType("ZALREVIA.Shared.Models.API.Authentication.UserAuthenticatedMessage", "ZALREVIA.Shared"))!;
-        message.GetType().GetProperty("RequestId")!.SetValue(message, Guid.Parse(url.Replace("msc://auth?id=", null)));
+        message.GetType().GetProperty("RequestId")!.SetValue(message, requestId);
         var messenger = AppType("CommunityToolkit.Mvvm.Messaging.WeakReferenceMessenger", "CommunityToolkit.Mvvm").GetProperty("Default")!.GetValue(null);
         AppType("CommunityToolkit.Mvvm.Messaging.IMessengerExtensions", "CommunityToolkit.Mvvm").GetMethods()
             .First(m => m.Name == "Send" && m.GetParameters().Length == 2 && m.GetGenericArguments().Length == 1)
