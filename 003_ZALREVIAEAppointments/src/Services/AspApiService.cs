@@ -348,12 +348,12 @@ namespace ZALREVIA.EAppointments.Services
 				string url = NetworkConstants.BasePath + "/v1/asp-appointments/confirm";
 
 
-				// Only the first two space-separated words are kept: "ana maria popescu" sends
-				// first name "Ana" and last name "Maria", and the rest is dropped. A single word
+				// The first and last space-separated words are kept: "ana maria popescu" sends
+				// first name "Ana" and last name "Popescu". A single word
 				// leaves the last name empty.
 				string[] parts = userInfo.Name.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 				string firstName = parts.Length > 0 ? parts[0] : "";
-				string lastName = parts.Length > 1 ? parts[1] : "";
+				string lastName = parts.Length > 1 ? parts[parts.Length - 1] : "";
 
 				Dictionary<string, object> br = new Dictionary<string, object>()
 				{

@@ -85,11 +85,11 @@ namespace ZALREVIA.EAppointments.Services
 
                 var bodyList = new List<object>();
 
-                // Only the first two space-separated words are kept; a single word leaves the last
+                // The first and last space-separated words are kept; a single word leaves the last
                 // name empty, which the server refuses.
                 var firstName = userInfo.Name.Split(" ")[0];
 
-                var lastName = userInfo.Name.Split(" ").ElementAtOrDefault(1);
+                var lastName = userInfo.Name.Split(" ", StringSplitOptions.RemoveEmptyEntries).Skip(1).LastOrDefault();
 
                 var serviceNodes = new List<object>();
 
