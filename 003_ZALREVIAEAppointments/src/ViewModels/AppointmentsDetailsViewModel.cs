@@ -145,23 +145,22 @@ public partial class AppointmentsDetailsViewModel : BaseViewModel, IQueryAttribu
         var endDateTime = model.Slot.End;
         var resultStart = new DateTime(startDateTime.Year, startDateTime.Month, startDateTime.Day, startDateTime.Hour, startDateTime.Minute, 0);
         var resultEnd = new DateTime(endDateTime.Year, endDateTime.Month, endDateTime.Day, endDateTime.Hour, endDateTime.Minute, 0);
-        // The wall-clock value is stamped as UTC without being converted. A slot of 09:30 becomes
-        // 09:30+00:00, and the device calendar then shows it shifted by the local offset.
-        resultStart = DateTime.SpecifyKind(resultStart, DateTimeKind.Utc);
-        resultEnd = DateTime.SpecifyKind(resultEnd, DateTimeKind.Utc);
+        // The wall-clock value is stamped as local time, so a slot of 09:30 keeps the device's
+        // local offset when converted to DateTimeOffset.
+        resultStart = DateTime.SpecifyKind(resultStart, DateTimeKind.Local);
+        resultEnd = DateTime.SpecifyKind(resultEnd, DateTimeKind.Local);
         DateTimeOffset utcTimeOffsetStart = resultStart;
         DateTimeOffset utcTimeOffsetEnd = resultEnd;
         var calendars = await CalendarStore.Default.GetCalendars();
         var calendarList = calendars as Calendar[] ?? calendars.ToArray();
-        if (calendarList.Length == 0 || calendarList.First() == null)
+        if (calendarList.Length == 0 || calendarList.First() == null || calendarList.All(cal => cal.IsReadOnly))
         {
             var toastFailed = Toast.Make(Translations.BankAccountUpdateFailed, CommunityToolkit.Maui.Core.ToastDuration.Short, 14);
             await toastFailed.Show();
             return;
         }
-        // The event goes into the first calendar that is not read-only. First throws
-        // InvalidOperationException when every calendar is read-only. The length check above only
-        // guards the empty list.
+        // The event goes into the first calendar that is not read-only. The check above returns
+        // early when the list is empty or every calendar is read-only.
         var eventId = await CalendarStore
             .Default
             .CreateEvent(calendarList.First(cal => !cal.IsReadOnly)!.Id!, model.TranslatedCalendarName!, "", "", utcTimeOffsetStart, utcTimeOffsetEnd, false);
@@ -181,18 +180,18 @@ public partial class AppointmentsDetailsViewModel : BaseViewModel, IQueryAttribu
         }
         // DateTimeOffset.Parse throws FormatException on a malformed Start or End, and nothing
         // here catches it. Only the hour and minute of the parsed value are kept, and its offset
-        // is discarded by the UTC stamping below.
+        // is carried over to the event times below.
         DateTimeOffset startDateTime = DateTimeOffset.Parse(model.Start);
         DateTimeOffset endDateTime = DateTimeOffset.Parse(model.End);
         var resultStart = new DateTime(startDateTime.Year, startDateTime.Month, startDateTime.Day, startDateTime.Hour, startDateTime.Minute, 0);
         var resultEnd = new DateTime(endDateTime.Year, endDateTime.Month, endDateTime.Day, endDateTime.Hour, endDateTime.Minute, 0);
-        resultStart = DateTime.SpecifyKind(resultStart, DateTimeKind.Utc);
-        resultEnd = DateTime.SpecifyKind(resultEnd, DateTimeKind.Utc);
-        DateTimeOffset utcTimeOffsetStart = resultStart;
-        DateTimeOffset utcTimeOffsetEnd = resultEnd;
+        resultStart = DateTime.SpecifyKind(resultStart, DateTimeKind.Unspecified);
+        resultEnd = DateTime.SpecifyKind(resultEnd, DateTimeKind.Unspecified);
+        DateTimeOffset utcTimeOffsetStart = new DateTimeOffset(resultStart, startDateTime.Offset);
+        DateTimeOffset utcTimeOffsetEnd = new DateTimeOffset(resultEnd, endDateTime.Offset);
         var calendars = await CalendarStore.Default.GetCalendars();
         var calendarList = calendars as Calendar[] ?? calendars.ToArray();
-        if (calendarList.Length == 0 || calendarList.First() == null)
+        if (calendarList.Length == 0 || calendarList.First() == null || calendarList.All(cal => cal.IsReadOnly))
         {
             var toastFailed = Toast.Make(Translations.BankAccountUpdateFailed, CommunityToolkit.Maui.Core.ToastDuration.Short, 14);
             await toastFailed.Show();
