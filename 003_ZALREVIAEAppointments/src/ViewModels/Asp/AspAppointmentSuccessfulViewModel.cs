@@ -94,11 +94,11 @@ public partial class AspAppointmentSuccessfulViewModel : BaseViewModel, IQueryAt
         }
 
         // Start and End must be parseable date strings; Parse throws otherwise.
-        var start = DateTimeOffset.Parse(AppointmentDataModel.Start);
-        var end = DateTimeOffset.Parse(AppointmentDataModel.End);
+        var start = DateTimeOffset.Parse(AppointmentDataModel.Start).ToUniversalTime();
+        var end = DateTimeOffset.Parse(AppointmentDataModel.End).ToUniversalTime();
 
-        // Rebuilding from components keeps the wall-clock time and drops seconds and offset, e.g.
-        // 09:30:45+02:00 becomes 09:30:00, then marked UTC below.
+        // Rebuilding from the UTC components drops seconds, e.g.
+        // 09:30:45+02:00 becomes 07:30:00, then marked UTC below.
         var startUtc = new DateTime(start.Year, start.Month, start.Day, start.Hour, start.Minute, 0);
         var endUtc = new DateTime(end.Year, end.Month, end.Day, end.Hour, end.Minute, 0);
 
@@ -113,7 +113,7 @@ public partial class AspAppointmentSuccessfulViewModel : BaseViewModel, IQueryAt
         var calendars = await CalendarStore.Default.GetCalendars();
 
         var calendarList = calendars as Calendar[] ?? calendars.ToArray();
-        if (!calendarList.Any() || calendarList.First() is null)
+        if (!calendarList.Any() || calendarList.First() is null || !calendarList.Any(cal => !cal.IsReadOnly))
         {
             var toastError = Toast.Make(Translations.BankAccountUpdateFailed, CommunityToolkit.Maui.Core.ToastDuration.Short, 14);
             await toastError.Show();
