@@ -63,7 +63,7 @@ namespace ZALREVIA.EAppointments.ViewModels.Asp
                             this.Model.AdditionalUnits
                         );
             // An error is shown only when there is no data. If both are null, nothing is shown.
-            if (response is not null && response.data is not null)
+            if (response is not null && response.data is not null && response.data.Any())
             {
                 // Every returned date counts as a work day, but only days with at least one free
                 // slot become selectable. The data list must not be empty, since MaximumDate is
@@ -163,10 +163,14 @@ namespace ZALREVIA.EAppointments.ViewModels.Asp
             Model.DateSelectedFromCalendarStriped = secondDate;
 
             var response = await _service.GetBrancheHours(Model.DateSelectedFromCalendar, Model.LocationBranche.PublicId, Model.PublicId, Model.AdditionalUnits);
-            // If the reply is empty or failed, SlotsFree is left as it was.
+            // If the reply is empty or failed, SlotsFree is emptied.
             if (response is not null && response.data is not null && response.data.Count != 0)
             {
                 Model.SlotsFree = new ObservableCollection<string>(response.data.Select(x => x.Time));
+            }
+            else
+            {
+                Model.SlotsFree = new ObservableCollection<string>();
             }
         }
 
