@@ -117,12 +117,12 @@ namespace ZALREVIA.EAppointments.ViewModels.MakeAppointmentsFlow
                 DateTime cleanStart = new DateTime(start.Year, start.Month, start.Day, start.Hour, start.Minute, 0);
                 DateTime cleanEnd = new DateTime(end.Year, end.Month, end.Day, end.Hour, end.Minute, 0);
 
-                // The wall-clock value is labelled UTC as it stands, with no conversion. A slot of
-                // 09:30 becomes 09:30 UTC.
-                cleanStart = DateTime.SpecifyKind(cleanStart, DateTimeKind.Utc);
-                cleanEnd = DateTime.SpecifyKind(cleanEnd, DateTimeKind.Utc);
+                // The wall-clock value is labelled local time as it stands, with no conversion. A slot of
+                // 09:30 stays 09:30 on the device.
+                cleanStart = DateTime.SpecifyKind(cleanStart, DateTimeKind.Local);
+                cleanEnd = DateTime.SpecifyKind(cleanEnd, DateTimeKind.Local);
 
-                // A UTC DateTime converts to a DateTimeOffset with a zero offset.
+                // A local DateTime converts to a DateTimeOffset with the device's offset.
                 DateTimeOffset utcTimeOffsetStart = cleanStart;
                 DateTimeOffset utcTimeOffsetEnd = cleanEnd;
 
