@@ -360,7 +360,7 @@ namespace ZALREVIA.MPower.ViewModels
                         CanSuspend = power.CanSuspend,
                         ReceivingInitials = power.GetInitials,
                         GivingInitials = power.AuthorizingName.IsNotNullOrEmpty() ? string.Join("",
-                            power.AuthorizingName.Split(' ').Select(s => s[0])) : "",
+                            power.AuthorizingName.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(s => s[0])) : "",
                         Type = power.StateData.RelativeState == ExtendedPowerType.Received
                             ? PowerType.Receiving
                             : PowerType.Giving,
@@ -454,6 +454,7 @@ namespace ZALREVIA.MPower.ViewModels
         void AllSelected(bool isSelected)
         {
             ResetFilters();
+            LoadMore();
         }
 
         [RelayCommand]
