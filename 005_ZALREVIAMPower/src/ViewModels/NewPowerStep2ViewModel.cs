@@ -65,27 +65,36 @@ public partial class NewPowerStep2ViewModel : BaseViewModel, IQueryAttributable
 	async Task GetPowerTemplates()
 	{
 		IsBusy = true;
-		// Missing storage values become empty strings, so NameSurname is at least a single space.
-		UserIdnp = await SecureStorage.GetAsync("nameIdentifier") ?? string.Empty;
-		string fName = await SecureStorage.GetAsync("firstName") ?? string.Empty;
-		string fLast = await SecureStorage.GetAsync("lastName") ?? string.Empty;
-		NameSurname = fName + " " + fLast;
-		var result = await _service.GetPowerTemplates();
-		if (result != null && result.data != null)
+		try
 		{
-			foreach (var item in result.data)
+			// Missing storage values become empty strings, so NameSurname is at least a single space.
+			UserIdnp = await SecureStorage.GetAsync("nameIdentifier") ?? string.Empty;
+			string fName = await SecureStorage.GetAsync("firstName") ?? string.Empty;
+			string fLast = await SecureStorage.GetAsync("lastName") ?? string.Empty;
+			NameSurname = fName + " " + fLast;
+			var result = await _service.GetPowerTemplates();
+			if (result != null && result.data != null)
 			{
-				Powers.Add(item);
-				_allPowers.Add(item);
+				foreach (var item in result.data)
+				{
+					Powers.Add(item);
+					_allPowers.Add(item);
+				}
+			}
+			else
+			{
+				Logg.Log("Poor json");
 			}
 		}
-		else
+		catch (Exception ex)
 		{
-			Logg.Log("Poor json");
+			Logg.Log(ex.Message);
 		}
-
-		IsBusy = false;
-		EnableContinue = false;
+		finally
+		{
+			IsBusy = false;
+			EnableContinue = false;
+		}
 	}
 	#endregion
 
