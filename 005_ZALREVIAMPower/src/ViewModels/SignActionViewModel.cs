@@ -31,11 +31,24 @@ public partial class SignActionViewModel : BaseViewModel
     [RelayCommand]
     public async Task Back()
     {
-        // Always reports success without asking the server, and flags CreateFlow so the previous
+        // Asks the server whether the action was signed, and flags CreateFlow so the previous
         // page treats this as the end of a create flow.
+        var signedSuccessfully = false;
+
+        IsBusy = true;
+
+        var response = await _service.GetActionConfirmation(ResultId);
+
+        IsBusy = false;
+
+        if (response != null && response.data != null)
+        {
+            signedSuccessfully = response.data.Data.Signed;
+        }
+
         var obj = new Dictionary<string, object>
         {
-            { "SignedSuccessfully", true },
+            { "SignedSuccessfully", signedSuccessfully },
             { "CreateFlow", true },
             { "PowerId", PowerId },
             { "ActionType", ActionType },
