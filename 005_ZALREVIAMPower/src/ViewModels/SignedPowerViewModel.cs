@@ -127,8 +127,8 @@ public partial class SignedPowerViewModel
 						};
 						// Initials are the first character of each space-separated word, e.g.
 						// "Alpha Beta Gamma" gives "AGB" order as written: "ABG".
-						Power.ReceivingInitials = string.Join("", PowerDetails.AuthorizedName.Split(' ').Select(s => s[0]));
-						Power.GivingInitials = string.Join("", PowerDetails.CreatedBy.Split(' ').Select(s => s[0]));
+						Power.ReceivingInitials = string.Join("", PowerDetails.AuthorizedName.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(s => s[0]));
+						Power.GivingInitials = string.Join("", PowerDetails.CreatedBy.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(s => s[0]));
 					}
 
 					// Runs even when no details came back, using the Power from the constructor or
@@ -244,7 +244,7 @@ public partial class SignedPowerViewModel
 		IsBusy = false;
 
 		// Without data there is no navigation.
-		if (result.data is not null)
+		if (result is not null && result.data is not null)
 		{
 			var url = _configuration["MSignUrl"];
 
