@@ -100,7 +100,10 @@ public partial class EPowerDetailsPage
         var powerPeriod = duration?.Days.ToString();
         _viewModel.SuspensionMessageText = string.Format(Translations.SuspensionPowerMessage, powerPeriod, DateTime.Now.ToDateTime(), _viewModel.Power.ActualValidTo?.ToDateTime());
         if (_viewModel.Power.ActualValidTo != null)
+        {
             ToDatePicker.MaximumDate = (DateTime)_viewModel.Power.ActualValidTo;
+            FromDatePicker.MaximumDate = (DateTime)_viewModel.Power.ActualValidTo;
+        }
         await SuspendBottomSheet.OpenBottomSheet();
     }
 
