@@ -141,7 +141,7 @@ public partial class EditDraftPage : ContentPage
         ToDateSelector.Typed = "";
         CalculatedSuspendDays.Typed = "0";
         _viewModel.DateValid = false;
-        ToDatePicker.MinimumDate = DateTime.Today;
+        ToDatePicker.MinimumDate = DateTime.Today.AddDays(1);
     }
 
     private void RadioButton_OnCheckedChanged(object? sender, CheckedChangedEventArgs e)
@@ -156,11 +156,11 @@ public partial class EditDraftPage : ContentPage
 
         var period = rb.Value;
         _viewModel.ShowCustomDateRange = false;
-        _viewModel.DateValid = true;
         // ClearCustomDates resets DateValid to false, so DateValid and ContinueEnabled are set
         // again after the call; a preset period always counts as valid dates.
         ClearCustomDates();
-        _viewModel.ContinueEnabled = true;
+        _viewModel.DateValid = true;
+        _viewModel.ContinueEnabled = _viewModel.IdnpValid;
 
         var now = DateTime.Today;
         _viewModel.From = now;
@@ -178,6 +178,9 @@ public partial class EditDraftPage : ContentPage
     
     private void RadioButtonOtherPeriod_OnCheckedChanged(object? sender, CheckedChangedEventArgs e)
     {
+        if(!e.Value)
+            return;
+
         _viewModel.ShowCustomDateRange = true;
         _viewModel.ContinueEnabled = false;
     }
