@@ -48,6 +48,7 @@ public partial class NewPowerStep2Page : ContentPage
                 _viewModel.PersonSelected == PersonTypeEnum.Individual)
             {
                 CommisionerIdnp.ShowError(Translations.IdnpNotValid);
+                _viewModel.EnableContinue = false;
                 return;
             }
 
@@ -55,6 +56,7 @@ public partial class NewPowerStep2Page : ContentPage
                 _viewModel.PersonSelected == PersonTypeEnum.Legal)
             {
                 CommisionerIdnp.ShowError(Translations.IdnoNotValid);
+                _viewModel.EnableContinue = false;
                 return;
             }
 
@@ -64,6 +66,8 @@ public partial class NewPowerStep2Page : ContentPage
                         CommisionerIdnp.Value.Replace(" ", "")))
                 {
                     CommisionerIdnp.ShowError(Translations.CannotCreatePowerYourself);
+                    _viewModel.EnableContinue = false;
+                    return;
                 }
 
                 // The value is stored as typed, spaces included.
