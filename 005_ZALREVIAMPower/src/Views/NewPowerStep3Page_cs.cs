@@ -65,7 +65,7 @@ public partial class NewPowerStep3Page : ContentPage
         FromDateSelector.Typed = "";
         ToDateSelector.Typed = "";
         CalculatedSuspendDays.Hint = "0";
-        ToDatePicker.MinimumDate = DateTime.Today;
+        ToDatePicker.MinimumDate = DateTime.Today.AddDays(1);
     }
 
     private async void ShowSnackMessage(bool result, string message)
@@ -102,6 +102,10 @@ public partial class NewPowerStep3Page : ContentPage
 
     private void RadioButtonOtherPeriod_OnCheckedChanged(object? sender, CheckedChangedEventArgs e)
     {
+        if(!e.Value)
+        {
+            return;
+        }
         _viewModel.ShowCustomDateRange = true;
         _viewModel.ContinueEnabled = false;
     }
