@@ -3,6 +3,7 @@ using ZALREVIA.MyData.Src.Models.Api;
 using ZALREVIA.Shared.Networking;
 using ZALREVIA.Shared.Utility;
 using System;
+using System.Globalization;
 using System.Net.Http.Json;
 using System.Web;
 
@@ -24,16 +25,16 @@ namespace ZALREVIA.MyData.Src.ApiServices
                     var manager = new NetworkManager();
                     
                     var url = NetworkConstants.BasePath + "/v2/pension-quantum";
-                    // The doubles are formatted with the current culture, so on a device using a
-                    // decimal comma 12.5 is sent as "12,5". Query key names must match the server
+                    // The doubles are formatted with the invariant culture, so 12.5 is always sent
+                    // as "12.5" whatever the device culture. Query key names must match the server
                     // exactly, including the spelling of CompletedContributionPriod.
                     var response = await manager.GetRequest
                     (
                        url,
                        new Dictionary<string, string>
                        {
-                            { "CompletedContributionPriod", CompletedContributionPriod.ToString() },
-                            { "PotentialContributionPeriod", PotentialContributionPeriod.ToString() },
+                            { "CompletedContributionPriod", CompletedContributionPriod.ToString(CultureInfo.InvariantCulture) },
+                            { "PotentialContributionPeriod", PotentialContributionPeriod.ToString(CultureInfo.InvariantCulture) },
                             { "PotentialMonthlyIncome", PotentialMonthlyIncome.ToString() },
                        }
                        , requiredAuth: true,
