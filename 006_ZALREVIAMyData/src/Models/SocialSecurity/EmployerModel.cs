@@ -38,7 +38,7 @@ public class EmployerModelComparer : IEqualityComparer<EmployerModel>
 
     public int GetHashCode(EmployerModel e)
     {
-        return e.Code.GetHashCode() ^ e.Name.GetHashCode();
+        return e.Code.GetHashCode();
     }
 }
 
