@@ -111,11 +111,12 @@ public partial class GreenEntry : ContentView
     private void Entry_TextChanged(object sender, TextChangedEventArgs e)
     {
         // Assigning the stripped text raises TextChanged again. The nested pass finds no spaces
-        // and assigns an equal value, so the recursion stops after one extra round. For example,
+        // and handles the stripped text, so the recursion stops after one extra round. For example,
         // "12 34" becomes "1234".
-        if (RemoveSpacing)
+        if (RemoveSpacing && e.NewTextValue.Contains(' '))
         {
             CustomEntry.Text = e.NewTextValue.Replace(" ", "");
+            return;
         }
 
         // The clear button's visibility is updated only while OnTextChanged is bound, so with no
@@ -144,7 +145,7 @@ public partial class GreenEntry : ContentView
 
     private void CustomEntry_OnFocused(object sender, FocusEventArgs e)
     {
-        OnEntryUnfocused?.Execute(e.IsFocused);
+        OnEntryFocused?.Execute(e.IsFocused);
     }
 
     private void CustomEntry_OnUnfocused(object sender, FocusEventArgs e)
