@@ -40,10 +40,17 @@ namespace ZALREVIA.Payments.Handlers
             else
             {
                 // Keeps the text after "1:1:1:" and drops its last two characters, so
-                // "1:1:1:ABC12" gives "ABC". If the marker is absent, IndexOf returns -1 and the
-                // slice starts at index 5.
-                var index = link.Substring(link.IndexOf("1:1:1:") + "1:1:1:".Length);
-                data = index.Substring(0, index.Length - 2);
+                // "1:1:1:ABC12" gives "ABC". If the marker is absent or the tail is shorter than
+                // two characters, the id stays empty.
+                var markerIndex = link.IndexOf("1:1:1:");
+                if (markerIndex >= 0)
+                {
+                    var index = link.Substring(markerIndex + "1:1:1:".Length);
+                    if (index.Length >= 2)
+                    {
+                        data = index.Substring(0, index.Length - 2);
+                    }
+                }
             }
 
             // Does nothing when the extracted id is empty.
