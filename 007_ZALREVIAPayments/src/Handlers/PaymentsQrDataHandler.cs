@@ -42,10 +42,16 @@ namespace ZALREVIA.Payments.Handlers
             else
             {
                 // Takes the text after "1:1:1:" and drops its last two characters. With no marker,
-                // the slice starts at index 5, and content shorter than two characters there makes
-                // Substring throw.
-                var index = qrData.Substring(qrData.IndexOf("1:1:1:") + "1:1:1:".Length);
-                data = index.Substring(0, index.Length - 2);
+                // or fewer than two characters after it, the id stays empty.
+                var markerIndex = qrData.IndexOf("1:1:1:");
+                if (markerIndex >= 0)
+                {
+                    var index = qrData.Substring(markerIndex + "1:1:1:".Length);
+                    if (index.Length >= 2)
+                    {
+                        data = index.Substring(0, index.Length - 2);
+                    }
+                }
             }
             
             // An empty id leads to no navigation. The page receives the same parameters as for a
