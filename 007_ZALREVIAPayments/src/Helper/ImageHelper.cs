@@ -13,10 +13,10 @@ namespace ZALREVIA.Payments.Helper
         {
             try
             {
-                var stream = new MemoryStream(Convert.FromBase64String(base64String));
-                // The one decoded stream is captured, so every call to the factory hands back that
-                // same stream instance.
-                return ImageSource.FromStream(() => stream);
+                var bytes = Convert.FromBase64String(base64String);
+                // The decoded bytes are captured, so every call to the factory hands back a new
+                // stream over them.
+                return ImageSource.FromStream(() => new MemoryStream(bytes));
             }
             catch (Exception)
             {
