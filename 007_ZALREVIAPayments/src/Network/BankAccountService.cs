@@ -44,10 +44,10 @@ public class BankAccountService
         }
         catch (Exception ex)
         {
-            // Rethrows only the inner exception, so the caller sees the underlying cause and the
-            // outer stack trace is lost. An exception with no inner exception ends up as a throw
-            // of null here.
-            throw ex.InnerException!;
+            // Rethrows the inner exception, so the caller sees the underlying cause and the
+            // outer stack trace is lost. An exception with no inner exception is rethrown as
+            // itself.
+            throw ex.InnerException ?? ex;
         }
     }
     
@@ -148,7 +148,7 @@ public class BankAccountService
         }
         catch (Exception ex)
         {
-            throw ex.InnerException!;
+            throw ex.InnerException ?? ex;
         }
     }
 
@@ -177,7 +177,7 @@ public class BankAccountService
                 {
                     var result = await response.Content.ReadFromJsonAsync<PaginatedList<BankModel>>();
                     // Throws if the body deserializes to null. That exception reaches the catch
-                    // below, which rethrows its inner exception.
+                    // below, which rethrows its inner exception, or the exception itself if it has none.
                     IbanMap.SetBankList(result!.Data);
                 }
                 else
@@ -190,7 +190,7 @@ public class BankAccountService
         }
         catch (Exception ex)
         {
-            throw ex.InnerException!;
+            throw ex.InnerException ?? ex;
         }
     }
 
