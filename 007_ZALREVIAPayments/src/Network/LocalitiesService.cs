@@ -61,8 +61,10 @@ public class LocalitiesService
         catch (Exception ex)
         {
 
-            // Only the inner exception is rethrown. If it is null, throw raises a
-            // NullReferenceException, and the outer exception and its stack are lost.
+            // Only the inner exception is rethrown. If it is null, the original exception is
+            // rethrown with its stack intact.
+            if (ex.InnerException == null)
+                throw;
             throw ex.InnerException;
         }
     }
@@ -108,6 +110,8 @@ public class LocalitiesService
         catch (Exception ex)
         {
 
+            if (ex.InnerException == null)
+                throw;
             throw ex.InnerException;
         }
     }
