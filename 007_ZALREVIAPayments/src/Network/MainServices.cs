@@ -71,7 +71,8 @@ public class MainServices
         {
 
             // Rethrowing InnerException drops the outer exception. If it has no inner exception,
-            // throw raises a NullReferenceException.
+            // the original exception is rethrown.
+            if (ex.InnerException == null) throw;
             throw ex.InnerException;
         }
     }
@@ -119,6 +120,7 @@ public class MainServices
         catch (Exception ex)
         {
 
+            if (ex.InnerException == null) throw;
             throw ex.InnerException;
         }
     }
@@ -169,6 +171,7 @@ public class MainServices
         catch (Exception ex)
         {
 
+            if (ex.InnerException == null) throw;
             throw ex.InnerException;
         }
     }
@@ -220,6 +223,7 @@ public class MainServices
         catch (Exception ex)
         {
 
+            if (ex.InnerException == null) throw;
             throw ex.InnerException;
         }
     }
