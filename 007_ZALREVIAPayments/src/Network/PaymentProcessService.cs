@@ -290,9 +290,10 @@ namespace ZALREVIA.Payments.Network
                         await response.Content.ReadFromJsonAsync<PaymentStatusResponse>());
                 }
 
-                // Here a server error also yields null rather than a RequestResult with an error,
-                // so callers cannot tell it apart from no connectivity.
-                return null;
+                // Here a server error yields a RequestResult with an error, as in the other calls,
+                // so callers can tell it apart from no connectivity.
+                return new RequestResult<PaymentStatusResponse>(
+                    error: NetworkManager.DeserializeError(response));
             }
             catch (Exception ex)
             {
