@@ -124,8 +124,13 @@ namespace ZALREVIA.Payments.Network
             }
             catch (Exception ex)
             {
-                // Rethrows only the inner exception. If that is null, throwing it raises a
-                // NullReferenceException instead, and the original stack trace is lost.
+                // Rethrows the inner exception when there is one; otherwise rethrows the
+                // original exception with its stack trace.
+                if (ex.InnerException == null)
+                {
+                    throw;
+                }
+
                 throw ex.InnerException;
             }
         }
