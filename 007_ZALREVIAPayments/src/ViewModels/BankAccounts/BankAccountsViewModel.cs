@@ -135,9 +135,11 @@ public partial class BankAccountsViewModel : BaseViewModel
             // Sorts newest first by RecordDate, but only within the page just fetched.
             var list = result.data.Data.OrderByDescending(obj => obj.RecordDate).ToList();
 
-            // Each fetched page replaces the whole list with a new collection rather than adding
-            // to it.
-            EnrollmentsList = new ObservableCollection<EnrollmentModel>(list);
+            // Each fetched page is appended to the existing list.
+            foreach (var item in list)
+            {
+                EnrollmentsList.Add(item);
+            }
 
         }
         IsBusy = false;
