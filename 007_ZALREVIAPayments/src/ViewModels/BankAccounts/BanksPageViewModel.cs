@@ -60,6 +60,7 @@ public partial class BanksPageViewModel : BaseViewModel
             if (page == 1)
             {
                 BankModels.Clear();
+                _nrPages = 1;
                 _totalPages = result.data.TotalPages;
                 ShowMoreButton = true;
             }
@@ -103,7 +104,7 @@ public partial class BanksPageViewModel : BaseViewModel
         var result = await _bankAccountService.SearchBanks(_searchText, page, 7);
         IsBusy = false;
 
-        if (result!=null && result.error != null || result.data.TotalPages == 0 )
+        if (result == null || result.error != null || result.data == null || result.data.TotalPages == 0 )
         {
             ShowNoResultFound = true;
         }
