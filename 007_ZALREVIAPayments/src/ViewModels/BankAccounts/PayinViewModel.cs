@@ -20,8 +20,8 @@ public partial class PayinViewModel : BaseViewModel
     public PayinViewModel(INavigationService navigation)
     {
         _navigationService = navigation;
-        // The first page loads on a background thread so the constructor does not wait for it.
-        Task.Run(async () => await GetPayinsPage(1));
+        // The first page load is started without awaiting so the constructor does not wait for it.
+        _ = GetPayinsPage(1);
     }
 
     [RelayCommand]
@@ -48,7 +48,7 @@ public partial class PayinViewModel : BaseViewModel
 
         // Either an error or zero pages shows the no-result message, and the list is left as it
         // was.
-        if (result != null && result.error != null || result.data.TotalPages == 0)
+        if (result == null || result.error != null || result.data == null || result.data.TotalPages == 0)
         {
             ShowNoResultFound = true;
         }
@@ -118,7 +118,7 @@ public partial class PayinViewModel : BaseViewModel
         var result = await _service.SearchPayins(_searchText, page, 25);
         IsBusy = false;
 
-        if (result != null && result.error != null || result.data.TotalPages == 0)
+        if (result == null || result.error != null || result.data == null || result.data.TotalPages == 0)
         {
             ShowNoResultFound = true;
         }
