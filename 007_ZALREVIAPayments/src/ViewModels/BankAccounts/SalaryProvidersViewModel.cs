@@ -6,6 +6,7 @@ using ZALREVIA.Payments.Network;
 using ZALREVIA.Shared.Interfaces;
 using ZALREVIA.Shared.Utility;
 using ZALREVIA.Shared.ViewModels;
+using Microsoft.Maui.ApplicationModel;
 using System.Collections.ObjectModel;
 
 namespace ZALREVIA.Payments.ViewModels.BankAccounts
@@ -15,11 +16,11 @@ namespace ZALREVIA.Payments.ViewModels.BankAccounts
         BankAccountService _service = new BankAccountService();
         private readonly INavigationService _navigationService;
         private int _pageSize = 20;
-        private int _nrPages = 0;
+        private int _nrPages = 1;
         private int _totalPages = 0;
         private string _searchText = "";
 
-        List<SalaryProviderModel> AllProviders;
+        List<SalaryProviderModel> AllProviders = new List<SalaryProviderModel>();
         [ObservableProperty] ObservableCollection<SalaryProviderModel> salaryProviders = new ObservableCollection<SalaryProviderModel>();
         [ObservableProperty] Dictionary<int, List<SalaryProviderModel>> searchedProviders;
         [ObservableProperty] Dictionary<int, List<SalaryProviderModel>> subLists;
@@ -49,7 +50,7 @@ namespace ZALREVIA.Payments.ViewModels.BankAccounts
 
             DivideAllProvidersIntoPages();
             IsBusy = false;
-            GetSalaryProvidersPage(0);
+            MainThread.BeginInvokeOnMainThread(() => GetSalaryProvidersPage(0));
         }
 
         /// <summary>
@@ -85,8 +86,8 @@ namespace ZALREVIA.Payments.ViewModels.BankAccounts
 
             if (string.IsNullOrEmpty(searchQuery))
             {
-                providers = SubLists[page];
-                _totalPages = SubLists.Count;
+                providers = SubLists != null && SubLists.TryGetValue(page, out var pageList) ? pageList : new List<SalaryProviderModel>();
+                _totalPages = SubLists?.Count ?? 0;
             }
             else
             {
@@ -134,7 +135,7 @@ namespace ZALREVIA.Payments.ViewModels.BankAccounts
         {
             _searchText = text;
             // A new query restarts paging from the first page of its own results.
-            _nrPages = 0;
+            _nrPages = 1;
             _totalPages = 0;
             GetSalaryProvidersPage(0, text);
         }
@@ -148,7 +149,8 @@ namespace ZALREVIA.Payments.ViewModels.BankAccounts
         }
         /// <summary>
         /// Pages are requested in order; the post-increment passes the current index, then advances
-        /// it, so page 0 is requested first and requests stop once every page has been appended.
+        /// it, so page 1 is requested first (page 0 comes with the listing) and requests stop once
+        /// every page has been appended.
         /// </summary>
         public void LoadNextPage()
         {
