@@ -238,8 +238,8 @@ public partial class SearchBankAccountsViewModel : BaseViewModel
             }
         }
 
-        // Replaced with only the requested page's items. Earlier pages are not kept.
-        BankAccounts = new ObservableCollection<EnrollmentModel>(results);
+        // The requested page's items are added after those already shown. Page 0 starts from an empty list.
+        BankAccounts = new ObservableCollection<EnrollmentModel>(BankAccounts.Concat(results));
         IsBusy = false;
     }
 
