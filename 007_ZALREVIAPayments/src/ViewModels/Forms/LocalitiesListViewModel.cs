@@ -6,6 +6,7 @@ using ZALREVIA.Payments.Network;
 using ZALREVIA.Shared.Interfaces;
 using ZALREVIA.Shared.ViewModels;
 using Microsoft.Maui.Controls;
+using Microsoft.Maui.ApplicationModel;
 
 namespace ZALREVIA.Payments.ViewModels.Forms;
 
@@ -41,7 +42,7 @@ public partial class LocalitiesListViewModel : BaseViewModel, IQueryAttributable
                     {
                         foreach (var item in result.data)
                         {
-                            Localities.Add(item);
+                            MainThread.BeginInvokeOnMainThread(() => Localities.Add(item));
                         }
                     }
                 }
