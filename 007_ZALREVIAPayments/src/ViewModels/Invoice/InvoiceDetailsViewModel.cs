@@ -42,6 +42,7 @@ public partial class InvoiceDetailsViewModel(INavigationService navigation) : Ba
     /// the invoice as Paid whatever status the server returns.
     /// </summary>
     private bool paymentStatusOk;
+    private string postedTransactionId;
     /// <summary>
     /// Decides where closing the screen goes. When true, it goes to the dashboard; otherwise it
     /// goes one page back.
@@ -158,8 +159,9 @@ public partial class InvoiceDetailsViewModel(INavigationService navigation) : Ba
 
         // Runs only when both paymentData and transactionId are known. They can arrive in the same
         // query as invoiceID, so the invoice load and the status post may start together.
-        if (Payment != null && TransactionId != null)
+        if (Payment != null && TransactionId != null && TransactionId != postedTransactionId)
         {
+            postedTransactionId = TransactionId;
             PostStatus();
         }
 
