@@ -179,7 +179,7 @@ namespace ZALREVIA.Payments.ViewModels.PaymentProcess
 
             // Instant payment is offered only for single-line invoices, only to non-business
             // customers, and only when the service enables it.
-            if(invoiceDetail != null && invoiceDetail.data.Lines.Count == 1 && !JuridicalRole)
+            if(invoiceDetail != null && invoiceDetail.data != null && invoiceDetail.data.Lines.Count == 1 && !JuridicalRole)
             {
                 if(response.data != null && response.data.EnableInstantPayment)
                 {
