@@ -112,6 +112,7 @@ public partial class TemplatesDetailsViewModel : BaseViewModel, IQueryAttributab
         // Stored choices are cleared before navigating away.
         DataStorageSingleton.Instance.Pop("Locality");
         DataStorageSingleton.Instance.Pop("Region");
+        if (Template == null) return;
         Template.ServiceOrders = serviceOrders;
         if (props != null && Template != null) { IsBusy = true; await _service.UpdateTemplate(props, Template, CustomizedProps); IsBusy = false; }
 
@@ -219,6 +220,7 @@ public partial class TemplatesDetailsViewModel : BaseViewModel, IQueryAttributab
                     IsBusy = false;
                     ShowTemplate = true;
                 }
+                IsBusy = false;
                 if (CustomProperties.Count > 0)
                 {
                     IsBusy = true;
