@@ -92,6 +92,7 @@ namespace ZALREVIA.Payments.ViewModels.Templates
             // A null response, null data or an empty list all show the no-templates notice.
             if (response != null && response.data != null && response.data.Count > 0)
             {
+                ShowNoTemplates = false;
                 for (int i = 0; i < response.data.Count; i++)
                 {
                     // Every item starts collapsed, with Index set to its load position i.
