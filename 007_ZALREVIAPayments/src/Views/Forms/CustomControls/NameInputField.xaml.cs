@@ -207,7 +207,7 @@ public partial class NameInputField : ContentView, Interfaces.FormField
     {
         // Empty, null and whitespace-only text are rejected before the pattern is consulted, so
         // the pattern never decides those cases.
-        var regex = new Regex(@"^([0-9a-zA-ZăîâșşțţĂÎÂȘŞȚŢ\\-\\'\\(\\)]{2,}\\s?){1,}$");
+        var regex = new Regex(@"^([0-9a-zA-ZăîâșşțţĂÎÂȘŞȚŢ\-\'\(\)]{2,}\s?){1,}$");
 
         if (NameEntry.Text is not null and not "")
         {
@@ -216,7 +216,7 @@ public partial class NameInputField : ContentView, Interfaces.FormField
                 return false;
             }
 
-            return !regex.Match(NameEntry.Text).Success;
+            return regex.Match(NameEntry.Text).Success;
         }
 
         return false;
