@@ -87,9 +87,12 @@ public partial class TemplatesDetailsPage : ContentPage
                     stackLayout.Children.Add(view);
                     if (view is PersonTypePicker personTypePicker)
                     {
-                        // The stored value must be an integer string. A null or non-numeric value
-                        // throws FormatException.
-                        personTypePicker.HandleTap(int.Parse(prop.Value));
+                        // The stored value is an integer string; a null or non-numeric value
+                        // leaves the picker as it is.
+                        if (int.TryParse(prop.Value, out var customerType))
+                        {
+                            personTypePicker.HandleTap(customerType);
+                        }
                     }
                     else if(view is IdnpInputField idnpInputField)
                     {
@@ -181,7 +184,7 @@ public partial class TemplatesDetailsPage : ContentPage
             case "Email":
                 return new EmailInputField
                 {
-                    Prop = GetShortProp(prop)
+                    Prop = GetShortProp(prop), Value = prop.Value
                 };
             case "locality":
                 return new LocalityPicker

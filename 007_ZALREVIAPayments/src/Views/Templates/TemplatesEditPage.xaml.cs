@@ -16,6 +16,7 @@ namespace ZALREVIA.Payments.Views.Templates
     public partial class TemplatesEditPage : global::Microsoft.Maui.Controls.ContentPage
     {
         private ZALREVIA.Payments.ViewModels.Templates.TemplatesEditViewModel _viewModel;
+        private readonly Dictionary<InputField, bool> _amountValidity = new Dictionary<InputField, bool>();
 
         public TemplatesEditPage(ZALREVIA.Payments.ViewModels.Templates.TemplatesEditViewModel viewModel)
         {
@@ -77,7 +78,10 @@ namespace ZALREVIA.Payments.Views.Templates
                         {
                             // A customer-type field stores its choice as an integer string, which
                             // is applied as a tap so the picker shows the saved type.
-                            personTypePicker.HandleTap(int.Parse(prop.Value));
+                            if (int.TryParse(prop.Value, out var customerType))
+                            {
+                                personTypePicker.HandleTap(customerType);
+                            }
                         }
                         else if (view is IdnpInputField idnp)
                         {
@@ -141,9 +145,10 @@ namespace ZALREVIA.Payments.Views.Templates
                         s.ListenerTextChangedNumberIsValidated = isValid =>
                         {
                             Logg.Log($"Amount is valid: {isValid}");
-                            // All amount fields write to one shared flag, so the last field that
-                            // was validated sets amountIsValid.
-                            _viewModel.amountIsValid = isValid;
+                            // Each amount field records its own state, and amountIsValid holds
+                            // only while no validated field is invalid.
+                            _amountValidity[s] = isValid;
+                            _viewModel.amountIsValid = !_amountValidity.ContainsValue(false);
                             _viewModel.CheckClickableButton();
                         };
                     }
@@ -183,7 +188,7 @@ namespace ZALREVIA.Payments.Views.Templates
                 case "fiscalCode":
                     return new IdnpInputField {Idnp =  _viewModel.Idnp, Prop = GetShortProp(prop), Title = prop.DisplayName, Value = prop.Value};
                 case "Email":
-                    return new EmailInputField {Prop = GetShortProp(prop)};
+                    return new EmailInputField {Prop = GetShortProp(prop), Value = prop.Value};
                 case "locality":
                     return new LocalityPicker {Prop =  GetShortProp(prop), Value = prop.Value};
                 case "DateAndHour":

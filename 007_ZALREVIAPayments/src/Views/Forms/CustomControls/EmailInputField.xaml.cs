@@ -10,6 +10,7 @@ public partial class EmailInputField : ContentView, FormField
 {
     public string EmailAddress { get; set; }
     public ShortProp Prop { get; set; }
+    public string Value { get => EmailEntry.Text; set => EmailEntry.Text = value; }
 
     public EmailInputField()
     {
