@@ -107,11 +107,11 @@ public partial class VoucherCulturalPage : ContentPage
         Greeting.Text = formatedGreeting;
         Total.Text = model == null ? string.Empty : model.Value.ToString();
 
-        if (model?.Date != null)
+        if (model?.Date != null && DateTime.TryParse(model.Date, out var parsedDate))
         {
             // Same one-year offset as in UpdatePage, so the shown end date matches the status;
             // parsed with the current culture.
-            var date = DateTime.Parse(model.Date).AddYears(1);
+            var date = parsedDate.AddYears(1);
             var text = $"{date.ToString("dd.MM.yy")}";
             var formattedText = string.Format(Translations.VoucherActiveUntil, text);
             ActiveUntil.Text = formattedText;
