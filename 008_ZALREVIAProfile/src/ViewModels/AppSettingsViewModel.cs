@@ -185,6 +185,9 @@ namespace ZALREVIA.Profile.ViewModels
 
         private void Current_RequestedThemeChanged(object sender, AppThemeChangedEventArgs e)
         {
+            if (!UseSystemTheme)
+                return;
+
             switch (Application.Current.RequestedTheme)
             {
                 case AppTheme.Light:
