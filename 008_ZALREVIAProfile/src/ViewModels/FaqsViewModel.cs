@@ -178,11 +178,8 @@ namespace ZALREVIA.Profile.ViewModels
 
             if (sel != -1)
             {
-                await Task.Run(async () =>
-                {
-                    await Task.Delay(30);
-                    FaqsList[sel] = newfaq;
-                });
+                await Task.Delay(30);
+                FaqsList[sel] = newfaq;
 
             }
             
