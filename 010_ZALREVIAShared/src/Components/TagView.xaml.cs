@@ -4,13 +4,13 @@ namespace ZALREVIA.Shared.Components;
 
 public partial class TagView : ContentView
 {
-	public ImageSource Source { get; set; }
+	public ImageSource Source { get => (ImageSource)GetValue(SourceProperty); set => SetValue(SourceProperty, value); }
 
-	public string Text { get; set; }
+	public string Text { get => (string)GetValue(TextProperty); set => SetValue(TextProperty, value); }
 
-	public TagState State { get; set; }
+	public TagState State { get => (TagState)GetValue(StateProperty); set => SetValue(StateProperty, value); }
 
-	public TagType Type { get; set; }
+	public TagType Type { get => (TagType)GetValue(TypeProperty); set => SetValue(TypeProperty, value); }
 
 	/// <summary>
 	/// Two-way by default, so a value set on the view is written back to the bound source; no
