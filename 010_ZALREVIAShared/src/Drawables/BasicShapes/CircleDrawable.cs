@@ -8,6 +8,6 @@ internal class CircleDrawable : IDrawable
     {
         canvas.FillColor = Colors.Red;
         // Centered on the origin, so only a quarter shows inside the canvas rectangle.
-        canvas.DrawEllipse(-15, -15, 30, 30);
+        canvas.FillEllipse(-15, -15, 30, 30);
     }
 }
