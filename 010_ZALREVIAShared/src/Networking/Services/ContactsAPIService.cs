@@ -57,9 +57,8 @@ namespace ZALREVIA.Shared.Networking.Services
                     }
                     else
                     {
-                        // DeserializeError is not awaited, so error holds the Task, not the JSON
-                        // text.
-                        return new RequestResult<List<MyContact>>(NetworkManager.DeserializeError(responseMessage));
+                        // DeserializeError is awaited, so error holds the JSON text.
+                        return new RequestResult<List<MyContact>>(await NetworkManager.DeserializeError(responseMessage));
                     }
                 }
                 else
