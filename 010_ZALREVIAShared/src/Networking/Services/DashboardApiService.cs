@@ -12,7 +12,7 @@ namespace ZALREVIA.Shared.Networking.Services
     {
         /// <summary>
         /// Posts the list of company ids as a bare JSON array. Null means offline or an exception;
-        /// a non-success status gives the error constructor with an unawaited Task.
+        /// a non-success status gives the error constructor with the deserialized error.
         /// </summary>
         public async Task<RequestResult<List<CompanyEligibilityResponse>>> CheckEligibility(
                     List<string> companiesList)
@@ -38,7 +38,7 @@ namespace ZALREVIA.Shared.Networking.Services
                 }
 
                 return new RequestResult<List<CompanyEligibilityResponse>>(
-                    NetworkManager.DeserializeError(responseMessage));
+                    await NetworkManager.DeserializeError(responseMessage));
             }
             catch (Exception)
             {
