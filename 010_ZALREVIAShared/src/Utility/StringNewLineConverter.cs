@@ -5,7 +5,7 @@ namespace ZALREVIA.Shared.Utility
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // The value must be a string; any other type throws on the cast.
-            var content = (string)value;
+            var content = (string)value ?? string.Empty;
 
             // -1 means no parameter was given; 0 also disables wrapping.
             int wordsEachLine = -1;
