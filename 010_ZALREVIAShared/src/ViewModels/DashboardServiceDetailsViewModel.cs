@@ -116,8 +116,8 @@ public partial class DashboardServiceDetailsViewModel : BaseViewModel, IQueryAtt
         if (result != null && result.data != null)
         {
             // Steps are shown in ascending Order; costs are shown longest duration first.
-            var steps = result.data.Steps.OrderBy(item => item.Order).ToList();
-            var costs = result.data.Costs.OrderByDescending(item => item.DurationValue).ToList();
+            var steps = (result.data.Steps ?? new List<Step>()).OrderBy(item => item.Order).ToList();
+            var costs = (result.data.Costs ?? new List<Cost>()).OrderByDescending(item => item.DurationValue).ToList();
             result.data.Steps = steps;
             result.data.Costs = costs;
             Model = result.data;
