@@ -72,7 +72,7 @@ namespace ZALREVIA.Shared.ViewModels
             {
                 string? userCompany = await SecureStorage.GetAsync("company_data");
                 string[] companyDataArray = userCompany != null && userCompany.Contains(',') ?
-                    userCompany.Split(",") : [userCompany];
+                    userCompany.Split(",") : userCompany != null ? [userCompany] : Array.Empty<string>();
 
                 List<string> compCodes = companyDataArray
                     .Select(t => t.Contains('+') ? t.Split('+') : t.Split(' '))
