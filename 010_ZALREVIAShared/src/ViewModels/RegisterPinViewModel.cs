@@ -95,10 +95,12 @@ public partial class RegisterPinViewModel : BaseViewModel, IQueryAttributable
         else
         {
             try{
-                // A storage failure is caught so navigation after confirmation still runs.
+                // A storage failure is caught and PIN entry restarts from the first step.
                 await SecureStorage.SetAsync("pinHash", _pinService.HashPin(pin));
             }catch(Exception exception){
                 Logg.Log("Error save pin Hash " + exception.Message);
+                Reset();
+                return;
             }
             PinConfirmed = false;
 
