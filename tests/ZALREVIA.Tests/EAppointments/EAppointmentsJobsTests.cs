@@ -169,10 +169,12 @@ public class EAppointmentsJobsTests(BackendFixture backend)
         app.Phone.Tap(Translations.Continue);
         app.Phone.Tap(Translations.MakeAppointment);
         Assert.EndsWith("/AspCompleteUserDataPage", app.Location);
+        app.Phone.Type("2", "Ana Maria Popescu");
         app.Phone.Pick("date", "1985-04-12");
         var success = app.Phone.Tap(Translations.MakeAppointment);
 
         var booking = app.ViewModel<AspAppointmentSuccessfulViewModel>().AppointmentDataModel;
+        Assert.Equal(("Ana", "Popescu"), (booking.FirstName, booking.LastName)); // a middle name keeps the surname
         Assert.Contains(booking.BookingRef, success);
         Assert.Equal($"{day:yyyy-MM-dd}T09:00:00", booking.End);
         Assert.Contains($"[calendar] Eliberarea buletinului de identitate | {day:yyyy-MM-dd} 08:30", Printed(() => app.Phone.Tap(Translations.AddToCalendar)));

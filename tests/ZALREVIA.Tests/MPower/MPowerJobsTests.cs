@@ -134,6 +134,11 @@ public class MPowerJobsTests(BackendFixture backend)
         var refused = await app.Shown<SignedPowerViewModel>(typeof(SignedPowerPage));
         await Until(() => refused.PowerDetails.Code != null);
         await Ui(() => refused.SignPowerCommand.ExecuteAsync(null));
+        var leaving = await app.Shown<SignActionViewModel>(typeof(SignActionPage));
+        await Ui(() => leaving.BackCommand.ExecuteAsync(null));
+        Assert.Same(refused, await app.Shown<SignedPowerViewModel>(typeof(SignedPowerPage)));
+        Assert.False(refused.SignedSuccessfully); // back from the MSign page without signing
+        await Ui(() => refused.SignPowerCommand.ExecuteAsync(null));
         await app.SignOnMSign();
 
         await Until(() => app.Page?.BindingContext is SignedPowerViewModel s && s != refused);
@@ -217,7 +222,10 @@ public class MPowerJobsTests(BackendFixture backend)
         var step2 = await app.Shown<NewPowerStep2ViewModel>(typeof(NewPowerStep2Page));
         await Ui(async () =>
         {
-            ((Entry)app.Page.FindByName<IdnpInputField>("CommisionerIdnp").FindByName("IdnpEntry")).Text = "2002345678904";
+            var commissioner = (Entry)app.Page.FindByName<IdnpInputField>("CommisionerIdnp").FindByName("IdnpEntry");
+            commissioner.Text = "1002600012347";
+            Assert.False(step2.EnableContinue); // a company's IDNO for an individual
+            commissioner.Text = "2002345678904";
             Assert.True(step2.EnableContinue);
             await step2.GoToNextStepCommand.ExecuteAsync(null);
         });

@@ -90,6 +90,9 @@ public class PaymentsJobsTests(BackendFixture backend)
 
         Assert.Contains(Translations.NameError, app.Phone.Tap(Translations.Next));
         Assert.EndsWith("/FormStepPage", app.Location);
+        app.Phone.Type("8", "I");
+        Assert.Contains(Translations.NameError, app.Phone.Tap(Translations.Next));
+        Assert.EndsWith("/FormStepPage", app.Location);
 
         app.Phone.Type("8", "Ion Popescu");
         var summary = app.Phone.Tap(Translations.Next);

@@ -214,6 +214,7 @@ public class ProfileJobsTests(BackendFixture backend) : IDisposable
         Assert.False(Preferences.Get("notification_preference", true));
         Assert.Equal("Dark", Preferences.Get("theme_preference", ""));
         Assert.Equal(AppTheme.Dark, Application.Current.UserAppTheme);
+        Assert.Equal("checkbox_checked_white.png", vm.DarkThemeSource); // the theme's change keeps the choice ticked
     }
 
     [Fact]
