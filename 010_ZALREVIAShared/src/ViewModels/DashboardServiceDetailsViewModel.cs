@@ -387,7 +387,7 @@ public partial class DashboardServiceDetailsViewModel : BaseViewModel, IQueryAtt
     {
         public string Id { get; set; }
         public string ParentId { get; set; }
-        public ce Title { get; set; }
+        public TranslatedText Title { get; set; }
         public int Order { get; set; }
         public string IconClass { get; set; }
         public int Type { get; set; }
@@ -397,7 +397,7 @@ public partial class DashboardServiceDetailsViewModel : BaseViewModel, IQueryAtt
     {
         public string Id { get; set; }
         public string ParentId { get; set; }
-        public ce Title { get; set; }
+        public TranslatedText Title { get; set; }
         public int Order { get; set; }
         public string IconClass { get; set; }
         public int Type { get; set; }
@@ -407,7 +407,7 @@ public partial class DashboardServiceDetailsViewModel : BaseViewModel, IQueryAtt
     {
         public string Id { get; set; }
         public string ParentId { get; set; }
-        public ce Title { get; set; }
+        public TranslatedText Title { get; set; }
         public int Order { get; set; }
         public string IconClass { get; set; }
         public int Type { get; set; }
@@ -490,22 +490,22 @@ public partial class DashboardServiceDetailsViewModel : BaseViewModel, IQueryAtt
     public class Event
     {
         public string Code { get; set; }
-        public ce Title { get; set; }
+        public TranslatedText Title { get; set; }
         public string IconClass { get; set; }
     }
 
     public class Step
     {
         public string Id { get; set; }
-        public ce Title { get; set; }
-        public ce Description { get; set; }
+        public TranslatedText Title { get; set; }
+        public TranslatedText Description { get; set; }
         public int Order { get; set; }
         public int ChannelType { get; set; }
         public string ChannelUrl { get; set; }
         public List<Attachment> Attachments { get; set; }
     }
 
-    public class ce
+    public class TranslatedText
     {
         public string Ro { get; set; }
         public string Ru { get; set; }
@@ -521,21 +521,21 @@ public partial class DashboardServiceDetailsViewModel : BaseViewModel, IQueryAtt
 
     public class Category
     {
-        public ce Title { get; set; }
+        public TranslatedText Title { get; set; }
         public DescriptionCategory Description { get; set; }
     }
 
     public class Subcategory
     {
         public string Id { get; set; }
-        public ce Title { get; set; }
+        public TranslatedText Title { get; set; }
     }
 
     public class PublicService
     {
         public string Id { get; set; }
         public string Code { get; set; }
-        public ce Title { get; set; }
+        public TranslatedText Title { get; set; }
         public DescriptionCategory Description { get; set; }
 
         public bool EService { get; set; }

@@ -28,7 +28,7 @@ namespace ZALREVIA.MyData.Src.Views.BorderCross
             _viewModel.To = e.NewDate;
         }
 
-        private sealed partial class gl
+        private sealed partial class CrossingItemTemplate
         {
             internal object[] parentValues;
         }

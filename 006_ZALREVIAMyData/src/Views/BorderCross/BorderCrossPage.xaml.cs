@@ -9,7 +9,7 @@ namespace ZALREVIA.MyData.Src.Views.BorderCross
 {
     public partial class BorderCrossPage : ContentPage
     {
-        private sealed partial class gl
+        private sealed partial class CrossingItemTemplate
         {
             /// <summary>
             /// Builds a new control tree on every call, so no two cards share controls.

@@ -35,7 +35,7 @@ public partial class SocialSecurityMainPage
         _viewModel.UpdateApplyClickable();
     }
 
-    private sealed class bv
+    private sealed class EmployerItemTemplate
     {
         internal SocialSecurityMainPage root;
 
@@ -73,7 +73,7 @@ public partial class SocialSecurityMainPage
         }
     }
 
-    private sealed class bx
+    private sealed class EmployerPreviewItemTemplate
     {
         internal SocialSecurityMainPage root;
 

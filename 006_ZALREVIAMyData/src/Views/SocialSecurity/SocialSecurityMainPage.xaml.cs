@@ -130,7 +130,7 @@ public partial class SocialSecurityMainPage : ContentPage
         employersView.SetBinding(VisualElement.IsVisibleProperty, new Binding("ShowEmptyListPlaceholder", converter: invertedBoolConverter));
         employersView.Margin = new Thickness(12, 12, 12, 12);
         employersView.ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Vertical) { ItemSpacing = 12 };
-        employersView.ItemTemplate = new DataTemplate(new bv { root = this }.LoadDataTemplate);
+        employersView.ItemTemplate = new DataTemplate(new EmployerItemTemplate { root = this }.LoadDataTemplate);
         listLayout.Children.Add(employersView);
 
         var actionDropdown = new OtherActionDropdown
@@ -203,7 +203,7 @@ public partial class SocialSecurityMainPage : ContentPage
         employerPreviewsView.SetBinding(VisualElement.IsVisibleProperty, new Binding("ShowRadioButtons"));
         employerPreviewsView.Margin = new Thickness(25, 25, 25, 0);
         employerPreviewsView.ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Vertical) { ItemSpacing = 25 };
-        employerPreviewsView.ItemTemplate = new DataTemplate(new bx { root = this }.LoadDataTemplate);
+        employerPreviewsView.ItemTemplate = new DataTemplate(new EmployerPreviewItemTemplate { root = this }.LoadDataTemplate);
         filterLayout.Children.Add(employerPreviewsView);
 
         var applyButton = new BlackButton();

@@ -12,7 +12,7 @@ namespace ZALREVIA.Profile.Views.SecureSettings
 {
     public partial class ElectronicSignaturePage : ContentPage
     {
-        private sealed partial class ci
+        private sealed partial class SignatureItemTemplate
         {
             /// <summary>
             /// Builds one certificate card in code; each card's BindingContext is a single list

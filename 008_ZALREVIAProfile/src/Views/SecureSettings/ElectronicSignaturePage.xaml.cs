@@ -6,7 +6,7 @@ public partial class ElectronicSignaturePage : ContentPage
     {
         // Loads the XAML layout so its named elements exist before binding.
         InitializeComponent();
-        SignaturesList.ItemTemplate = new DataTemplate(new ci().LoadDataTemplate);
+        SignaturesList.ItemTemplate = new DataTemplate(new SignatureItemTemplate().LoadDataTemplate);
         // Bindings in the XAML resolve against this injected view model.
         BindingContext = viewModel;
     }
