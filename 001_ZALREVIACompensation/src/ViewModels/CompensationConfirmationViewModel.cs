@@ -40,7 +40,7 @@ namespace ZALREVIA.Compensation.ViewModels
 
 
 
-        private INavigationService my;
+        private INavigationService _navigationService;
 
         
 
@@ -50,7 +50,7 @@ namespace ZALREVIA.Compensation.ViewModels
         /// </summary>
         public CompensationConfirmationViewModel(INavigationService navigationService)
         {
-            my = navigationService;
+            _navigationService = navigationService;
             _dashboardService = new DashboardApiService(); 
             _bankAccountService = new BankAccountService();
             _ibanSelected = new Iban { IbanNumber = "" };
@@ -253,7 +253,7 @@ namespace ZALREVIA.Compensation.ViewModels
         [RelayCommand]
         async Task Close()
         {
-            await this.my.GoBackAsync(1, true);
+            await this._navigationService.GoBackAsync(1, true);
         }
 
 

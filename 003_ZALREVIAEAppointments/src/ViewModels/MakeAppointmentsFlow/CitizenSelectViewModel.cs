@@ -14,7 +14,7 @@ namespace ZALREVIA.EAppointments.ViewModels.MakeAppointmentsFlow
 {
     public partial class CitizenSelectViewModel : BaseViewModel, IQueryAttributable
     {
-        private INavigationService sm;
+        private INavigationService _navigationService;
 
         [ObservableProperty]
         ObservableCollection<ServiceModel> serviceListToAppointment;
@@ -34,7 +34,7 @@ namespace ZALREVIA.EAppointments.ViewModels.MakeAppointmentsFlow
 
         public CitizenSelectViewModel(INavigationService navigationService)
         {
-            sm = navigationService;
+            _navigationService = navigationService;
             ServiceListToAppointment = new ObservableCollection<ServiceModel>();
             Model = new SubOrganisationModel();
         }
@@ -69,7 +69,7 @@ namespace ZALREVIA.EAppointments.ViewModels.MakeAppointmentsFlow
         [RelayCommand]
         public async Task Close()
         {
-            await this.sm.GoBackAsync(levels: 1, animate: true);
+            await this._navigationService.GoBackAsync(levels: 1, animate: true);
         }
 
         public void CheckButtonContinue()
@@ -99,7 +99,7 @@ namespace ZALREVIA.EAppointments.ViewModels.MakeAppointmentsFlow
             }
             // The key names "citizen", "services" and "model" must match what the next page reads
             // in ApplyQueryAttributes.
-            await this.sm.GoToAsync(nameof(Views.MakeAppointmentsFlow.SelectDateForServicePage), new Dictionary<string, object>
+            await this._navigationService.GoToAsync(nameof(Views.MakeAppointmentsFlow.SelectDateForServicePage), new Dictionary<string, object>
             {
                 ["citizen"] = CitizenshipSelected,
                 ["services"] = listChecked,
