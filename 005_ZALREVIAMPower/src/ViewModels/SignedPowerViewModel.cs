@@ -125,8 +125,8 @@ public partial class SignedPowerViewModel
 							CanRevoke = PowerDetails.CanRevoke,
 							CanSuspend = PowerDetails.CanSuspend,
 						};
-						// Initials are the first character of each space-separated word, e.g.
-						// "Alpha Beta Gamma" gives "AGB" order as written: "ABG".
+						// Initials are the first character of each space-separated word, in the
+						// order written: "Alpha Beta Gamma" gives "ABG".
 						Power.ReceivingInitials = string.Join("", PowerDetails.AuthorizedName.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(s => s[0]));
 						Power.GivingInitials = string.Join("", PowerDetails.CreatedBy.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(s => s[0]));
 					}
