@@ -7,12 +7,12 @@ namespace MWallet.Contract.Encryption
     public static class RsaEncryptor
     {
         /// <summary>
-        /// Creates a fresh key pair and returns (private, public), each as a Base64 CSP blob; the
-        /// private blob also contains the public parameters.
+        /// Creates a fresh 2048-bit key pair and returns (private, public), each as a Base64 CSP blob;
+        /// the private blob also contains the public parameters.
         /// </summary>
         public static (string, string) GetRsaKeys()
         {
-            RSACryptoServiceProvider rsa = new RSACryptoServiceProvider();
+            RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(2048);
             var privateKey = rsa.ExportCspBlob(true);
             var publicKey = rsa.ExportCspBlob(false);
 

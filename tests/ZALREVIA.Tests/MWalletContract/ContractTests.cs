@@ -16,6 +16,7 @@ public class ContractTests
     {
         public string Name { get; set; }
         public int Price { get; set; }
+        public AttributeTypeEnum Type { get; set; }
     }
 
     public class CardSearch : BaseSearchRequestModel
@@ -23,6 +24,7 @@ public class ContractTests
         public int? PriceMin { get; set; }
         public int? PriceMax { get; set; }
         [FilteredProperty] public string NameContains { get; set; }
+        [FilteredProperty] public AttributeTypeEnum? TypeContains { get; set; }
         public string MissingMin { get; set; }
     }
 
@@ -34,7 +36,7 @@ public class ContractTests
     static readonly IQueryable<Card> Cards = new[]
     {
         new Card { Name = "Alpha", Price = 10 }, new Card { Name = "Beta", Price = 25 },
-        new Card { Name = "Gamma", Price = 40 }, new Card { Name = null, Price = 55 },
+        new Card { Name = "Gamma", Price = 40, Type = AttributeTypeEnum.Image }, new Card { Name = null, Price = 55 },
     }.AsQueryable();
 
     static string Names(IQueryable<Card> query) => string.Join(",", query.Select(c => c.Name));
@@ -48,6 +50,9 @@ public class ContractTests
         Assert.True(RsaEncryptor.VerifyData(publicKey, "héllo", signature));
         Assert.False(RsaEncryptor.VerifyData(publicKey, "hüllo", signature));
         Assert.Throws<FormatException>(() => RsaEncryptor.VerifyData(publicKey, "héllo", "not base64!"));
+        using var rsa = new System.Security.Cryptography.RSACryptoServiceProvider();
+        rsa.ImportCspBlob(Convert.FromBase64String(publicKey));
+        Assert.True(rsa.KeySize >= 2048);
     }
 
     [Fact]
@@ -73,6 +78,7 @@ public class ContractTests
     {
         Assert.Equal("Alpha", Names(Cards.FilterContains(new CardSearch { NameContains = " ALPH " })));
         Assert.Equal(4, Cards.FilterContains(new CardSearch()).Count());
+        Assert.Equal("Gamma", Names(Cards.FilterContains(new CardSearch { TypeContains = AttributeTypeEnum.Image })));
     }
 
     [Fact]

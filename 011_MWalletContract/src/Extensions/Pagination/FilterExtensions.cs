@@ -105,8 +105,9 @@ namespace MWallet.Contract.Extensions.Pagination
                         : CreateLike<TEntity>(column, filterVal.ToString().Trim());
 
                     // Null column values are ruled out first, so IndexOf is never reached on a
-                    // null.
-                    expr = Expression.AndAlso(Expression.NotEqual(column, Expression.Constant(null, typeof(object))), expr);
+                    // null; a value-type column (a plain enum) can hold no null.
+                    if (!column.Type.IsValueType)
+                        expr = Expression.AndAlso(Expression.NotEqual(column, Expression.Constant(null, typeof(object))), expr);
 
                     body = body != null ? 
                         Expression.AndAlso(body, expr) : 
