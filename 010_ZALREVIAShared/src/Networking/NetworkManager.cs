@@ -62,14 +62,14 @@ namespace ZALREVIA.Shared.Networking
                 SetAuthenticationToken(token);
             }
 
-            // Keys and values are joined without URL encoding, so a value holding '&', '=' or
-            // spaces changes the query. An empty dictionary sets an empty query.
+            // Values are URL-encoded, so one holding '&', '=' or spaces stays one value. An empty
+            // dictionary sets an empty query.
             if (queryParameters != null)
             {
                 var paramsList = new List<string>();
                 foreach (var p in queryParameters)
                 {
-                    paramsList.Add(p.Key + "=" + p.Value);
+                    paramsList.Add(p.Key + "=" + Uri.EscapeDataString(p.Value ?? ""));
                 }
 
                 var concated = string.Join("&", paramsList);
@@ -137,7 +137,7 @@ namespace ZALREVIA.Shared.Networking
                 var paramsList = new List<string>();
                 foreach (var p in queryParameters)
                 {
-                    paramsList.Add(p.Key + "=" + p.Value);
+                    paramsList.Add(p.Key + "=" + Uri.EscapeDataString(p.Value ?? ""));
                 }
 
                 var concated = string.Join("&", paramsList);

@@ -55,10 +55,14 @@ public class PaymentsJobsTests(BackendFixture backend)
 
         Assert.Contains("Amenzi pentru contravenții rutiere", found);
         Assert.DoesNotContain("pașaport", found);
+        Assert.DoesNotContain("Amenzi", app.Phone.Type("2", "amenzi & taxe")); // the whole text is searched
+        app.Phone.Type("2", "AMENZI");
         Assert.Contains("Inspectoratul General al Poliției", app.Phone.Tap("Amenzi pentru contravenții rutiere"));
         Assert.EndsWith("/FormInitialPage", app.Location);
 
         FillRoadFine(app);
+        app.Phone.Type("6", "200");
+        Assert.Contains("entry: \"2001234567891\"", app.Phone.Tap("7")); // the profile icon fills the saved IDNP, not the typed part
         Assert.True(app.ViewModel<FormStepViewModel>().FieldsValids);
         Assert.Contains("Data și ora contravenției", app.Phone.Tap(Translations.Next));
     }

@@ -99,8 +99,8 @@ public partial class IdnpInputField : ContentView, FormField
 
     public void ProfileTapped(object sender, TappedEventArgs e)
     {
-        // Autofill only works once Idnp holds something; it is set from the entry text by
-        // FilledData and DiscardError, so this may be a partial number typed earlier.
+        // Autofill only works once Idnp holds something; FilledData sets it to a valid number
+        // typed in the entry.
         if (Idnp != "" && Idnp != null)
         {
             bool isLight = Application.Current.RequestedTheme == AppTheme.Light;
@@ -251,7 +251,6 @@ public partial class IdnpInputField : ContentView, FormField
     
     private void DiscardError()
     {
-        Idnp = IdnpEntry.Text;
         if (Application.Current.Resources.TryGetValue("Transparent", out var defaultColor))
         {
             var color = (Color)defaultColor;
