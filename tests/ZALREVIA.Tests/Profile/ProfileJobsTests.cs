@@ -141,6 +141,7 @@ public class ProfileJobsTests(BackendFixture backend) : IDisposable
             await inbox.OnAppearing();
             var count = inbox.Messages.Count;
             Assert.True(count > 0);
+            Assert.NotNull(new ZALREVIA.Shared.Models.API.Notifications.ProfileMessage().DisplayDate); // a message sent without its date
             inbox.SearchText = "ridicare";
             await inbox.SearchCommand.ExecuteAsync(null);
             var message = Assert.Single(inbox.Messages);

@@ -13,12 +13,11 @@ public partial class ProfileMessage : ObservableObject
     public DateTime? CreatedAt { get; set; }
 
     /// <summary>
-    /// With no CreatedAt, local now is passed as if it were UTC, so the shown time is shifted by
-    /// the local offset.
+    /// CreatedAt is taken as UTC unless it is already local; with no CreatedAt, now is shown.
     /// </summary>
     public DateTime? DisplayDate
     {
-        get => TimeZoneInfo.ConvertTimeFromUtc(CreatedAt ?? DateTime.Now, TimeZoneInfo.Local);
+        get => CreatedAt?.Kind == DateTimeKind.Local ? CreatedAt : TimeZoneInfo.ConvertTimeFromUtc(CreatedAt ?? DateTime.UtcNow, TimeZoneInfo.Local);
     }
 
     public DateTime? LastUpdatedAt { get; set; }
