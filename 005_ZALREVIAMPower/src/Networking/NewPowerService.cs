@@ -90,7 +90,7 @@ namespace ZALREVIA.MPower.Networking
 					{ "serviceProviderCategoryName", powerTemplate.ServiceProviderCategoryName},
 					{ "serviceProviderType", powerTemplate.ServiceProviderType },
 					{ "authorizedName", powerTemplate.AuthorizedName },
-					{ "authorizingName", powerTemplate.AuthorizedName},
+					{ "authorizingName", powerTemplate.AuthorizingName},
 					{ "AuthorizingContextIdn", powerTemplate.AuthorizingIdn},
 					{ "authorizingContextName", powerTemplate.AuthorizingContextName },
 					{ "authorizedIsLegal", powerTemplate.AuthorizedIsLegal },

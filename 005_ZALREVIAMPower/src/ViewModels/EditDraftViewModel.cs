@@ -55,7 +55,8 @@ public partial class EditDraftViewModel : BaseViewModel, IQueryAttributable
     {
         _navigationService = navigationService;
         // This is not awaited, so the stored identity fields fill in after the constructor
-        // returns, possibly after ApplyQueryAttributes has already run.
+        // returns, possibly after ApplyQueryAttributes has already run; a person type the draft
+        // set is then kept.
         InitAsync();
     }
 
@@ -66,7 +67,7 @@ public partial class EditDraftViewModel : BaseViewModel, IQueryAttributable
         var name = await SecureStorage.GetAsync("firstName") ?? string.Empty;
         var surName = await SecureStorage.GetAsync("lastName") ?? string.Empty;
         NameSurname = name + " " + surName;
-        PersonType = Translations.Individual;
+        PersonType ??= Translations.Individual;
         ContinueEnabled = true;
         IdnpValid = true;
         DateValid = true;
