@@ -145,10 +145,9 @@ namespace ZALREVIA.MyData.Src.ApiServices
 
         }
         /// <summary>
-        /// Records a completed payment on the server; failures are only logged and never reported
-        /// to the caller.
+        /// Records a completed payment on the server; returns false when it was not recorded.
         /// </summary>
-        public async Task PostDebtPaymentEndpoint(string mPayOrderKey, int ecoCode)
+        public async Task<bool> PostDebtPaymentEndpoint(string mPayOrderKey, int ecoCode)
         {
             try
             {
@@ -174,13 +173,14 @@ namespace ZALREVIA.MyData.Src.ApiServices
                     {
                         Logg.Log("Failed to post debt payment: " + response.ReasonPhrase);
                     }
+                    return response.IsSuccessStatusCode;
                 }
             }
             catch (Exception ex)
             {
                 Logg.Log("Exception in PostDebtPaymentEndpoint: " + ex.Message);
             }
-            
+            return false;
         }
         /// <summary>
         /// Sends the chosen bank accounts and order key and returns the server's preprocessing

@@ -36,9 +36,8 @@ public class SecurityService
                 };
 
                 var result = await networkManager.GetRequest(url, data,true,true,true,true);
-                // The body is read as a JSON string before the status check, so an error body that
-                // is not a JSON string throws and ends in the null return.
-                var stringResult = await result.Content.ReadFromJsonAsync<string>();
+                // Only a success body is read as a JSON string; an error body goes to DeserializeError.
+                var stringResult = result.IsSuccessStatusCode ? await result.Content.ReadFromJsonAsync<string>() : null;
                 NetworkManager.PrintDebug(result);
 
                 if (result.IsSuccessStatusCode)
@@ -47,7 +46,7 @@ public class SecurityService
                 }
                 // On a non-success status the result carries the deserialized error instead of a
                 // token.
-                return new RequestResult<string>(NetworkManager.DeserializeError(result));
+                return new RequestResult<string>(await NetworkManager.DeserializeError(result));
             }
             return null;
 
@@ -91,16 +90,15 @@ public class SecurityService
                 };
 
                 var result = await manager.PostRequest(url, data, true,true,true);
-                // The body is read before the status check, so a body that is not a JSON string
-                // also ends in the null return.
-                var stringResult = await result.Content.ReadFromJsonAsync<string>();
+                // As in GetToken, only a success body is read as a JSON string.
+                var stringResult = result.IsSuccessStatusCode ? await result.Content.ReadFromJsonAsync<string>() : null;
                 Logg.Log("Response from change role: " + result.StatusCode);
                 NetworkManager.PrintDebug(result);
                 if (result.IsSuccessStatusCode)
                 {
                     return new RequestResult<string>(stringResult);
                 }
-                return new RequestResult<string>(NetworkManager.DeserializeError(result));
+                return new RequestResult<string>(await NetworkManager.DeserializeError(result));
             }
             return null;
         }

@@ -82,9 +82,15 @@ public partial class FiscalSituationViewModel : BaseViewModel
             await _navigationService.OpenInformationPopupAsync(Translations.Attention, Translations.SomethingWrong);
             return;
         }
+        var recorded = true;
         foreach (var ecoCode in debts.Select(d => d.EcoCode).Distinct())
-            await _service.PostDebtPaymentEndpoint(order.MPayOrderKeyField, ecoCode);
+            recorded &= await _service.PostDebtPaymentEndpoint(order.MPayOrderKeyField, ecoCode);
         IsRequestOngoing = false;
+        if (!recorded)
+        {
+            await _navigationService.OpenInformationPopupAsync(Translations.Attention, Translations.SomethingWrong);
+            return;
+        }
         await _navigationService.GoToAsync("InvoiceDetailsPage", new Dictionary<string, object> { { "invoiceID", order.MPayOrderKeyField } });
     }
 
