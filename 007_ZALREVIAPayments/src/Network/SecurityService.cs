@@ -36,13 +36,12 @@ public class SecurityService
                 };
 
                 var result = await networkManager.GetRequest(url, data,true,true,true,true);
-                // Only a success body is read as a JSON string; an error body goes to DeserializeError.
-                var stringResult = result.IsSuccessStatusCode ? await result.Content.ReadFromJsonAsync<string>() : null;
                 NetworkManager.PrintDebug(result);
 
                 if (result.IsSuccessStatusCode)
                 {
-                    return new RequestResult<string>(stringResult);
+                    // Only a success body is read as a JSON string; an error body goes to DeserializeError.
+                    return new RequestResult<string>(await result.Content.ReadFromJsonAsync<string>());
                 }
                 // On a non-success status the result carries the deserialized error instead of a
                 // token.
@@ -90,13 +89,12 @@ public class SecurityService
                 };
 
                 var result = await manager.PostRequest(url, data, true,true,true);
-                // As in GetToken, only a success body is read as a JSON string.
-                var stringResult = result.IsSuccessStatusCode ? await result.Content.ReadFromJsonAsync<string>() : null;
                 Logg.Log("Response from change role: " + result.StatusCode);
                 NetworkManager.PrintDebug(result);
                 if (result.IsSuccessStatusCode)
                 {
-                    return new RequestResult<string>(stringResult);
+                    // As in GetToken, only a success body is read as a JSON string.
+                    return new RequestResult<string>(await result.Content.ReadFromJsonAsync<string>());
                 }
                 return new RequestResult<string>(await NetworkManager.DeserializeError(result));
             }
